@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Windows.Forms;
+using ValsaTo.Core.Helper;
+using Stats;
+
+namespace ValsaTo.Core.Forms.UserControls.DifferentView
+{
+    public partial class ViewImages : UserControl
+    {
+        public ViewImages()
+        {
+            InitializeComponent();
+        }
+
+        public bool ImagesExists
+        {
+            get
+            {
+                return flowLayoutPanel1.Controls.Count > 0;
+            }
+        }
+
+        /// <summary>
+        /// Replaces all thumbnails and shows at most the first 50 images. Null leaves the gallery
+        /// empty.
+        /// </summary>
+        public void SetImages(List<Item> images)
+        {
+            try
+            {
+                flowLayoutPanel1.Controls.Clear();
+                // Controls.Clear does not dispose the removed thumbnails, so their bitmaps stay
+                // alive until they are collected.
+                GC.Collect();
+                if (images == null)
+                {
+                    return;
+                }
+
+                var size = images.Count >= 50 ? 50 : images.Count;
+                for (int i = 0; i < size; i++)
+                {
+                    AddImage(images[i].Path);
+                }
+                Refresh();
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex);
+            }
+        }
+
+        private void AddImage(string imageFilename)
+        {
+            // A file that fails to load is logged and skipped, and the remaining images are still
+            // added.
+            try
+            {
+                var view = new ThumbnailImage
+                {
+                    Dock = DockStyle.Bottom,
+                    BorderStyle = BorderStyle.None
+                };
+                // Matches the 180 px cap that ThumbnailImage applies to its own size.
+                view.LoadImage(imageFilename, 180, 180);
+                view.DoubleClick += imageViewer_DoubleClick;
+                view.LostFocus += imageViewer_LostFocus;
+                view.GotFocus += imageViewer_GotFocus;
+                flowLayoutPanel1.Controls.Add(view);
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex);
+            }
+        }
+
+        /// <summary>
+        /// Focus drives the highlight, so only the focused thumbnail draws the blue shadow.
+        /// </summary>
+        private void imageViewer_GotFocus(object sender, EventArgs e)
+        {
+            var control = (sender) as ThumbnailImage;
+            if (control != null)
+            {
+                control.IsActive = true;
+            }
+        }
+
+        private void imageViewer_LostFocus(object sender, EventArgs e)
+        {
+            var control = (sender) as ThumbnailImage;
+            if (control != null)
+            {
+                control.IsActive = false;
+            }
+        }
+
+        private void imageViewer_DoubleClick(object sender, EventArgs e)
+        {
+            try
+            {
+                var control = (sender as ThumbnailImage);
+                if (control != null)
+                {
+                    // Opens the file with the program the shell associates with it. Failures are
+                    // logged.
+                    Process.Start(control.ImageLocation);
+                }
+
+            }
+            catch (Exception ex)
+            {
+                Log.Error(ex);
+            }
+        }
+    }
+}

@@ -1,0 +1,358 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Text;
+using System.Windows.Forms;
+using System.IO;
+using System.Runtime.InteropServices;
+
+namespace ValsaTo.Core
+{
+    /// <summary>
+    /// These helpers use shared static lists. ReadIndexDat and ReadCookiesIndexDat overwrite or
+    /// extend the same links list.
+    /// </summary>
+    internal class Routines
+    {
+        //**************************************************************
+        //
+        // Internet cache read index.dat files routines
+        //
+        //**************************************************************
+
+        private const int MOVEFILE_DELAY_UNTIL_REBOOT = 0x4;
+
+        /// <summary>
+        /// The lists are keyed by their own value and sorted. The key test before each Add keeps
+        /// duplicates from throwing.
+        /// </summary>
+        public static SortedList<string, string> links = new SortedList<string, string>();
+        public static SortedList<string, string> shortlinks = new SortedList<string, string>();
+        public static SortedList<string, string> imagelinks = new SortedList<string, string>();
+        public static SortedList<string, string> otherlinks = new SortedList<string, string>();
+
+        /// <summary>
+        /// This scans the raw bytes for ASCII "http" and collects each run up to the first '%', '?'
+        /// or non-ASCII byte. With additive false, the links, shortlinks, imagelinks and otherlinks
+        /// lists are cleared first. With additive true, results accumulate.
+        /// </summary>
+        public static void ReadIndexDat(string indexfile, bool additive)
+        {
+            if (!File.Exists(indexfile))
+            {
+                MessageBox.Show("The file " + indexfile + " does not exist!", "File error", MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
+                return;
+            }
+
+            try
+            {
+                if (additive == false)
+                {
+                    links.Clear();
+                }
+
+                // FileShare.ReadWrite lets the file be opened while another process still has it
+                // open for writing.
+                FileStream fs1 = new FileStream(indexfile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                byte[] bytes = new byte[fs1.Length];
+                // A single Read call is assumed to fill the whole buffer.
+                fs1.Read(bytes, 0, bytes.Length);
+                fs1.Close();
+
+                // This is the set of characters trimmed from each found string: spaces and NUL
+                // characters.
+                string crlf = " " + (char) 0;
+                // http
+                for (int j = 0; j < bytes.Length - 4; j++)
+                {
+                    // These are the ASCII codes for "h", "t", "t", "p".
+                    if (bytes[j] == 104 && bytes[j + 1] == 116 && bytes[j + 2] == 116 && bytes[j + 3] == 112)
+                    {
+                        string s = "";
+                        for (int i = j; i < bytes.Length; i++)
+                        {
+                            const int percentage = 37; // %
+                            const int questionMark = 63; // ?
+                            const int max = 127;
+                            byte chr = bytes[i];
+                            if (chr != percentage && chr != questionMark && chr <= max)
+                            {
+                                s = s + ((char) chr);
+                            }
+                            else
+                            {
+                                // The outer scan jumps to the terminating byte, so the characters
+                                // already consumed are not rescanned.
+                                j = i;
+                                // Anything of four characters or fewer, such as "http" alone, is
+                                // dropped.
+                                if (s.Length > 4)
+                                {
+                                    string string1 = s.ToLower().Trim(crlf.ToCharArray());
+                                    if (!links.ContainsKey(string1))
+                                    {
+                                        links.Add(string1, string1);
+                                    }
+                                }
+
+                                break;
+                            }
+                        }
+                    }
+                }
+
+                if (additive == false)
+                {
+                    shortlinks.Clear();
+                    imagelinks.Clear();
+                    otherlinks.Clear();
+                }
+
+                bool found = false;
+                foreach (string key in links.Keys)
+                {
+                    string tmp = key.ToLower().Trim(crlf.ToCharArray());
+                    // A NUL character inside a key cuts the key off at that point. A NUL at index
+                    // 0 is left in place because the test is > 0.
+                    int ipos = tmp.IndexOf("" + ((char) 0));
+                    if (ipos > 0)
+                    {
+                        tmp = tmp.Substring(0, ipos);
+                    }
+
+                    found = false;
+                    // Image URLs go only to imagelinks. They reach the host grouping only if the
+                    // same image key was already present.
+                    if (tmp.EndsWith(".bmp") || tmp.EndsWith(".ico") || tmp.EndsWith(".jpg") ||
+                        tmp.EndsWith(".gif") || tmp.EndsWith(".png"))
+                    {
+                        if (!imagelinks.ContainsKey(tmp))
+                        {
+                            imagelinks.Add(tmp, tmp);
+                            found = true;
+                        }
+                    }
+
+                    if (!found)
+                    {
+                        int ipcol = tmp.IndexOf(":");
+                        if (ipcol > 0)
+                        {
+                            int ipslash = tmp.IndexOf("/", ipcol + 3);
+                            if (ipslash >= 0)
+                            {
+                                string string1 = tmp.Substring(0, ipslash);
+                                if (!shortlinks.ContainsKey(string1))
+                                {
+                                    shortlinks.Add(string1, string1);
+                                }
+                            }
+                        }
+                        else
+                        {
+                            if (!otherlinks.ContainsKey(tmp))
+                            {
+                                otherlinks.Add(tmp, tmp);
+                            }
+                        }
+                    } // if not found in image links
+                } // for each key
+            }
+            catch
+            {
+                MessageBox.Show("The file " + indexfile + " cannot be accessed!", "Access error", MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
+            }
+        }
+
+        /// <summary>
+        /// This works like ReadIndexDat but matches "Cookie:". It always clears links first and
+        /// does not classify the results.
+        /// </summary>
+        public static void ReadCookiesIndexDat(string indexfile)
+        {
+            if (!File.Exists(indexfile))
+            {
+                MessageBox.Show("The file " + indexfile + " does not exist!", "File error", MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
+                return;
+            }
+
+            try
+            {
+                links.Clear();
+
+                // FileShare.Read means the open fails if another process holds the file for
+                // writing. Those errors reach the catch below.
+                FileStream fs1 = new FileStream(indexfile, FileMode.Open, FileAccess.Read, FileShare.Read);
+                byte[] bytes = new byte[fs1.Length];
+                fs1.Read(bytes, 0, bytes.Length);
+                fs1.Close();
+
+                string crlf = " " + (char) 0;
+
+                // Cookie
+                for (int j = 0; j < bytes.Length - 7; j++)
+                {
+                    // These are the ASCII codes for "Cookie:".
+                    if (bytes[j] == 67 && bytes[j + 1] == 111 && bytes[j + 2] == 111 && bytes[j + 3] == 107 &&
+                        bytes[j + 4] == 105 && bytes[j + 5] == 101 && bytes[j + 6] == 58)
+                    {
+                        string s = "";
+                        for (int i = j; i < bytes.Length; i++)
+                        {
+                            const int percentage = 37; // %
+                            const int questionMark = 63; // ?
+                            const int max = 127;
+                            byte chr = bytes[i];
+                            if (chr != percentage && chr != questionMark && chr <= max)
+                            {
+                                s = s + ((char) chr);
+                            }
+                            else
+                            {
+                                j = i;
+                                // This requires more than the bare seven-character prefix.
+                                if (s.Length > 7)
+                                {
+                                    string key = s.ToLower().Trim(crlf.ToCharArray());
+                                    if (!links.ContainsKey(key))
+                                    {
+                                        links.Add(key, key);
+                                    }
+                                }
+
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+            catch
+            {
+                MessageBox.Show("The file " + indexfile + " cannot be accessed!", "Access error", MessageBoxButtons.OK,
+                    MessageBoxIcon.Error);
+            }
+        }
+
+        /// <summary>
+        /// Returns 1 when the file was deleted now and 2 when it was scheduled for deletion at
+        /// reboot. The output parameter has no effect. File.Delete returns without error if the
+        /// file does not exist.
+        /// </summary>
+        public static int DeleteCacheIndexDat(string file, bool output)
+        {
+            int status;
+
+            try
+            {
+                status = 1;
+                File.Delete(file);
+            }
+            catch
+            {
+                status = 2;
+                MarkFileToDeleteOnReboot(file);
+            }
+            return status;
+        }
+
+        [DllImport("kernel32.dll")]
+        private static extern bool MoveFileEx(string lpExistingFileName, string lpNewFileName, int dwFlags);
+
+        public static void MarkFileToDeleteOnReboot(string fileName)
+        {
+            // A null target with the delay flag asks Windows to delete the file at the next
+            // restart. The flag needs administrator rights, and its result is ignored.
+            MoveFileEx(fileName, null, MOVEFILE_DELAY_UNTIL_REBOOT);
+        }
+
+        /// <summary>
+        /// Merges the checked URLs from the source list into urls.txt and into the target list
+        /// view. Only URLs new to the file are appended to the view.
+        /// </summary>
+        public static void StoreListViewToMyURLList(
+            ListView ListViewSource,
+            ListView ListViewMyURL,
+            int column
+            )
+        {
+            // source = list of urls from cache reader
+            // myURL = my list
+            // colum = the column with url
+
+            string file = Path.GetDirectoryName(Application.StartupPath) + "\\urls.txt";
+            // urls.txt is placed in the parent of the startup folder, not the startup folder
+            // itself.
+            string url;
+
+            // first read away all urls from urls.txt
+            ArrayList al = new ArrayList();
+            al.Clear();
+
+            if (File.Exists(file))
+            {
+                FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read);
+                StreamReader r = new StreamReader(fs, Encoding.Default);
+                while ((url = r.ReadLine()) != null)
+                {
+                    url = url.Trim();
+                    if (!al.Contains(url))
+                    {
+                        al.Add(url);
+                    }
+                }
+                r.Close();
+                fs.Close();
+            } // if file exists 
+
+            // process each finding
+            foreach (ListViewItem lvi in ListViewSource.Items)
+            {
+                if (lvi.Checked)
+                {
+                    url = lvi.SubItems[column].Text.Trim();
+                    if (!al.Contains(url))
+                    {
+                        // new value - so store
+                        al.Add(url);
+                        // The first column shows a 1-based sequence number taken from the current
+                        // item count.
+                        int x = ListViewMyURL.Items.Count + 1;
+                        var itm = new ListViewItem(x.ToString(), 0);
+                        itm.Checked = false;
+                        itm.SubItems.Add(url);
+                        ListViewMyURL.Items.Add(itm);
+                    }
+                } // if item is checked
+            } // for each lvi
+
+            // write back all values
+            if (File.Exists(file))
+            {
+                // The whole file is rewritten from the merged list, so the order from the old file
+                // is kept and new URLs are added at the end.
+                File.Delete(file);
+            }
+
+            // add every url to listview output
+            FileStream fs2 = new FileStream(file, FileMode.Append, FileAccess.Write, FileShare.None);
+            StreamWriter w = new StreamWriter(fs2, Encoding.Default);
+            for (int x = 0; x < al.Count; x++)
+            {
+                w.WriteLine(al[x].ToString());
+            } // for each value in al
+            w.Close();
+            fs2.Close();
+        }
+
+        public static void SetListViewChecks(ListView lv, bool ischecked)
+        {
+            foreach (ListViewItem lvi in lv.Items)
+            {
+                lvi.Checked = ischecked;
+            } // for each lvi
+        }
+    }
+}

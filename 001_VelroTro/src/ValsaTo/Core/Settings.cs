@@ -1,0 +1,652 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using System.Xml.Linq;
+using ComponentFactory.Krypton.Toolkit;
+using ValsaTo.Core.Enums;
+using Helper;
+using Microsoft.Win32;
+using Application = System.Windows.Forms.Application;
+using CheckBox = System.Windows.Forms.CheckBox;
+
+namespace ValsaTo.Core
+{
+    public static class Settings
+    {
+        /// <summary>
+        /// Both files live under AppData in a folder named after the product. Reading creates that
+        /// folder when it is missing.
+        /// </summary>
+        private static readonly string SettingsPath = Helper.Helper.AppData + "\\" + Application.ProductName +
+                                                      "\\settings.xml";
+
+        private static readonly string UserConfigPath = Helper.Helper.AppData + "\\" + Application.ProductName +
+                                                        "\\user.config";
+
+        private const string SubKeyRunPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
+
+        private const string DateTimeFormat = "dd.MM.yyyy HH:mm";
+
+        /// <summary>
+        /// These controls are never saved or restored, and their elements are skipped when the tree
+        /// settings are rewritten.
+        /// </summary>
+        private static readonly List<string> ExceptControlNames = new List<string>
+        {
+            "chbSelectExtensions", "chlbReport", "chbExpertMode", "chbSelectReportItems"
+        };
+
+        public static void CreateUserSettings()
+        {
+            try
+            {
+                if (!File.Exists(UserConfigPath))
+                {
+                    var userSettingsDocument = new XDocument(
+                        new XElement("userSettings",
+                            new XElement("firstLaunch", "True")));
+                    userSettingsDocument.Save(UserConfigPath);
+                }
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Error while creating user.config: " + ex.Message);
+            }
+        }
+
+
+        public static string GetUserSetting(string nodeName)
+        {
+            string nodeValue = "";
+
+            try
+            {
+                XDocument userSettingsDocument = XDocument.Load(UserConfigPath);
+                // A missing file or node is logged and produces "".
+                nodeValue = userSettingsDocument.Element("userSettings").Element(nodeName).Value;
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Error while reading user.config: " + ex.Message);
+            }
+
+            return nodeValue;
+        }
+
+        public static void SetUserSetting(string nodeName, string value)
+        {
+            try
+            {
+                XDocument userSettingsDocument = XDocument.Load(UserConfigPath);
+                // Only existing nodes can be changed. A missing node throws, is logged, and the
+                // file is left unchanged.
+                userSettingsDocument.Element("userSettings").Element(nodeName).Value = value;
+                userSettingsDocument.Save(UserConfigPath);
+            }
+            catch (Exception ex)
+            {
+                Log.Error("Error while changing user.config: " + ex.Message);
+            }
+        }
+
+        public static string ReadSetting(string settingName)
+        {
+            var xdoc = new XmlDocument();
+            xdoc.XmlResolver = null;
+            xdoc.Load(SettingsPath);
+
+            // settingName is inserted directly into the XPath, so it must be a valid element name.
+            // Unlike the other readers, this method does not catch a missing file.
+            XmlNode node = xdoc.SelectSingleNode(string.Format("descendant::{0}", settingName));
+
+            if (node == null)
+            {
+                return string.Empty;
+            }
+
+            return node.InnerText;
+        }
+
+        public static void WriteSetting(string settingName, string settingValue)
+        {
+            var xdoc = new XmlDocument();
+            xdoc.XmlResolver = null;
+            xdoc.Load(SettingsPath);
+
+            XmlNode node = xdoc.SelectSingleNode(string.Format("descendant::{0}", settingName));
+
+            // An unknown setting is silently ignored, but the file is still saved again.
+            if (node != null)
+            {
+                node.InnerText = settingValue;
+            }
+
+            xdoc.Save(SettingsPath);
+        }
+
+        public static void SaveSettings(Control ct, IList nodes)
+        {
+            try
+            {
+                // This overwrites settings.xml completely. The control values are written first,
+                // then the tree leaves, all under r:ToClean.
+                var textWriter = new XmlTextWriter(SettingsPath, null);
+                textWriter.WriteStartDocument();
+                textWriter.WriteComment("Settings for loading the application");
+                textWriter.WriteStartElement("ValsaTo");
+                textWriter.WriteStartElement("r", "ToClean", "urn:ToRecord");
+
+                SaveElements(ct, textWriter);
+                SaveTreeView(nodes, textWriter);
+
+                // WriteEndDocument closes every element still open.
+                textWriter.WriteEndDocument();
+                textWriter.Close();
+            }
+            catch (Exception e)
+            {
+                Log.Error(LogMessages.UnknownException, e);
+            }
+        }
+
+        /// <summary>
+        /// Rewrites settings.xml with the current tree state and keeps every non-tree element from
+        /// the old file.
+        /// </summary>
+        public static void SaveTreeSettings(IList nodes)
+        {
+            try
+            {
+                var a = new Dictionary<string, string>();
+                // These are the wrapper and declaration names that must not be copied back as
+                // values.
+                var l1 = new List<string> {"r:ToClean", "ValsaTo", "xml"};
+
+                using (var textReader = new XmlTextReader(SettingsPath))
+                {
+                    textReader.XmlResolver = null;
+
+                    while (textReader.Read())
+                    {
+                        textReader.MoveToElement();
+
+                        // An element's end tag has the same name, but the earlier Read calls step
+                        // past the text and end tag, so each value is captured once.
+                        if (!string.IsNullOrEmpty(textReader.Name) && !ExceptControlNames.Contains(textReader.Name) &&
+                            !l1.Contains(textReader.Name))
+                        {
+                            string key = textReader.Name;
+
+                            // Elements that match a tree node are dropped here because
+                            // SaveTreeView writes them again below. A duplicate non-tree name
+                            // would make Add throw, which is caught as a whole.
+                            if (GetNode(nodes, key) == null)
+                            {
+                                // The element is assumed to hold a single text child. For an empty
+                                // element the key gets an empty or unrelated value.
+                                textReader.Read();
+
+                                a.Add(key, textReader.Value);
+
+                                textReader.Read();
+                            }
+                        }
+                    }
+
+                    textReader.Close();
+                }
+
+                using (var textWriter = new XmlTextWriter(SettingsPath, null))
+                {
+                    textWriter.WriteStartDocument();
+                    textWriter.WriteComment("Settings for loading the application");
+                    textWriter.WriteStartElement("ValsaTo");
+                    textWriter.WriteStartElement("r", "ToClean", "urn:ToRecord");
+
+                    foreach (var s in a)
+                    {
+                        textWriter.WriteStartElement(s.Key);
+                        textWriter.WriteString(s.Value);
+                        textWriter.WriteEndElement();
+                    }
+
+                    SaveTreeView(nodes, textWriter);
+                    
+                    textWriter.WriteEndDocument();
+                    textWriter.Close();
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Error(LogMessages.UnknownException, e);
+            }
+        }
+
+        private static void SaveTreeView(IList nodes, XmlTextWriter textWriter)
+        {
+            try
+            {
+                foreach (TreeNode node in nodes)
+                {
+                    if (node != null)
+                    {
+                        // Only leaves with a Tag are stored, named by their Tag. Parent nodes are
+                        // represented only through their children.
+                        if (node.Tag != null && node.Nodes.Count == 0)
+                        {
+                            textWriter.WriteStartElement(node.Tag.ToString());
+                            textWriter.WriteString(node.Checked.ToString());
+                            textWriter.WriteEndElement();
+                        }
+
+                        if (node.Nodes.Count > 0)
+                        {
+                            SaveTreeView(node.Nodes, textWriter);
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Error(e);
+            }
+        }
+
+        private static void SaveElements(Control ct, XmlTextWriter textWriter)
+        {
+            try
+            {
+                // Walks the controls recursively, saving the checked state of checkboxes and radio
+                // buttons, combo box selections, and picker dates. Group boxes are walked through
+                // their Panel.
+                foreach (Control ctrlItem in ct.Controls)
+                {
+                    if (ExceptControlNames.Contains(ctrlItem.Name))
+                        continue;
+
+                    var chb1 = ctrlItem as CheckBox;
+
+                    if (chb1 != null)
+                    {
+                        textWriter.WriteStartElement(chb1.Name);
+                        textWriter.WriteString(chb1.Checked.ToString());
+                        textWriter.WriteEndElement();
+                    }
+                    else
+                    {
+                        var chb2 = ctrlItem as KryptonCheckBox;
+
+                        if (chb2 != null)
+                        {
+                            textWriter.WriteStartElement(chb2.Name);
+                            textWriter.WriteString(chb2.Checked.ToString());
+                            textWriter.WriteEndElement();
+                        }
+                        else
+                        {
+                            var chb3 = ctrlItem as KryptonRadioButton;
+
+                            if (chb3 != null)
+                            {
+                                textWriter.WriteStartElement(chb3.Name);
+                                textWriter.WriteString(chb3.Checked.ToString());
+                                textWriter.WriteEndElement();
+                            }
+                            else
+                            {
+                                var chb4 = ctrlItem as KryptonComboBox;
+                                if (chb4 != null)
+                                {
+                                    textWriter.WriteStartElement(chb4.Name);
+                                    if (chb4.SelectedItem != null)
+                                        textWriter.WriteString(chb4.SelectedItem.ToString());
+                                    else textWriter.WriteString("10");
+                                    textWriter.WriteEndElement();
+                                }
+                                else
+                                {
+                                    var chb5 = ctrlItem as KryptonDateTimePicker;
+                                    if (chb5 != null)
+                                    {
+                                        textWriter.WriteStartElement(chb5.Name);
+                                        // The date is written as "dd.MM.yyyy HH:mm", but
+                                        // ReadSettingsXMLFile parses it with culture-dependent
+                                        // TryParse.
+                                        textWriter.WriteString(chb5.Value.ToString(DateTimeFormat));
+                                        textWriter.WriteEndElement();
+                                    }
+                                    else
+                                    {
+                                        var gb1 = ctrlItem as KryptonGroupBox;
+                                        if (gb1 != null)
+                                        {
+                                            SaveElements(gb1.Panel, textWriter);
+                                        }
+                                        else
+                                        {
+                                            SaveElements(ctrlItem, textWriter);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Log.Error(e);
+            }
+        }
+
+        public static ReadSettingsXMLFileResult ReadSettingsTreeXMLFile(TreeView treeCleaningTools)
+        {
+            try
+            {
+                var isRtmChanged = false;
+
+                using (var textReader = new XmlTextReader(SettingsPath))
+                {
+                    textReader.XmlResolver = null;
+
+                    // The first Read consumes the XML declaration.
+                    textReader.Read();
+
+                    while (textReader.Read())
+                    {
+                        textReader.MoveToElement();
+
+                        if (string.IsNullOrEmpty(textReader.Name)) continue;
+
+                        string name = textReader.Name;
+
+                        // When real-time cleaning is saved as off, its child entries that appear
+                        // after it in the file are skipped. This is why "chkRTMCleaner" must come
+                        // before its children.
+                        if (name == "chkRTMCleaner")
+                        {
+                            textReader.Read();
+
+                            bool isRealTimeCleanerEnabled;
+
+                            if (bool.TryParse(textReader.Value, out isRealTimeCleanerEnabled))
+                            {
+                                isRtmChanged = !isRealTimeCleanerEnabled;
+                            }
+
+                            textReader.Read();
+                        }
+                        else
+                        {
+                            TreeNode node = GetNode(treeCleaningTools.Nodes, name);
+
+                            if (isRtmChanged && node != null && node.Parent != null && node.Parent.Tag != null &&
+                                node.Parent.Tag.ToString() == "chkRTMCleaner")
+                            {
+                                continue;
+                            }
+
+                            if (node != null && node.Nodes.Count == 0)
+                            {
+                                textReader.Read();
+
+                                bool isNodeChecked;
+
+                                if (bool.TryParse(textReader.Value, out isNodeChecked))
+                                {
+                                    node.Checked = isNodeChecked;
+                                }
+
+                                textReader.Read();
+                            }
+                        }
+                    }
+                }
+            }
+            catch (FileNotFoundException)
+            {
+                // With no settings file, only "chbEmptyRegistryKeys" is checked as the default,
+                // and the caller gets FileNotFoundError.
+                TreeNode node = GetNode(treeCleaningTools.Nodes, "chbEmptyRegistryKeys");
+
+                if (node != null)
+                {
+                    node.Checked = true;
+                }
+
+                return ReadSettingsXMLFileResult.FileNotFoundError;
+            }
+            catch (DirectoryNotFoundException)
+            {
+                TreeNode node = GetNode(treeCleaningTools.Nodes, "chbEmptyRegistryKeys");
+
+                if (node != null)
+                {
+                    node.Checked = true;
+                }
+
+                // The directory is created so that a later save can write the file. The result is
+                // still OtherError.
+                Directory.CreateDirectory(Path.GetDirectoryName(SettingsPath));
+
+                return ReadSettingsXMLFileResult.OtherError;
+            }
+            catch (Exception e)
+            {
+                Log.Error(LogMessages.UnknownException, e);
+                return ReadSettingsXMLFileResult.OtherError;
+            }
+
+            return ReadSettingsXMLFileResult.Success;
+        }
+
+        public static ReadSettingsXMLFileResult ReadSettingsXMLFile(Control.ControlCollection controls)
+        {
+            try
+            {
+                using (var textReader = new XmlTextReader(SettingsPath))
+                {
+                    textReader.XmlResolver = null;
+
+                    textReader.Read();
+
+                    while (textReader.Read())
+                    {
+                        textReader.MoveToElement();
+
+                        if (string.IsNullOrEmpty(textReader.Name) || ExceptControlNames.Contains(textReader.Name))
+                            continue;
+
+                        // The search is recursive and takes the first control with the element
+                        // name. Unknown names, and types not handled here, leave the reader in
+                        // place, so their text is skipped by the next loop pass.
+                        var control = controls.Find(textReader.Name, true).FirstOrDefault();
+
+                        if (control == null)
+                            continue;
+
+                        var chb1 = control as CheckBox;
+
+                        if (chb1 != null)
+                        {
+                            textReader.Read();
+
+                            bool result;
+                            if (bool.TryParse(textReader.Value, out result))
+                            {
+                                chb1.Checked = result;
+                            }
+
+                            textReader.Read();
+                        }
+                        else
+                        {
+                            var chb2 = control as KryptonCheckBox;
+
+                            if (chb2 != null)
+                            {
+                                textReader.Read();
+
+                                bool result;
+                                if (bool.TryParse(textReader.Value, out result))
+                                {
+                                    chb2.Checked = result;
+                                }
+
+                                textReader.Read();
+                            }
+                            else
+                            {
+                                var chb3 = control as KryptonRadioButton;
+
+                                if (chb3 != null)
+                                {
+                                    textReader.Read();
+
+                                    bool result;
+                                    if (bool.TryParse(textReader.Value, out result))
+                                    {
+                                        chb3.Checked = result;
+                                    }
+
+                                    textReader.Read();
+                                }
+                                else
+                                {
+                                    var chb4 = control as KryptonComboBox;
+
+                                    if (chb4 != null)
+                                    {
+                                        textReader.Read();
+
+                                        // Assigning the string works only if it is equal to an
+                                        // item in the list.
+                                        chb4.SelectedItem = textReader.Value;
+
+                                        textReader.Read();
+                                    }
+                                    else
+                                    {
+                                        var chb5 = control as KryptonDateTimePicker;
+
+                                        if (chb5 != null)
+                                        {
+                                            textReader.Read();
+
+                                            DateTime result;
+                                            if (DateTime.TryParse(textReader.Value, out result))
+                                            {
+                                                chb5.Value = result;
+                                            }
+
+                                            textReader.Read();
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    textReader.Close();
+                }
+            }
+            catch (FileNotFoundException)
+            {
+                return ReadSettingsXMLFileResult.FileNotFoundError;
+            }
+            catch (DirectoryNotFoundException)
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(SettingsPath));
+
+                return ReadSettingsXMLFileResult.OtherError;
+            }
+            catch (Exception e)
+            {
+                Log.Error(LogMessages.UnknownException, e);
+                return ReadSettingsXMLFileResult.OtherError;
+            }
+
+            return ReadSettingsXMLFileResult.Success;
+        }
+
+        /// <summary>
+        /// Depth-first search by Tag string, not by FullPath, despite the parameter name. The first
+        /// match wins, and null is returned if nothing matches.
+        /// </summary>
+        private static TreeNode GetNode(IList treeNodeCollection, string treeNodeFullPath)
+        {
+            TreeNode node = null;
+
+            foreach (TreeNode node1 in treeNodeCollection)
+            {
+                if (node1.Tag != null && node1.Tag.ToString() == treeNodeFullPath)
+                {
+                    node = node1;
+                    break;
+                }
+
+                if (node1.Nodes.Count > 0)
+                {
+                    node = GetNode(node1.Nodes, treeNodeFullPath);
+
+                    if (node != null)
+                    {
+                        break;
+                    }
+                }
+            }
+
+            return node;
+        }
+
+        /// <summary>
+        /// Adds or removes the current user's Run entry named after the product. Turning it off
+        /// also removes the "ValsaToPro" entry.
+        /// </summary>
+        public static void SetStartupOptions(bool startOnStartup)
+        {
+            if (startOnStartup)
+            {
+                try
+                {
+                    //  And do a registry start method
+                    ModifyRegistry.Write(
+                        Registry.CurrentUser,
+                        SubKeyRunPath,
+                        Application.ProductName,
+                        Application.ExecutablePath,
+                        RegistryValueKind.String);
+                }
+                catch (Exception e)
+                {
+                    Log.Error("Set (write) startup exception!", e);
+                }
+            }
+            else
+            {
+                try
+                {
+                    //  Remove the registry start method
+                    ModifyRegistry.DeleteValue(
+                        Registry.CurrentUser,
+                        SubKeyRunPath,
+                        Application.ProductName,
+                        RegistryBackup.RegistryKeySource.None, false);
+                    ModifyRegistry.DeleteValue(
+                        Registry.CurrentUser,
+                        SubKeyRunPath,
+                        "ValsaToPro",
+                        RegistryBackup.RegistryKeySource.None, false);
+                }
+                catch (Exception e)
+                {
+                    Log.Error("Remove (delete) startup exception!", e);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,194 @@
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Net;
+using System.Windows.Forms;
+using ValsaTo.Core;
+using ValsaTo.Core.Forms;
+
+namespace VelroTro
+{
+    public partial class FormUpdate : ValsaTo.Core.Forms.FormDialogBase
+    {
+        #region Variables
+
+        private FrmFirst FormMain;
+        private const string _downloadUrl = "http://updates.example/files/valsato_setup.exe";
+        private const string _versionFileUrl = "http://updates.example/files/versions.txt";
+        private const string _fileName = "valsato_setup.exe";
+        WebClient client;
+        private bool IsUpdate = true;
+        private const string _Update = "Update";
+        private const string _Cancel = "Cancel";
+        private const string _Close = "Close";
+        private const string _UpdateNow = "Update Now";
+
+        private string _currentDownloadUrl = "";
+        private string _currentServerVersion = "";
+
+        #endregion
+
+        #region Constructors
+
+        public FormUpdate(FrmFirst formMain)
+        {
+            InitializeComponent();
+
+            //Organize labels and show to user
+            lblVersion.Text = ValsaTo.Core.Helper.CurrentAssemblyVersion;
+
+            client = new WebClient();
+            client.DownloadProgressChanged += client_DownloadProgressChanged;
+            client.DownloadFileCompleted += client_DownloadFileCompleted;
+
+            FormMain = formMain;
+        }
+
+        #endregion
+
+        #region Methods
+
+        private void btnUpgradeNow_Click(object sender, EventArgs e)
+        {
+            if (btnUpdateNow.Text == _Close)
+            {
+                Close();
+                return;
+            }
+
+            if (IsUpdate)
+            {
+                UpdateNow();
+            }
+            else
+            {
+                CancelUpdate();
+            }
+        }
+
+        private void CancelUpdate()
+        {
+            client.CancelAsync();
+            pbDownloadFile.Value = 0;
+        }
+
+        private void UpdateNow()
+        {
+            string downloadUrl = _downloadUrl;
+
+            if (!String.IsNullOrEmpty(_currentDownloadUrl))
+            {
+                downloadUrl = _currentDownloadUrl;
+            }
+
+            client.DownloadFileAsync(new Uri(downloadUrl), ValsaTo.Core.Helper.ApplicationFolderPath + "\\" + _fileName);
+
+            btnUpdateNow.Text = _Cancel;
+            IsUpdate = false;
+        }
+
+        private void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
+        {
+            double bytesIn = double.Parse(e.BytesReceived.ToString());
+            double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+            if (totalBytes <= 0)
+            {
+                return;
+            }
+            double percentage = bytesIn / totalBytes * 100;
+            pbDownloadFile.Value = int.Parse(Math.Truncate(percentage).ToString());
+        }
+
+        private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
+        {
+            if (pbDownloadFile.Value == pbDownloadFile.Maximum)
+            {
+                System.Diagnostics.Process.Start(ValsaTo.Core.Helper.ApplicationFolderPath + "\\" + _fileName);
+                FormMain.ExitApplication();
+            }
+
+            btnUpdateNow.Text = _Close;
+            IsUpdate = true;
+        }
+
+        private void FormUpdate_Shown(object sender, EventArgs e)
+        {
+            CheckVersions();
+        }
+
+        public bool CheckVersions()
+        {
+            bool result = false;
+
+            lblServerVersion.Text = "Checking last version...";
+            btnUpdateNow.Visible = lblUpdateAvailable.Visible = false;
+            Application.DoEvents();
+
+            GetServerInformation();
+
+            lblServerVersion.Text = _currentServerVersion;
+
+            ValsaTo.Core.Version currentVersion = new ValsaTo.Core.Version(ValsaTo.Core.Helper.CurrentAssemblyVersion);
+            ValsaTo.Core.Version serverVersion = new ValsaTo.Core.Version(_currentServerVersion);
+
+            if (serverVersion.Major > currentVersion.Major)
+            {
+                result = true;
+                btnUpdateNow.Text = _UpdateNow;
+                
+            }
+            else if (serverVersion.Major >= currentVersion.Major && serverVersion.Minor > currentVersion.Minor)
+            {
+                result = true;
+                btnUpdateNow.Text = _UpdateNow;
+            }
+            else if (serverVersion.Major >= currentVersion.Major && serverVersion.Minor >= currentVersion.Minor && serverVersion.Revision > currentVersion.Revision)
+            {
+                result = true;
+                btnUpdateNow.Text = _UpdateNow;
+            }
+            else if (serverVersion.Major >= currentVersion.Major && serverVersion.Minor >= currentVersion.Minor && serverVersion.Revision >= currentVersion.Revision && serverVersion.Build > currentVersion.Build)
+            {
+                result = true;
+                btnUpdateNow.Text = _UpdateNow;
+            }
+            else
+            {
+                btnUpdateNow.Text = _Close;
+            }
+
+            btnUpdateNow.Visible = result;
+            lblUpdateAvailable.Visible = !result;
+
+            return result;
+        }
+
+        private void GetServerInformation()
+        {
+            try
+            {
+                string json = client.DownloadString(_versionFileUrl);
+      
+                // Format of versions.txt file in server
+                // Version: 4.8.0.140
+                // Url:<download url>
+
+                //Get version info from file on server
+                int startVersion = json.IndexOf("Version:") + 8;
+                int versionLength = json.IndexOf("\n", startVersion);
+
+                int startUrl = json.IndexOf("Url:") + 4;
+                int urlLength = json.IndexOf("\n", startUrl);
+            
+                _currentServerVersion = json.Substring(startVersion, versionLength - startVersion).Trim();
+                _currentDownloadUrl = json.Substring(startUrl, urlLength - startUrl).Trim();
+            }
+            catch (Exception e)
+            {
+                ValsaTo.Core.Helper.Log.Error("Error while get version from server and parse it", e);
+            }
+        }
+
+        #endregion
+    }
+}
