@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using ValsaTo.Core.Forms.UserControls;
 using Xunit;
@@ -27,6 +28,37 @@ namespace VelroTro.Tests
 			browsers.Checked = false;
 			Assert.False(cache.Checked);
 			Assert.False(TreeViewThreeState.IsPartial(browsers));
+		}
+	
+		private static DialogResult ShowAndClick(MessageBoxButtons buttons, string cancelText, string click)
+		{
+			var timer = new Timer { Interval = 200 };
+			string[] texts = null;
+			timer.Tick += (s, e) =>
+			{
+				var form = Application.OpenForms.OfType<FormMessage>().FirstOrDefault();
+				if (form == null) return;
+				timer.Stop();
+				var all = form.Controls.Find("flowLayoutButtons", true)[0].Controls.Cast<Control>().Reverse().ToList();
+				texts = all.Select(b => b.Text).ToArray();
+				if (click == null) form.Close(); else ((Button) all.First(b => b.Text == click)).PerformClick();
+			};
+			timer.Start();
+			var result = FormMessage.Show("text", "caption", buttons, cancelText);
+			Assert.Equal(buttons == MessageBoxButtons.OK ? "OK" : cancelText, texts.Last());
+			return result;
+		}
+
+		[Fact]
+		public void FormMessageGivesTheLastButtonTheCancelTextAndMapsEachButtonToItsResult()
+		{
+			Assert.Equal(DialogResult.Cancel, ShowAndClick(MessageBoxButtons.OKCancel, "Skip", "Skip"));
+			Assert.Equal(DialogResult.OK, ShowAndClick(MessageBoxButtons.OKCancel, "Skip", "OK"));
+			Assert.Equal(DialogResult.No, ShowAndClick(MessageBoxButtons.YesNo, "Cancel", "Cancel"));
+			Assert.Equal(DialogResult.Yes, ShowAndClick(MessageBoxButtons.YesNo, "Cancel", "Yes"));
+			// Closing the window answers as the last button; a lone OK keeps its own text.
+			Assert.Equal(DialogResult.No, ShowAndClick(MessageBoxButtons.YesNo, "Cancel", null));
+			Assert.Equal(DialogResult.OK, ShowAndClick(MessageBoxButtons.OK, "Cancel", "OK"));
 		}
 	}
 }
