@@ -10,6 +10,7 @@ using System.Text;
 using BrowsersExtensions.Com;
 using Microsoft.Win32;
 using ProgramUninstaller.Core;
+using ValsaTo.Core.Enums;
 using CleanupObject = ProgramUninstaller.Core.CleanupResult.CleanupObject;
 using CleanupObjectType = ProgramUninstaller.Core.CleanupResult.CleanupObjectType;
 

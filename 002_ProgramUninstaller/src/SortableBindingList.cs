@@ -6,7 +6,8 @@ using System.Linq;
 namespace ProgramUninstaller
 {
     /// <summary>
-    /// A binding list that sorts in place. Subclasses supply the comparison for each property.
+    /// A binding list that sorts in place. Subclasses may supply the comparison for each property; by default
+    /// values compare as in OnComparison.
     /// </summary>
     public abstract class SortableBindingList<T> : BindingList<T> where T : class
     {
@@ -18,7 +19,11 @@ namespace ProgramUninstaller
         private bool _isSorted;
         private PropertyDescriptor _sortProperty;
 
-        protected abstract Comparison<T> GetComparer(PropertyDescriptor prop);            
+        protected virtual Comparison<T> GetComparer(PropertyDescriptor prop)
+        {
+            _sortProperty = prop;
+            return OnComparison;
+        }
 
         protected override bool SupportsSortingCore
         {

@@ -13,7 +13,7 @@ using ValsaTo.Core.Entities.RTC;
 using ValsaTo.Core.Forms.UserControls;
 using ValsaTo.Core.Forms.UserControls.DifferentView;
 using ValsaTo.Core.Generic;
-using ValsaTo.Core.Helper;
+using static ValsaTo.Core.Helper;
 using ValsaTo.Core.ProblemsMessaging;
 using ValsaTo.Core.Update;
 using ValsaTo.Core.Utils;

@@ -7,7 +7,7 @@ using System.Security;
 using System.Text.RegularExpressions;
 using ValsaTo.Core;
 using ValsaTo.Core.Enums;
-using Library.Forms;
+using ProgramUninstaller;
 using Microsoft.Win32;
 using VelroTro.Applications;
 using Environment = System.Environment;

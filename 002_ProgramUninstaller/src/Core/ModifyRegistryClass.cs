@@ -2,49 +2,11 @@ using System;
 using System.Security.Permissions;
 using BrowsersExtensions.Com;
 using Microsoft.Win32;
+using ValsaTo.Core.Enums;
+using ValsaTo.Core.RegistryBackup;
 
 namespace ProgramUninstaller.Core
 {
-    /// <summary>
-    /// AbortByUser means the elevation prompt was cancelled.
-    /// </summary>
-    public enum RegistryResult
-    {
-        True, False, AbortByUser
-    }
-    public enum RegistryKeySource
-    {
-        None, 
-
-        #region compression software Registry key
-        SevenZip, PkZip, WinAce, WinRar, WinZip,
-        #endregion
-
-        #region pdf softraware Registry key
-        FoxitReader,
-        #endregion
-
-        #region Microsoft Office Registry key
-        MicrosoftOfficeFrontPage, MicrosoftOfficeDocumentImaging, MicrosoftOfficePictureManager,
-        MicrosoftOfficePowerPoint, MicrosoftOfficeWord, MicrosoftOfficePublisher, MicrosoftOfficeAccess,
-        MicrosoftOfficeExcel, MicrosoftOfficeInfoPath, MicrosoftOfficeProject, 
-        #endregion
-
-        #region media software Registry key
-        UltraIso, KmPlayer, PlayerBase, 
-        #endregion
-
-        #region Windows Registry key
-        WindowsMsManagmentConsole, WindowsRegedit, WindowsRunList, 
-        #endregion
-
-        #region Common sections Registry key
-        ActiveXAndClass,  ApplicationPaths,  Applications, EmptyRegistryKeys, Fonts, 
-        HelpFiles,  Installer, MissingSharedDlls, MuiCache,  ObsoleteSoftware, 
-        RunAtStartup, SoundEvents, StartMenuOrdering,  TypeLibraries, UnusedFileExtensions, WindowsServices
-        #endregion
-    }
-
     /// <summary>
     /// Demands that calling code carries the strong-name identity with this public key.
     /// </summary>

@@ -1,3 +1,6 @@
+global using CleanState = ValsaTo.Core.CleaningState;
+global using CleanActions = ValsaTo.Core.CleaningState;
+
 namespace ValsaTo.Core
 {
     /// <summary>
@@ -7,7 +10,8 @@ namespace ValsaTo.Core
     public enum CleaningState
     {
         Clean,
-        Analyze
+        Analyze,
+        Fix = Clean, realClean = Clean, Analysing = Analyze
     }
     
     public enum CleaningTools
@@ -99,11 +103,15 @@ namespace ValsaTo.Core.Enums
         OtherError
     }
 
+    /// <summary>
+    /// AbortByUser means the elevation prompt was cancelled.
+    /// </summary>
     public enum RegistryResult
     {
         True,
         False,
-        AbortByUser
+        AbortByUser,
+        Ok = True, NoError = True
     }
 
     /// <summary>

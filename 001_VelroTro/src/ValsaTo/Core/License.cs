@@ -34,7 +34,7 @@ namespace ValsaTo.Core
       public string LicenseKey { get; set; }
       public string Email { get; set; }
 
-      private readonly Version _version = Assembly.GetExecutingAssembly().GetName().Version;
+      private readonly System.Version _version = Assembly.GetExecutingAssembly().GetName().Version;
 
       public bool IsId2
       {
@@ -132,7 +132,7 @@ namespace ValsaTo.Core
       ActivationInformation activationInformation = null;
       foreach (var file in new [] {LicensePath2, LicensePath1})
       {
-        activationInformation = Serializer.DeSerializeObject<ActivationInformation>(file);
+        activationInformation = Serializer.DeSerializeObject(file);
         activationInformationIsVerified = CheckActivationInformation(activationInformation);
         if (activationInformationIsVerified)
           break;
@@ -180,10 +180,10 @@ namespace ValsaTo.Core
 
     private static string ReadProductIDFromSettings()
     {
-      Settings.Default.Reload();
+      Properties.Settings.Default.Reload();
       try
       {
-        var value = Settings.Default[key_];
+        var value = Properties.Settings.Default[key_];
         if (value != null)
           return value.ToString();
       }
@@ -209,8 +209,8 @@ namespace ValsaTo.Core
 
     private static void WriteProductID2Settings(string productID)
     {
-      Settings.Default[key_] = productID;
-      Settings.Default.Save();
+      Properties.Settings.Default[key_] = productID;
+      Properties.Settings.Default.Save();
     }
 
     private static bool CheckActivationInformation(ActivationInformation activationInformation)

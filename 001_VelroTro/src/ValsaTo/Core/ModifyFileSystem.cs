@@ -2,8 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Security.Permissions;
-using ValsaTo.Core.Helper;
-using ValsaTo.Core.Stats;
+using static ValsaTo.Core.Helper;
+using static ValsaTo.Core.Stats;
 
 #pragma warning disable ERP003 // Value never used
 
@@ -419,7 +419,7 @@ namespace ValsaTo.Core
 			try
 			{
 				#pragma warning disable ERP020
-				if (hardDelete.Shred(filePath) == ShredderOfDataResult.Success)
+				if (hardDelete.Shred(filePath) == Enums.ShredderResult.Success)
 				{
 					#pragma warning restore ERP020
 					FilesWork.AddDeletedIfNew();

@@ -4,7 +4,7 @@ using System.Diagnostics;
 using System.Linq;
 using System.Timers;
 using System.Windows.Forms;
-using ValsaTo.Core.Stats;
+using static ValsaTo.Core.Stats;
 using VelroTro;
 using VelroTro.Applications;
 using Timer = System.Timers.Timer;
@@ -152,7 +152,7 @@ namespace ValsaTo.Core
                 }
                 if (UserWantsToCleanIt && !IsProcessExist)
                 {
-                    Stats.Stats.Start();
+                    Stats.Start();
                     // The flag is set before cleaning starts. If Clean throws, the application is
                     // still treated as cleaned and is not retried until the process runs again.
                     ApplicationAlreadyClean = true;
@@ -164,18 +164,18 @@ namespace ValsaTo.Core
                     {
                         Application.Clean();
                     }
-                    Stats.Stats.End();
+                    Stats.End();
                     // The placeholders are filled out of order: {0} is the time, {2} is the finish
                     // message, and {1} is the stats text with its newlines removed. For example,
                     // "05.03.2024 14:20 - Browser: 12 files deleted" followed by a newline.
                     FormMain.AddTextToRtc(
                         String.Format("{0} - {2}: {1}{3}", DateTime.Now.ToString("dd.MM.yyyy HH:mm"),
-                            !string.IsNullOrEmpty(Stats.Stats.FilesWork.MessageDeletedAndMarkedFiles)
-                                ? Stats.Stats.FilesWork.MessageDeletedAndMarkedFiles.Replace(Environment.NewLine, "")
-                                : Stats.Stats.FilesWork.MessageDeletedAndMarkedFiles, ClearFinishMessage,
+                            !string.IsNullOrEmpty(Stats.FilesWork.MessageDeletedAndMarkedFiles)
+                                ? Stats.FilesWork.MessageDeletedAndMarkedFiles.Replace(Environment.NewLine, "")
+                                : Stats.FilesWork.MessageDeletedAndMarkedFiles, ClearFinishMessage,
                             Environment.NewLine));
                     FormMain.NotifyMessage(ClearFinishMessage + Environment.NewLine +
-                                           Stats.Stats.FilesWork.MessageDeletedAndMarkedFiles);
+                                           Stats.FilesWork.MessageDeletedAndMarkedFiles);
                 }
             }
         }

@@ -5,7 +5,7 @@ using System.Reflection;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 
-using ValsaTo.Core.Helper;
+using static ValsaTo.Core.Helper;
 
 namespace ValsaTo.Core
 {
@@ -98,7 +98,7 @@ namespace ValsaTo.Core
 					return (type.Namespace == "System.Collections.Generic" || type.GetGenericTypeDefinition() == typeof(Nullable<>))
 						&& type.GetGenericArguments().All(IsAllowed);
 				return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(decimal)
-					|| type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid);
+					|| type == typeof(DateTime) || type == typeof(TimeSpan) || type == typeof(Guid) || type == typeof(System.Version);
 			}
 		}
 	}

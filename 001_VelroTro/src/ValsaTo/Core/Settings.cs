@@ -8,7 +8,7 @@ using System.Xml;
 using System.Xml.Linq;
 using ComponentFactory.Krypton.Toolkit;
 using ValsaTo.Core.Enums;
-using Helper;
+using static ValsaTo.Core.Helper;
 using Microsoft.Win32;
 using Application = System.Windows.Forms.Application;
 using CheckBox = System.Windows.Forms.CheckBox;
@@ -21,10 +21,10 @@ namespace ValsaTo.Core
         /// Both files live under AppData in a folder named after the product. Reading creates that
         /// folder when it is missing.
         /// </summary>
-        private static readonly string SettingsPath = Helper.Helper.AppData + "\\" + Application.ProductName +
+        private static readonly string SettingsPath = Helper.AppData + "\\" + Application.ProductName +
                                                       "\\settings.xml";
 
-        private static readonly string UserConfigPath = Helper.Helper.AppData + "\\" + Application.ProductName +
+        private static readonly string UserConfigPath = Helper.AppData + "\\" + Application.ProductName +
                                                         "\\user.config";
 
         private const string SubKeyRunPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using ValsaTo.Core.ProblemsMessaging;
-using SharedTypes;
 
 namespace ValsaTo.Core
 {

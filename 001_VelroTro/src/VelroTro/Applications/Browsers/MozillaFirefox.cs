@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BrowsersExtensions.Browsers;
 using ValsaTo.Core;
-using ValsaTo.Core.Helper;
+using static ValsaTo.Core.Helper;
 
 namespace VelroTro.Applications.Browsers
 {

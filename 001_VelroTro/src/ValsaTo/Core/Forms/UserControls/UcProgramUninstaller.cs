@@ -10,7 +10,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
     using ValsaTo.Core.Extensions;
 
-    using Helper;
+    using static ValsaTo.Core.Helper;
 
     using VelroTro;
 

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using ValsaTo.Helper;
+using static ValsaTo.Core.Helper;
 
 namespace ValsaTo.Core.Forms.UserControls
 {

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 using VelroTro.Applications.Windows;
-using Helper;
+using static ValsaTo.Core.Helper;
 using BrowsersExtensions;
 using log4net;
 using Microsoft.Win32;

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using ValsaTo.Core.Helper;
+using static ValsaTo.Core.Helper;
 using ValsaTo.Core.Properties;
-using Stats;
+using static ValsaTo.Core.Stats;
 
 namespace ValsaTo.Core.Forms.UserControls.DifferentView
 {

@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Windows.Forms;
-using ValsaTo.Core.Helper;
-using Stats;
+using static ValsaTo.Core.Helper;
+using static ValsaTo.Core.Stats;
 
 namespace ValsaTo.Core.Forms.UserControls.DifferentView
 {
