@@ -719,8 +719,18 @@ namespace ValsaTo.Core
             // not told apart.
             var modifey = false;
 
-            foreach (RegistryAccessRule rule in
-                key.GetAccessControl(AccessControlSections.Access).GetAccessRules(true, true, typeof(NTAccount)))
+            AuthorizationRuleCollection rules;
+            try
+            {
+                rules = key.GetAccessControl(AccessControlSections.Access).GetAccessRules(true, true, typeof(NTAccount));
+            }
+            catch (PlatformNotSupportedException)
+            {
+                // Mono's file-backed registry has no access rules: an opened key is as modifiable as its file.
+                return true;
+            }
+
+            foreach (RegistryAccessRule rule in rules)
             {
                 if (rule.RegistryRights.HasFlag(RegistryRights.Delete) &&
                     !rule.IdentityReference.Value.Contains(@"TrustedInstaller"))
