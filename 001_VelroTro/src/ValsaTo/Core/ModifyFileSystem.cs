@@ -419,7 +419,8 @@ namespace ValsaTo.Core
 			try
 			{
 				#pragma warning disable ERP020
-				if (hardDelete.Shred(filePath) == Enums.ShredderResult.Success)
+				// An analysis only lists the file: DeleteOrMarkFile deletes nothing then.
+				if (VelroTro.Modify.CleanState == CleanActions.Clean && hardDelete.Shred(filePath) == Enums.ShredderResult.Success)
 				{
 					#pragma warning restore ERP020
 					FilesWork.AddDeletedIfNew();
