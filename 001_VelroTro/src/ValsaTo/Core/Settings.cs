@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -313,10 +314,7 @@ namespace ValsaTo.Core
                                     if (chb5 != null)
                                     {
                                         textWriter.WriteStartElement(chb5.Name);
-                                        // The date is written as "dd.MM.yyyy HH:mm", but
-                                        // ReadSettingsXMLFile parses it with culture-dependent
-                                        // TryParse.
-                                        textWriter.WriteString(chb5.Value.ToString(DateTimeFormat));
+                                        textWriter.WriteString(chb5.Value.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
                                         textWriter.WriteEndElement();
                                     }
                                     else
@@ -538,7 +536,7 @@ namespace ValsaTo.Core
                                             textReader.Read();
 
                                             DateTime result;
-                                            if (DateTime.TryParse(textReader.Value, out result))
+                                            if (DateTime.TryParseExact(textReader.Value, DateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                                             {
                                                 chb5.Value = result;
                                             }

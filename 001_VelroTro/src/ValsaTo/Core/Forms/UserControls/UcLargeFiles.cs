@@ -75,19 +75,18 @@ namespace ValsaTo.Core.Forms.UserControls
 		private void btnDelete_Click(object sender, EventArgs e)
 		{
 			dgvLargeFiles.EndEdit();
-			var chosen = _files.Where(f => f.Checked).ToList();
-			if (chosen.Count == 0 ||
-				FormMessage.Show("Delete the " + chosen.Count + " checked files?", "ValsaTo", MessageBoxButtons.YesNo, "Cancel") != DialogResult.Yes)
-				return;
-			DeleteFiles(chosen);
+			int count = _files.Count(f => f.Checked);
+			if (count > 0 && FormMessage.Show("Delete the " + count + " checked files?", "ValsaTo", MessageBoxButtons.YesNo, "Cancel") == DialogResult.Yes)
+				DeleteCheckedFiles();
 		}
 
 		/// <summary>
 		/// Deletes through ModifyFileSystem (shredding if the settings ask so), which deletes only
 		/// in the Clean state. The list drops its filter on any change, so the view shows all too.
 		/// </summary>
-		private void DeleteFiles(List<LargeFilesListItem> chosen)
+		private void DeleteCheckedFiles()
 		{
+			var chosen = _files.Where(f => f.Checked).ToList();
 			RunTask(() =>
 			{
 				var cached = Modify.CleanState;

@@ -234,8 +234,11 @@ namespace ValsaTo.Core.Forms.UserControls
 			this.Name = "UcSettings";
 			this.Size = new Size(770, 370);
 			this.gbGeneral.ResumeLayout(false);
+			this.gbGeneral.PerformLayout();
 			this.gbShredder.ResumeLayout(false);
+			this.gbShredder.PerformLayout();
 			this.gbScheduler.ResumeLayout(false);
+			this.gbScheduler.PerformLayout();
 			this.panelButtons.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}

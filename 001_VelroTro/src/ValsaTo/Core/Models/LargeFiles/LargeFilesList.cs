@@ -71,7 +71,7 @@ namespace ValsaTo.Core.Models.LargeFiles
                 if (base.IsSortedCore)
                     base.ApplySortCore(base.SortPropertyCore, base.SortDirectionCore);
 
-                this.RaiseListChangedEvents = false;
+                this.RaiseListChangedEvents = true;
                 // A single Reset makes bound views reload. It calls base.OnListChanged so it does
                 // not re-enter the override below.
                 base.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
