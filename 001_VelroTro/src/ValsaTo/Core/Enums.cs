@@ -1,5 +1,6 @@
 global using CleanState = ValsaTo.Core.CleaningState;
 global using CleanActions = ValsaTo.Core.CleaningState;
+global using RegistryBackup = ValsaTo.Core.RegistryBackup;
 
 namespace ValsaTo.Core
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using log4net;
+using log4net.Core;
 
 namespace VelroTro.Logger
 {
