@@ -46,6 +46,7 @@ namespace ValsaTo.Core.Forms.UserControls
 			this.dgvBackups.AllowUserToDeleteRows = false;
 			this.dgvBackups.AllowUserToResizeRows = false;
 			this.dgvBackups.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.Fill;
+			this.dgvBackups.BackgroundColor = SystemColors.Window;
 			this.dgvBackups.Dock = DockStyle.Fill;
 			this.dgvBackups.Location = new Point(0, 0);
 			this.dgvBackups.Name = "dgvBackups";
