@@ -161,7 +161,15 @@ namespace ProgramUninstaller
                 int size = 512;
                 var outBuff = new StringBuilder(size);
 
-                MsiGetProductInfo(guid, "InstallLocation", outBuff, ref size);
+                try
+                {
+                    MsiGetProductInfo(guid, "InstallLocation", outBuff, ref size);
+                }
+                catch (DllNotFoundException)
+                {
+                    // Without Windows Installer (Mono has no msi.dll) no install location is known.
+                    size = 0;
+                }
 
 
                 if (size > 0)

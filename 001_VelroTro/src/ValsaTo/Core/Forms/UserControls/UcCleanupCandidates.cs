@@ -11,7 +11,7 @@ using ValsaTo.Core.RegistryBackup;
 using Microsoft.Win32;
 using ProgramUninstaller.Core;
 using ProgramUninstaller.Core.Converters;
-using ProgramUninstaller.Core.CleanupResult;
+using static ProgramUninstaller.Core.CleanupResult;
 using Shell32;
 using File = System.IO.File;
 
@@ -181,7 +181,7 @@ namespace ValsaTo.Core.Forms.UserControls
                     {
                         var subKeyName = parentPath.Replace(basekey + @"\", string.Empty);
                         var name = Path.GetFileName(path);
-                        var regResult = ModifyRegistry.DeleteKey(basekey, subKeyName + @"\" + name, name, RegistryKeySource.None, false);
+                        var regResult = ProgramUninstaller.Core.ModifyRegistry.DeleteKey(basekey, subKeyName + @"\" + name, name, RegistryKeySource.None, false);
                         
                         // Only the exact strings "Deleted" and "Error" are counted by
                         // GenerateTextForReport. Any other wording drops the row out of both
@@ -189,7 +189,7 @@ namespace ValsaTo.Core.Forms.UserControls
                         Results.Add(new CleanupResultInfo
                         {
                             Path = path,
-                            Result = regResult == RegistryResult.Ok ? "Deleted" : "Error",
+                            Result = regResult == RegistryResult.True ? "Deleted" : "Error",
                             Type = "Registry"
                         });
                     }
@@ -289,7 +289,7 @@ namespace ValsaTo.Core.Forms.UserControls
             // Dictionary keys are the paths shown to the user. Only registry items carry a
             // BaseKey, which CleanRegistry needs to split the path.
             var rg = cleanupObjects.Where(x =>
-                    x.Value.CleanupObjectType == CleanupObjectType.RegistryKey).Select(x => new RegistryBindItem
+                    x.Value.CleanupObjectType == CleanupObjectType.Registry).Select(x => new RegistryBindItem
                     {
                         Name = x.Key,
                         Type = "Registry",

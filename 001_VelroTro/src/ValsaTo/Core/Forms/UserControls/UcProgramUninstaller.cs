@@ -10,7 +10,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
     using ValsaTo.Core.Extensions;
 
-    using Helper;
+    using static ValsaTo.Core.Helper;
 
     using VelroTro;
 
@@ -391,9 +391,9 @@ namespace ValsaTo.Core.Forms.UserControls
             var program = this.dgvPrograms.SelectedRows[0].DataBoundItem as InstalledProgram;
             if (program != null)
             {
-                // Any result other than NoError shows the message and leaves the grid as it is.
+                // Any result other than True shows the message and leaves the grid as it is.
                 // Only a successful removal reloads the list.
-                if (!ProgramUninstaller.RemoveProgramFromList(program).Equals(RegistryResult.NoError))
+                if (!ProgramUninstaller.RemoveProgramFromList(program).Equals(RegistryResult.True))
                 {
                     FormMessage.Show("There was an error while removing program from list", "ValsaTo", MessageBoxButtons.OK, "Cancel");
                     return;
