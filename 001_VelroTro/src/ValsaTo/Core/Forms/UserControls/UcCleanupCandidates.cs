@@ -174,13 +174,13 @@ namespace ValsaTo.Core.Forms.UserControls
                     // Worked example: path "X\Software\Vendor\App" with basekey "X" gives
                     // parentPath "X\Software\Vendor", subKeyName "Software\Vendor" and name "App",
                     // so the key passed is "Software\Vendor\App".
-                    var parentPath = Path.GetDirectoryName(path);
+                    var parentPath = path.Contains(@"\") ? path.Substring(0, path.LastIndexOf('\\')) : null;
                     // A path with no parent part gives null here, and then no delete is tried and
                     // no result row is added.
                     if (parentPath != null)
                     {
                         var subKeyName = parentPath.Replace(basekey + @"\", string.Empty);
-                        var name = Path.GetFileName(path);
+                        var name = path.Substring(path.LastIndexOf('\\') + 1);
                         var regResult = ProgramUninstaller.Core.ModifyRegistry.DeleteKey(basekey, subKeyName + @"\" + name, name, RegistryKeySource.None, false);
                         
                         // Only the exact strings "Deleted" and "Error" are counted by

@@ -316,11 +316,11 @@ namespace ValsaTo.Core.Forms.UserControls
                                 x, 
                                 new CleanupResult.CleanupObject
                                     {
-                                        CleanupObjectType = CleanupResult.CleanupObjectType.File, 
+                                        CleanupObjectType = CleanupResult.CleanupObjectType.Directory, 
                                         IsCleanupSuccessfull = false
                                     });
                         // When a directory is already a key, the entry the helper created for it
-                        // is kept. The File-typed placeholder is dropped, so there are no
+                        // is kept. The new placeholder is dropped, so there are no
                         // duplicate keys.
                         if (!programObjects.ContainsKey(item.Key))
                         {
@@ -393,7 +393,7 @@ namespace ValsaTo.Core.Forms.UserControls
             {
                 // Any result other than True shows the message and leaves the grid as it is.
                 // Only a successful removal reloads the list.
-                if (!ProgramUninstaller.RemoveProgramFromList(program).Equals(RegistryResult.True))
+                if (!ProgramUninstaller.RemoveProgramFromList(program).Equals(Enums.RegistryResult.True))
                 {
                     FormMessage.Show("There was an error while removing program from list", "ValsaTo", MessageBoxButtons.OK, "Cancel");
                     return;
