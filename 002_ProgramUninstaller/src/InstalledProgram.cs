@@ -10,7 +10,7 @@ namespace ProgramUninstaller
     /// </summary>
     public class InstalledProgram
     {
-        public Image Icon { get; set; }
+        public Bitmap Icon { get; set; }
 
         public string Name { get; set; }
 

@@ -15,7 +15,7 @@ namespace ProgramUninstaller
     {
         private const string UninstallKey = @"Software\Microsoft\Windows\CurrentVersion\Uninstall";
 
-        private static readonly Image BlankIcon = new Bitmap(16, 16);
+        private static readonly Bitmap BlankIcon = new Bitmap(16, 16);
 
         /// <summary>
         /// Reports progress in steps that add up to exactly 100: 30 for each Uninstall key and 10
@@ -98,7 +98,7 @@ namespace ProgramUninstaller
         /// DisplayIcon names a file, optionally followed by ",index"; without a readable one the
         /// icon is blank.
         /// </summary>
-        private static Image GetIcon(string displayIcon)
+        private static Bitmap GetIcon(string displayIcon)
         {
             var file = displayIcon?.Split(',')[0].Trim('"');
             try
