@@ -360,6 +360,8 @@ namespace ValsaTo.Core.Forms.UserControls
         private void DeleteShortcutsFromSpecialFolder(Environment.SpecialFolder specialFodler, string targetInstalllationDirectory)
         {
             var desktopFiles = new DirectoryInfo(Environment.GetFolderPath(specialFodler));
+            // Mono names these folders even where the desktop has none.
+            if (!desktopFiles.Exists) return;
             foreach (var finfo in desktopFiles.GetFiles("*.lnk"))
             {
                 DeleteShortcutWithValidTarget(finfo.FullName, targetInstalllationDirectory);
