@@ -6,8 +6,8 @@ using System.Windows.Forms;
 using BrowsersExtensions;
 using BrowsersExtensions.Browsers;
 using ValsaTo.Core;
-using ValsaTo.Core.Helper;
-using ValsaTo.Core.Stats;
+using static ValsaTo.Core.Helper;
+using static ValsaTo.Core.Stats;
 
 namespace VelroTro.Applications.Browsers
 {

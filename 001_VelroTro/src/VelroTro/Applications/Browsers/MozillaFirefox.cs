@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BrowsersExtensions.Browsers;
 using ValsaTo.Core;
-using ValsaTo.Core.Helper;
+using static ValsaTo.Core.Helper;
 
 namespace VelroTro.Applications.Browsers
 {
@@ -136,6 +136,16 @@ namespace VelroTro.Applications.Browsers
                         ModifyFileSystem.DeleteFile(profilePath + "cookies.sqlite-journal");
                         // Cancel is checked after every category, so a cancelled run can leave a
                         // profile partly cleaned.
+                        if (isLast)
+                            MakeStep(1);
+                        if (Cancel())
+                            return;
+                    }
+
+                    // Delete the cache, which is kept in the local profile folder of the same name.
+                    if (offlineWebsiteData)
+                    {
+                        ModifyFileSystem.ClearDirectory(Helper.LocalAppData + @"\Mozilla\Firefox\Profiles\" + dir.Name + @"\cache2", true, true);
                         if (isLast)
                             MakeStep(1);
                         if (Cancel())

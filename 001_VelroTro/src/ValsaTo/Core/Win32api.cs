@@ -1,0 +1,50 @@
+using System;
+using System.Drawing;
+using System.Runtime.InteropServices;
+
+namespace ValsaTo.Core
+{
+    /// <summary>
+    /// URL and file time helpers for the Internet Explorer history, and the shell's file
+    /// information (Windows only) for the shredder's list.
+    /// </summary>
+    public static class Win32api
+    {
+        public enum shlwapi_URL : uint
+        {
+            URL_UNESCAPE = 0x10000000
+        }
+
+        /// <summary>
+        /// With URL_UNESCAPE, the %XX escapes of the URL are decoded.
+        /// </summary>
+        public static string CannonializeURL(string pszUrl, shlwapi_URL dwFlags) =>
+            (dwFlags & shlwapi_URL.URL_UNESCAPE) != 0 ? Uri.UnescapeDataString(pszUrl) : pszUrl;
+
+        /// <summary>
+        /// The FILETIME as a UTC time.
+        /// </summary>
+        public static DateTime FileTimeToDateTime(System.Runtime.InteropServices.ComTypes.FILETIME filetime) =>
+            DateTime.FromFileTimeUtc(((long)filetime.dwHighDateTime << 32) | (uint)filetime.dwLowDateTime);
+
+        [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
+        public static extern IntPtr SHGetFileInfoW(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags);
+
+        [DllImport("user32.dll")]
+        private static extern bool DestroyIcon(IntPtr hIcon);
+
+        /// <summary>
+        /// The shell's small icon for a file or folder, or null when it has none.
+        /// </summary>
+        public static Icon GetSystemIconSmall(string path)
+        {
+            var info = new SHFILEINFO();
+            // SHGFI_ICON | SHGFI_SMALLICON
+            SHGetFileInfoW(path, 0, ref info, (uint)Marshal.SizeOf(info), 0x100 | 0x1);
+            if (info.hIcon == IntPtr.Zero) return null;
+            var icon = (Icon)Icon.FromHandle(info.hIcon).Clone();
+            DestroyIcon(info.hIcon);
+            return icon;
+        }
+    }
+}
