@@ -28,7 +28,8 @@ namespace ValsaTo.Core
 
             try
             {
-                var builder = new SqliteConnectionStringBuilder { DataSource = path, Mode = SqliteOpenMode.ReadWrite, Pooling = false };
+                // SQLite opens the file itself, past Mono's mapping of Windows paths.
+                var builder = new SqliteConnectionStringBuilder { DataSource = path.Replace('\\', Path.DirectorySeparatorChar), Mode = SqliteOpenMode.ReadWrite, Pooling = false };
                 using (var connection = new SqliteConnection(builder.ToString()))
                 using (var command = connection.CreateCommand())
                 {
