@@ -9,6 +9,8 @@ using Xunit;
 
 namespace VelroTro.Tests
 {
+	// Modify.CleanState and Stats are process-wide.
+	[Collection("Modify.CleanState")]
 	public class BrowserCleanersTests
 	{
 		/// <summary>
