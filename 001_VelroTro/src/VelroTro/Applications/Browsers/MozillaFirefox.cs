@@ -142,6 +142,16 @@ namespace VelroTro.Applications.Browsers
                             return;
                     }
 
+                    // Delete the cache, which is kept in the local profile folder of the same name.
+                    if (offlineWebsiteData)
+                    {
+                        ModifyFileSystem.ClearDirectory(Helper.LocalAppData + @"\Mozilla\Firefox\Profiles\" + dir.Name + @"\cache2", true, true);
+                        if (isLast)
+                            MakeStep(1);
+                        if (Cancel())
+                            return;
+                    }
+
                     // Delete browser history.
                     if (browsingHistory)
                     {

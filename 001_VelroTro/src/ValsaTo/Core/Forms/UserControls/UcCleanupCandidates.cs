@@ -11,7 +11,7 @@ using ValsaTo.Core.RegistryBackup;
 using Microsoft.Win32;
 using ProgramUninstaller.Core;
 using ProgramUninstaller.Core.Converters;
-using ProgramUninstaller.Core.CleanupResult;
+using static ProgramUninstaller.Core.CleanupResult;
 using Shell32;
 using File = System.IO.File;
 
@@ -174,14 +174,14 @@ namespace ValsaTo.Core.Forms.UserControls
                     // Worked example: path "X\Software\Vendor\App" with basekey "X" gives
                     // parentPath "X\Software\Vendor", subKeyName "Software\Vendor" and name "App",
                     // so the key passed is "Software\Vendor\App".
-                    var parentPath = Path.GetDirectoryName(path);
+                    var parentPath = path.Contains(@"\") ? path.Substring(0, path.LastIndexOf('\\')) : null;
                     // A path with no parent part gives null here, and then no delete is tried and
                     // no result row is added.
                     if (parentPath != null)
                     {
                         var subKeyName = parentPath.Replace(basekey + @"\", string.Empty);
-                        var name = Path.GetFileName(path);
-                        var regResult = ModifyRegistry.DeleteKey(basekey, subKeyName + @"\" + name, name, RegistryKeySource.None, false);
+                        var name = path.Substring(path.LastIndexOf('\\') + 1);
+                        var regResult = ProgramUninstaller.Core.ModifyRegistry.DeleteKey(basekey, subKeyName + @"\" + name, name, RegistryKeySource.None, false);
                         
                         // Only the exact strings "Deleted" and "Error" are counted by
                         // GenerateTextForReport. Any other wording drops the row out of both
@@ -189,7 +189,7 @@ namespace ValsaTo.Core.Forms.UserControls
                         Results.Add(new CleanupResultInfo
                         {
                             Path = path,
-                            Result = regResult == RegistryResult.Ok ? "Deleted" : "Error",
+                            Result = regResult == RegistryResult.True ? "Deleted" : "Error",
                             Type = "Registry"
                         });
                     }
@@ -289,7 +289,7 @@ namespace ValsaTo.Core.Forms.UserControls
             // Dictionary keys are the paths shown to the user. Only registry items carry a
             // BaseKey, which CleanRegistry needs to split the path.
             var rg = cleanupObjects.Where(x =>
-                    x.Value.CleanupObjectType == CleanupObjectType.RegistryKey).Select(x => new RegistryBindItem
+                    x.Value.CleanupObjectType == CleanupObjectType.Registry).Select(x => new RegistryBindItem
                     {
                         Name = x.Key,
                         Type = "Registry",
@@ -360,6 +360,8 @@ namespace ValsaTo.Core.Forms.UserControls
         private void DeleteShortcutsFromSpecialFolder(Environment.SpecialFolder specialFodler, string targetInstalllationDirectory)
         {
             var desktopFiles = new DirectoryInfo(Environment.GetFolderPath(specialFodler));
+            // Mono names these folders even where the desktop has none.
+            if (!desktopFiles.Exists) return;
             foreach (var finfo in desktopFiles.GetFiles("*.lnk"))
             {
                 DeleteShortcutWithValidTarget(finfo.FullName, targetInstalllationDirectory);

@@ -316,11 +316,11 @@ namespace ValsaTo.Core.Forms.UserControls
                                 x, 
                                 new CleanupResult.CleanupObject
                                     {
-                                        CleanupObjectType = CleanupResult.CleanupObjectType.File, 
+                                        CleanupObjectType = CleanupResult.CleanupObjectType.Directory, 
                                         IsCleanupSuccessfull = false
                                     });
                         // When a directory is already a key, the entry the helper created for it
-                        // is kept. The File-typed placeholder is dropped, so there are no
+                        // is kept. The new placeholder is dropped, so there are no
                         // duplicate keys.
                         if (!programObjects.ContainsKey(item.Key))
                         {
@@ -391,9 +391,9 @@ namespace ValsaTo.Core.Forms.UserControls
             var program = this.dgvPrograms.SelectedRows[0].DataBoundItem as InstalledProgram;
             if (program != null)
             {
-                // Any result other than NoError shows the message and leaves the grid as it is.
+                // Any result other than True shows the message and leaves the grid as it is.
                 // Only a successful removal reloads the list.
-                if (!ProgramUninstaller.RemoveProgramFromList(program).Equals(RegistryResult.NoError))
+                if (!ProgramUninstaller.RemoveProgramFromList(program).Equals(Enums.RegistryResult.True))
                 {
                     FormMessage.Show("There was an error while removing program from list", "ValsaTo", MessageBoxButtons.OK, "Cancel");
                     return;
