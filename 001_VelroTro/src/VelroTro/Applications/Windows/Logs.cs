@@ -12,7 +12,7 @@ namespace VelroTro.Applications.Windows
         {
             try
             {
-                foreach (var folder in new[] { @"\", @"\Debug\", @"\Logs\CBS\", @"\Panther\" })
+                foreach (var folder in new[] { "", @"\Debug", @"\Logs\CBS", @"\Panther" })
                 {
                     ModifyFileSystem.DeleteFilesInDirectory(Helper.WindowsDirectory + folder, ".log");
                 }

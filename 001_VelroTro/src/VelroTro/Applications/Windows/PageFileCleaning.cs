@@ -11,10 +11,10 @@ namespace VelroTro.Applications.Windows
         private const string ValueName = "ClearPageFileAtShutdown";
         private const string KeyPath = @"SYSTEM\CurrentControlSet\Control\Session Manager\Memory Management";
 
-        /// <summary> True when the page file is cleared at shutdown (the value is 1). </summary>
+        /// <summary> True when the page file is cleared at shutdown (the DWord is 1). </summary>
         public static bool On
         {
-            get { return "1" == ValsaTo.Core.ModifyRegistry.Read(Registry.LocalMachine, KeyPath, ValueName); }
+            get { return Equals(1, Registry.GetValue(Registry.LocalMachine.Name + @"\" + KeyPath, ValueName, 0)); }
         }
 
         /// <summary>
