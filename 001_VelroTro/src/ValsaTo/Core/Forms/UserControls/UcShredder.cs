@@ -14,7 +14,7 @@ using ValsaTo.Core.Enums;
 using ValsaTo.Core.ExpTreeLib;
 using ValsaTo.Core.ExpTreeLib.Interop;
 using VelroTro;
-using Stats.FilesWork;
+using static ValsaTo.Core.Stats.FilesWork;
 using ComponentFactory.Krypton.Toolkit;
 using ProgramUninstaller;
 using SearchOption = System.IO.SearchOption;
