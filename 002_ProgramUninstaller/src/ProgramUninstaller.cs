@@ -10,6 +10,7 @@ using System.Text;
 using BrowsersExtensions.Com;
 using Microsoft.Win32;
 using ProgramUninstaller.Core;
+using ValsaTo.Core.Enums;
 using CleanupObject = ProgramUninstaller.Core.CleanupResult.CleanupObject;
 using CleanupObjectType = ProgramUninstaller.Core.CleanupResult.CleanupObjectType;
 
@@ -161,7 +162,15 @@ namespace ProgramUninstaller
                 int size = 512;
                 var outBuff = new StringBuilder(size);
 
-                MsiGetProductInfo(guid, "InstallLocation", outBuff, ref size);
+                try
+                {
+                    MsiGetProductInfo(guid, "InstallLocation", outBuff, ref size);
+                }
+                catch (DllNotFoundException)
+                {
+                    // Without Windows Installer (Mono has no msi.dll) no install location is known.
+                    size = 0;
+                }
 
 
                 if (size > 0)

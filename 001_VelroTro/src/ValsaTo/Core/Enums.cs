@@ -1,3 +1,7 @@
+global using CleanState = ValsaTo.Core.CleaningState;
+global using CleanActions = ValsaTo.Core.CleaningState;
+global using RegistryBackup = ValsaTo.Core.RegistryBackup;
+
 namespace ValsaTo.Core
 {
     /// <summary>
@@ -7,7 +11,8 @@ namespace ValsaTo.Core
     public enum CleaningState
     {
         Clean,
-        Analyze
+        Analyze,
+        Fix = Clean, realClean = Clean, Analysing = Analyze
     }
     
     public enum CleaningTools
@@ -99,11 +104,15 @@ namespace ValsaTo.Core.Enums
         OtherError
     }
 
+    /// <summary>
+    /// AbortByUser means the elevation prompt was cancelled.
+    /// </summary>
     public enum RegistryResult
     {
         True,
         False,
-        AbortByUser
+        AbortByUser,
+        Ok = True, NoError = True
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -8,7 +9,7 @@ using System.Xml;
 using System.Xml.Linq;
 using ComponentFactory.Krypton.Toolkit;
 using ValsaTo.Core.Enums;
-using Helper;
+using static ValsaTo.Core.Helper;
 using Microsoft.Win32;
 using Application = System.Windows.Forms.Application;
 using CheckBox = System.Windows.Forms.CheckBox;
@@ -21,10 +22,10 @@ namespace ValsaTo.Core
         /// Both files live under AppData in a folder named after the product. Reading creates that
         /// folder when it is missing.
         /// </summary>
-        private static readonly string SettingsPath = Helper.Helper.AppData + "\\" + Application.ProductName +
+        private static readonly string SettingsPath = Helper.AppData + "\\" + Application.ProductName +
                                                       "\\settings.xml";
 
-        private static readonly string UserConfigPath = Helper.Helper.AppData + "\\" + Application.ProductName +
+        private static readonly string UserConfigPath = Helper.AppData + "\\" + Application.ProductName +
                                                         "\\user.config";
 
         private const string SubKeyRunPath = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Run";
@@ -313,10 +314,7 @@ namespace ValsaTo.Core
                                     if (chb5 != null)
                                     {
                                         textWriter.WriteStartElement(chb5.Name);
-                                        // The date is written as "dd.MM.yyyy HH:mm", but
-                                        // ReadSettingsXMLFile parses it with culture-dependent
-                                        // TryParse.
-                                        textWriter.WriteString(chb5.Value.ToString(DateTimeFormat));
+                                        textWriter.WriteString(chb5.Value.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
                                         textWriter.WriteEndElement();
                                     }
                                     else
@@ -538,7 +536,7 @@ namespace ValsaTo.Core
                                             textReader.Read();
 
                                             DateTime result;
-                                            if (DateTime.TryParse(textReader.Value, out result))
+                                            if (DateTime.TryParseExact(textReader.Value, DateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                                             {
                                                 chb5.Value = result;
                                             }
