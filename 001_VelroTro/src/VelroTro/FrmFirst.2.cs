@@ -12,17 +12,9 @@ using System.Security.Permissions;
 using BrowsersExtensions;
 using ComponentFactory.Krypton.Toolkit;
 using ValsaTo.Core;
-using ValsaTo.Core.Cleaners.InternetCleaner;
-using ValsaTo.Core.Cleaners.LargeFiles;
-using ValsaTo.Core.Controls;
-using ValsaTo.Core.Cookies;
 using ValsaTo.Core.Forms.UserControls;
 using ValsaTo.Core.Forms.UserControls.DifferentView;
 using ValsaTo.Core.ProblemsMessaging;
-using ValsaTo.Core.RegistryExtension;
-using ValsaTo.Core.Software;
-using ValsaTo.Core.Updates;
-using ProgramInstalledChecker;
 using ProgramUninstaller;
 using Log = ValsaTo.Core.Helper.Log;
 

@@ -15,6 +15,7 @@ namespace VelroTro
     using System.Linq;
     using System.Windows.Forms;
     using FCBrowsers = VelroTro.Applications.Browsers;
+    using Settings = ValsaTo.Core.Settings;
 
     public partial class FrmFirst : KryptonForm
     {
@@ -551,7 +552,7 @@ namespace VelroTro
             // read error resets the defaults without overwriting the file.
             ReadSettingsXMLFileResult result = Settings.ReadSettingsXMLFile(Controls);
 
-            if (result == ReadSettingsXMLFileResult.Ok)
+            if (result == ReadSettingsXMLFileResult.Success)
             {
                 Settings.SetStartupOptions(ucSettings.StartOnStartup);
             }

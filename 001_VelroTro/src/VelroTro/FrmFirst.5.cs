@@ -10,20 +10,13 @@ using BrowsersExtensions;
 using ComponentFactory.Krypton.Toolkit;
 using ValsaTo;
 using ValsaTo.Core;
-using ValsaTo.Helpers;
 using VelroTro.Applications;
 using VelroTro.Applications.Browsers;
 using VelroTro.Applications.Windows;
-using VelroTro.Helpers;
 using VelroTro.Properties;
-using VelroTro.UserControls;
-using VelroTro.UserControls.ToolForms;
-using RegistryCleaner;
-using Shredder;
 using Timer = System.Threading.Timer;
-using ValsaTo.Core.Objects.Models;
+using DifferentView = ValsaTo.Core.Forms.UserControls.DifferentView;
 using ValsaTo.Core.Forms.UserControls;
-using VelroTro.Core;
 
 namespace VelroTro {
 	public partial class FrmFirst : KryptonForm {

@@ -128,8 +128,7 @@ namespace VelroTro
 			}
 		}
 		
-		public delegate void DelegateRegistryCleaner(RegistryCleaner.RegistryCleanerSettings settings);
+		public delegate void DelegateRegistryCleaner(ValsaTo.Core.RegistryCleaner.RegistryCleanerSettings settings);
 
-		private delegate void SetTextCallback(string text);
 	}
 }

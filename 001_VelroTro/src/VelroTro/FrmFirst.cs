@@ -8,16 +8,10 @@ using System.Security.Principal;
 using System.Windows.Forms;
 using ComponentFactory.Krypton.Toolkit;
 using ValsaTo.Core;
-using ValsaTo.Core.Entities;
-using ValsaTo.Core.Entities.RTC;
 using ValsaTo.Core.Forms.UserControls;
 using ValsaTo.Core.Forms.UserControls.DifferentView;
-using ValsaTo.Core.Generic;
 using static ValsaTo.Core.Helper;
 using ValsaTo.Core.ProblemsMessaging;
-using ValsaTo.Core.Update;
-using ValsaTo.Core.Utils;
-using ValsaTo.Core.Utils.Xml;
 using System.Windows.Forms.DataVisualization.Charting;
 
 namespace VelroTro
@@ -190,7 +184,7 @@ namespace VelroTro
         /// <summary>
         /// Конструктор 
         /// </summary>
-        protected FrmFirst()
+        public FrmFirst()
         {
             // In the designer only the controls are built; no configuration, event wiring or
             // scheduler start happens.

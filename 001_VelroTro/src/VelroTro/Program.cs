@@ -3,15 +3,28 @@ using System.Management;
 using System.Windows.Forms;
 using ValsaTo;
 using ValsaTo.Core;
-using ValsaTo.Core.Analytics.AtroInstaller;
-using ValsaTo.Core.BrowsersCleaner;
 using ValsaTo.Core.Forms;
-using ValsaTo.Core.VelroTro;
-using ValsaTo.Core.Services;
-using ValsaTo.Core.Services.Tasks;
 
 namespace VelroTro
 {
+	static class Program
+	{
+		/// <summary>
+		/// The start. The task scheduler's "sc" argument (WindowsSchedulerWrapper) starts the same window.
+		/// </summary>
+		[STAThread]
+		static void Main(string[] args)
+		{
+			Application.EnableVisualStyles();
+			Application.SetCompatibleTextRenderingDefault(false);
+			License.CheckActivationInformationFromHDD();
+			SplashScreen.ShowSplashScreen();
+			var form = new FrmFirst();
+			form.Shown += (sender, e) => SplashScreen.Close();
+			Application.Run(form);
+		}
+	}
+
 	/// <summary>
 	/// Dialog shown to unlicensed users, offering purchase or a return to the free version.
 	/// </summary>

@@ -25,7 +25,8 @@ namespace ValsaTo.Core
         public static string LocalLow => Path.Combine(UserProfile, "AppData", "LocalLow");
         public static string ProgramData => Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
         public static string MyDocuments => Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-        public static string WindowsDirectory => Environment.GetFolderPath(Environment.SpecialFolder.Windows);
+        // Mono has no Windows folder (an empty path): the root of the user's drive stands for it.
+        public static string WindowsDirectory => Environment.GetFolderPath(Environment.SpecialFolder.Windows) is var folder && folder.Length > 0 ? folder : Path.GetPathRoot(AppData);
         public static string SystemRoot => WindowsDirectory;
         public static string InternetHistory => Environment.GetFolderPath(Environment.SpecialFolder.History);
 
