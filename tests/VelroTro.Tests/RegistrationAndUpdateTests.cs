@@ -62,5 +62,19 @@ namespace VelroTro.Tests
 			Assert.Contains("refused", result.Item2);
 			Assert.False(License.IsActivated);
 		}
+
+		[Fact]
+		public void TheUpdateCheckOffersANewerServerVersionOnlyAndStaysQuietOffline()
+		{
+			var versions = Path.Combine(_server.Files, "versions.txt");
+			var update = new FormUpdate(null);
+
+			File.WriteAllText(versions, "Version: 4.7.1.0\nUrl: http://updates.example/files/valsato_setup.exe\n");
+			Assert.True(update.CheckVersions());
+			File.WriteAllText(versions, "Version: " + Helper.CurrentAssemblyVersion + "\nUrl: http://updates.example/files/valsato_setup.exe\n");
+			Assert.False(update.CheckVersions());
+			File.Delete(versions);
+			Assert.False(new FormUpdate(null).CheckVersions());
+		}
 	}
 }
