@@ -501,7 +501,8 @@ namespace VelroTro
                 // the path was stored.
                 var pathValue = path.ToLower();
                 var system32 = Environment.GetFolderPath(Environment.SpecialFolder.System).ToLower();
-                if (pathValue.Contains(system32))
+                // A host without a System folder (Mono gives "") has nothing to remap.
+                if (system32.Length > 0 && pathValue.Contains(system32))
                 {
                     path = pathValue.Replace(system32, Environment.GetFolderPath(Environment.SpecialFolder.SystemX86));
                     return true;
@@ -2139,10 +2140,10 @@ namespace VelroTro
                 var registryBaseKey32 = RegistryKey.OpenBaseKey(baseRegistryHive, RegistryView.Registry32);
                 var registryBaseKey64 = RegistryKey.OpenBaseKey(baseRegistryHive, RegistryView.Registry64);
 
-                // Names from the 32-bit and 64-bit views are merged; the view-specific keys must
-                // exist.
-                var item32 = registryBaseKey32.OpenSubKey(subKeyPath).GetSubKeyNames();
-                var item64 = registryBaseKey64.OpenSubKey(subKeyPath).GetSubKeyNames();
+                // Names from the 32-bit and 64-bit views are merged; a missing key adds none
+                // (SumArrays skips null).
+                var item32 = registryBaseKey32.OpenSubKey(subKeyPath)?.GetSubKeyNames();
+                var item64 = registryBaseKey64.OpenSubKey(subKeyPath)?.GetSubKeyNames();
                 return SumArrays(item32, item64);
             }
             #endregion
@@ -2153,9 +2154,9 @@ namespace VelroTro
                 var regHkcr = Registry.ClassesRoot;
                 var interfaceRegKey = regHkcr.OpenSubKey("Interface");
 
-                // Without write access to Interface nothing can be deleted, so the scan returns an
-                // empty list.
-                if (!ModifyRegistry.CanModify(interfaceRegKey))
+                // Without an Interface key, or without write access to it, nothing can be deleted,
+                // so the scan returns an empty list.
+                if (interfaceRegKey == null || !ModifyRegistry.CanModify(interfaceRegKey))
                 {
                     return registryItems;
                 }

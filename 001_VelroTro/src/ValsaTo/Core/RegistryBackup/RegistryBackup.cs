@@ -102,6 +102,8 @@ namespace ValsaTo.Core.RegistryBackup
             if (_enabled && _keys.Count > 0)
             {
                 SaveBackup();
+                // Jobs that end without a Start first (bgWorkerPrepare) must not write these keys again.
+                _keys = new List<RegistryBackupKey>();
             }
         }
 
