@@ -607,6 +607,10 @@ namespace ValsaTo.Core
         /// </summary>
         public static void SetStartupOptions(bool startOnStartup)
         {
+            // ModifyRegistry changes the registry only in the Clean state (otherwise it records a
+            // preview), so the Run entry is written in it and the state is put back after.
+            var cached = VelroTro.Modify.CleanState;
+            VelroTro.Modify.CleanState = CleaningState.Clean;
             if (startOnStartup)
             {
                 try
@@ -645,6 +649,7 @@ namespace ValsaTo.Core
                     Log.Error("Remove (delete) startup exception!", e);
                 }
             }
+            VelroTro.Modify.CleanState = cached;
         }
     }
 }

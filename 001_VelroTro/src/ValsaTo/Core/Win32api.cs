@@ -27,8 +27,25 @@ namespace ValsaTo.Core
         public static DateTime FileTimeToDateTime(System.Runtime.InteropServices.ComTypes.FILETIME filetime) =>
             DateTime.FromFileTimeUtc(((long)filetime.dwHighDateTime << 32) | (uint)filetime.dwLowDateTime);
 
-        [DllImport("shell32.dll", CharSet = CharSet.Unicode)]
-        public static extern IntPtr SHGetFileInfoW(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags);
+        [DllImport("shell32.dll", CharSet = CharSet.Unicode, EntryPoint = "SHGetFileInfoW")]
+        private static extern IntPtr SHGetFileInfoNative(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags);
+
+        /// <summary>
+        /// Where there is no shell (Mono), no icon and the type name Windows gives an unregistered extension.
+        /// </summary>
+        public static IntPtr SHGetFileInfoW(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbFileInfo, uint uFlags)
+        {
+            try
+            {
+                return SHGetFileInfoNative(pszPath, dwFileAttributes, ref psfi, cbFileInfo, uFlags);
+            }
+            catch (DllNotFoundException)
+            {
+                string extension = System.IO.Path.GetExtension(pszPath).TrimStart('.').ToUpperInvariant();
+                psfi.szTypeName = extension.Length > 0 ? extension + " File" : "File";
+                return IntPtr.Zero;
+            }
+        }
 
         [DllImport("user32.dll")]
         private static extern bool DestroyIcon(IntPtr hIcon);

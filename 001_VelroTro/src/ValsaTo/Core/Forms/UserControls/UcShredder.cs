@@ -150,6 +150,10 @@ namespace ValsaTo.Core.Forms.UserControls
         /// </summary>
         private readonly ManualResetEvent _event2 = new ManualResetEvent(true);
 
+        /// <summary>
+        /// The grid's rows are added and removed through this list: removing a bound row from the
+        /// grid itself leaves the item in the list under Mono, and the next add shows it again.
+        /// </summary>
         private ShredderItemsList list = new ShredderItemsList();
 
         private ClvDropWrapper DropWrap;
@@ -464,7 +468,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// </summary>
         private void DgvRemoveItem()
         {
-            dgvShredderList.Rows.RemoveAt(_indexItemToRemove);
+            list.RemoveAt(_indexItemToRemove);
         }
 
         /// <summary>
@@ -1008,7 +1012,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
         private void btnClearAll_Click(object sender, EventArgs e)
         {
-            dgvShredderList.Rows.Clear();
+            list.Clear();
         }
 
         /// <summary>
@@ -1024,7 +1028,7 @@ namespace ValsaTo.Core.Forms.UserControls
             foreach (DataGridViewRow row in dgvShredderList.SelectedRows)
             {
                 if (!row.IsNewRow)
-                    dgvShredderList.Rows.Remove(row);
+                    list.Remove((ShredderItem)row.DataBoundItem);
             }
         }
 
@@ -1113,7 +1117,7 @@ namespace ValsaTo.Core.Forms.UserControls
                                 {
                                     // After removing a row, the index and the count step back so
                                     // the next row, which moved into this slot, is not skipped.
-                                    dgvShredderList.Rows.RemoveAt(i);
+                                    this.list.RemoveAt(i);
                                     i--;
                                     itemsCount--;
                                 }
