@@ -680,6 +680,9 @@ namespace ValsaTo.Core.Forms.UserControls
             this.dgvPrograms.ReadOnly = true;
             this.dgvPrograms.RowHeadersWidthSizeMode = System.Windows.Forms.DataGridViewRowHeadersWidthSizeMode.DisableResizing;
             this.dgvPrograms.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
+            // A click selects its row (Mono's grid takes back the row that CellClick selects in the
+            // default mode, and the buttons then find no program selected).
+            this.dgvPrograms.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.FullRowSelect;
             this.dgvPrograms.Size = new System.Drawing.Size(892, 479);
             this.dgvPrograms.TabIndex = 5;
             // 
