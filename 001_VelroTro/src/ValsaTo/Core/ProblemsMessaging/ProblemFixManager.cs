@@ -20,13 +20,15 @@ namespace ValsaTo.Core.ProblemsMessaging
 
         /// <summary>
         /// The addons message opens the plugins tool; every other type opens the analyze-all report
-        /// with cached statistics or a new scan.
+        /// with cached statistics or a new scan. Either way the window is raised, as it may be
+        /// hidden in the tray.
         /// </summary>
         public void PrepareStatisticsDelegate(TrayMessageTypeEnum type)
         {
             if (type == TrayMessageTypeEnum.UnusedAddons)
             {
                 _rootForm.btnToolsPlugins_Click(null, null);
+                WinApi.ShowToFront(_rootForm.Handle);
                 return;
             }
             _rootForm.btnAnalyzeAll_Click(null, null);
