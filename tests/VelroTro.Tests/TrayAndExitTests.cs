@@ -139,6 +139,7 @@ namespace VelroTro.Tests
 			finally
 			{
 				Stats.CustomWork.Works.Remove("vt-exit-test");
+				Shredder.CancelShred = false;
 				if (noTrial == null)
 					Registry.CurrentUser.DeleteSubKeyTree(@"Software\FC", false);
 				License.CheckActivationInformationFromHDD();
