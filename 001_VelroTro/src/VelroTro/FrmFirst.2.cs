@@ -89,7 +89,6 @@ namespace VelroTro
                 _buttonsActions.Add(ucReportRegistryCleaner.btnRegistryCleanerAnalyze);
                 _buttonsActions.Add(ucReportRegistryCleaner.btnRegistryCleanerFix);
                 _buttonsActions.Add(ucReportRegistryCleaner.btnCancelFix);
-                _buttonsActions.Add(ucReportAll);
                 _buttonsActions.Add(ucReportToolbars.btnRemove);
                 _buttonsActions.Add(ucReportToolbars.btnAnalyze);
                 _buttonsActions.Add(ucReportPlugins.btnRemove);

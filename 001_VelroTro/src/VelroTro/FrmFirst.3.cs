@@ -1085,7 +1085,7 @@ namespace VelroTro
                 }
             }
 
-            SetActionEnabled(true);
+            SetActionEnabled(false);
 
             Cursor.Current = Cursors.WaitCursor;
 

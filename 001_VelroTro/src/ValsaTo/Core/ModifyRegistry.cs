@@ -229,7 +229,7 @@ namespace ValsaTo.Core
                 var subkeyOpened = rk.OpenSubKey(subkey);
                 if (subkeyOpened != null)
                 {
-                    var reval = subkeyOpened.GetValue(keyName.ToUpper());
+                    var reval = subkeyOpened.GetValue(keyName);
                     if (reval != null)
                     {
                         value = reval.ToString();

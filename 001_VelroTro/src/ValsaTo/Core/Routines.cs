@@ -264,8 +264,10 @@ namespace ValsaTo.Core
         public static void MarkFileToDeleteOnReboot(string fileName)
         {
             // A null target with the delay flag asks Windows to delete the file at the next
-            // restart. The flag needs administrator rights, and its result is ignored.
-            MoveFileEx(fileName, null, MOVEFILE_DELAY_UNTIL_REBOOT);
+            // restart. The flag needs administrator rights, and its result is ignored. Where
+            // kernel32 has no MoveFileEx (Mono off Windows) nothing can be marked.
+            try { MoveFileEx(fileName, null, MOVEFILE_DELAY_UNTIL_REBOOT); }
+            catch (TypeLoadException) { }
         }
 
         /// <summary>

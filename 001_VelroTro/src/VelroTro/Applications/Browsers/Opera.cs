@@ -63,8 +63,9 @@ namespace VelroTro.Applications.Browsers
                 if (Cancel()) return;
 
                 // Searches every level under Opera Stable, so any nested folder that has a Cache
-                // or System Cache child is emptied.
-                foreach (var dir in Directory.GetDirectories(Path.Combine(Helper.LocalAppData, @"Opera Software\Opera Stable"), "*", SearchOption.AllDirectories))
+                // or System Cache child is emptied. Without that folder there is no cache to clear.
+                var operaStable = Path.Combine(Helper.LocalAppData, @"Opera Software\Opera Stable");
+                foreach (var dir in Directory.Exists(operaStable) ? Directory.GetDirectories(operaStable, "*", SearchOption.AllDirectories) : new string[0])
                 {
                     var cacheDir = Path.Combine(dir, "Cache");
                     if (Directory.Exists(cacheDir))

@@ -218,8 +218,8 @@ namespace ValsaTo.Core.Forms.UserControls
                 btnClose.Enabled = false;
 
                 VelroTro.Modify.IsCleaningCall = true;
-                // DelegateButton is set by the owner and is cleared by FinishAction after an
-                // analysis. If it is null here, the call throws, and the catch below logs it.
+                // DelegateButton is set by the owner and is cleared by FinishAction after a
+                // clean. If it is null here, the call throws, and the catch below logs it.
                 DelegateButton(null, null);
             }
             catch (Exception ex)
@@ -364,7 +364,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
-                    File.WriteAllText(dlg.FileName, Stats.GetStatisticMessage(true));
+                    File.WriteAllText(dlg.FileName, rtbReport.Text);
                 }
             }
             catch (Exception ex)
@@ -381,9 +381,9 @@ namespace ValsaTo.Core.Forms.UserControls
                 btnClose.Enabled = true;
                 btnClean.Text = "Clean";
 
-                // After an analysis, Clean is hidden and the delegate dropped, so a later click
-                // cannot start cleaning without a new DelegateButton.
-                if (CleaningState.Analyze == VelroTro.Modify.CleanState)
+                // After a clean, Clean is hidden and the delegate dropped, so a later click
+                // cannot start cleaning again without a new DelegateButton.
+                if (CleaningState.Clean == VelroTro.Modify.CleanState)
                 {
                     btnClean.Hide();
                     DelegateButton = null;

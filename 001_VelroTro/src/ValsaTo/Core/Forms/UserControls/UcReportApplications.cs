@@ -297,8 +297,8 @@ namespace ValsaTo.Core.Forms.UserControls
                 };
                 if (sfd.ShowDialog() == DialogResult.OK)
                 {
-                    // The saved file holds the statistics message, not the checkbox choices.
-                    File.WriteAllText(sfd.FileName, Stats.GetStatisticMessage(false));
+                    // The saved file holds the report as shown, not the checkbox choices.
+                    File.WriteAllText(sfd.FileName, rtbReport.Text);
                 }
             }
             catch (Exception ev)

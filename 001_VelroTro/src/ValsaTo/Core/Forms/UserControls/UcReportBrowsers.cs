@@ -315,7 +315,7 @@ namespace ValsaTo.Core.Forms.UserControls
         var dlg = new SaveFileDialog { Filter = @"txt file (*.txt)|*.txt|All files (*.*)|*.*", RestoreDirectory = true, FileName = "report.txt" };
         if (dlg.ShowDialog() == DialogResult.OK)
         {
-          System.IO.File.WriteAllText(dlg.FileName, Stats.GetStatisticMessage(false));
+          System.IO.File.WriteAllText(dlg.FileName, rtbReport.Text);
         } 
       }
       catch (Exception ex)
@@ -333,9 +333,9 @@ namespace ValsaTo.Core.Forms.UserControls
 
         btnClean.Text = @"Clean";
 
-        // After an analysis-only run there is nothing to clean, so the Clean button is hidden and
+        // After a clean there is nothing left to clean, so the Clean button is hidden and
         // the cleaning delegate is dropped.
-        if (VelroTro.Modify.CleanState == CleaningState.Analyze)
+        if (VelroTro.Modify.CleanState == CleaningState.Clean)
         {
           btnClean.Hide();
 

@@ -210,7 +210,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 btnClean.Enabled = false;
                 btnClose.Enabled = false;
                 Modify.IsCleaningCall = true;
-                // DelegateButton is set to null by FinishAction after an analysis. If it has not
+                // DelegateButton is set to null by FinishAction after a clean. If it has not
                 // been set again, this call throws, and the catch below logs the error.
                 DelegateButton(null, null);
             }
@@ -337,7 +337,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
                 if (saveFileDialog.ShowDialog() == DialogResult.OK)
                 {
-                    File.WriteAllText(saveFileDialog.FileName, Stats.GetStatisticMessage(false));
+                    File.WriteAllText(saveFileDialog.FileName, rtbReport.Text);
                 }
             }
             catch (Exception ex)
@@ -347,7 +347,7 @@ namespace ValsaTo.Core.Forms.UserControls
         }
 
         /// <summary>
-        /// Re-enables the buttons after a run. After an analysis the Clean button is hidden and
+        /// Re-enables the buttons after a run. After a clean the Clean button is hidden and
         /// DelegateButton is cleared, so a new delegate must be assigned before the next clean.
         /// </summary>
         public void FinishAction()
@@ -357,7 +357,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 btnClean.Enabled = true;
                 btnClose.Enabled = true;
                 btnClean.Text = "Clean";
-                if (Modify.CleanState == CleaningState.Analyze)
+                if (Modify.CleanState == CleaningState.Clean)
                 {
                     btnClean.Hide();
                     DelegateButton = null;
