@@ -1,0 +1,266 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using ValsaTo.Core;
+using Xunit;
+
+namespace VelroTro.Tests
+{
+	/// <summary>
+	/// The cleaning jobs as the main window runs them: its own buttons' handlers, its worker, the cleaners, Stats and the
+	/// report views, on data seeded where the cleaners look. The window opens as a fresh install's trial (the installer's
+	/// two marks), so the licence gate lets the jobs run.
+	/// </summary>
+	[Collection("Modify.CleanState")]
+	public class CleaningJobTests : IClassFixture<VendorServer>
+	{
+		private const string AppPaths = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\";
+		private const string Uninstall = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\VT ";
+		private static readonly string Bin = Path.Combine(Path.GetTempPath(), "vt-jobs-bin");
+		private static readonly string Temp = Path.Combine(Helper.LocalAppData, "Temp", "vt-jobs");
+		private static readonly string ChromeCache = Path.Combine(BrowsersExtensions.Browsers.GoogleChrome.Chrome.UserData, "VelroTroJobs", "Cache", "f_000001");
+		private static readonly string OperaHistory = Path.Combine(BrowsersExtensions.Browsers.Opera.OperaBrowser.UserData, "Opera Stable", "History");
+		private static readonly string Session = Helper.AppData + @"\notepad++\session.xml";
+
+		private static object Get(object o, string field) =>
+			o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+
+		/// <summary>Clicks a button of the window or of a view through the handler it is wired to.</summary>
+		private static void Click(object o, string handler) =>
+			o.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, new object[] { null, EventArgs.Empty });
+
+		/// <summary>Lets the window run until its worker is idle and the condition holds.</summary>
+		private static void Pump(FrmFirst form, Func<bool> until = null)
+		{
+			var end = DateTime.Now.AddSeconds(60);
+			do { Application.DoEvents(); Thread.Sleep(10); }
+			while ((form.bgWorker.IsBusy || (until != null && !until())) && DateTime.Now < end);
+		}
+
+		private static void Write(string path, int size)
+		{
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.WriteAllBytes(path, new byte[size]);
+		}
+
+		private static bool Listed(string path) => Stats.FilesWork.InfoDeletedFiles.Any(f => Path.GetFullPath(f.Path) == Path.GetFullPath(path));
+
+		private static IEnumerable<TreeNode> Nodes(TreeNodeCollection nodes) =>
+			nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(Nodes(n.Nodes)));
+
+		/// <summary>
+		/// Opens the window with Chrome, Opera and Notepad++ installed, ticks only the given items, runs the job and
+		/// restores the registry, the licence state and the statics the window hands out.
+		/// </summary>
+		private static void WithMainWindow(string[] ticked, Action<FrmFirst> job)
+		{
+			Directory.CreateDirectory(Bin);
+			foreach (var exe in new[] { "chrome.exe", "opera.exe" })
+			{
+				File.WriteAllText(Path.Combine(Bin, exe), "");
+				using (var key = Registry.CurrentUser.CreateSubKey(AppPaths + exe)) key.SetValue("", Path.Combine(Bin, exe));
+			}
+			foreach (var name in new[] { "Google Chrome", "Notepad++" })
+				using (var key = Registry.CurrentUser.CreateSubKey(Uninstall + name)) key.SetValue("DisplayName", name);
+			// The installer's marks; Trial.Check then starts the trial itself.
+			using (var key = Registry.CurrentUser.CreateSubKey(@"Software\FC")) key.SetValue("NoTrial", "");
+			var machine = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\ValsaTo");
+			var data = machine.GetValue("Data");
+			machine.SetValue("Data", "ValsaTo");
+			License.CheckActivationInformationFromHDD();
+			var worker = Modify.BackgroundWorker;
+			var form = new FrmFirst();
+			try
+			{
+				form.Show();
+				Pump(form);
+				// Ticked as the load restores the tree: without the alerts and prompts of a click.
+				form.DoNotAlert = form.IsLoadEvent = true;
+				foreach (var node in Nodes(((TreeView)Get(form, "treeCleaningTools")).Nodes))
+					node.Checked = ticked.Contains(node.Tag as string);
+				form.IsLoadEvent = false;
+				job(form);
+			}
+			finally
+			{
+				form.Dispose();
+				Modify.BackgroundWorker = worker;
+				ShredderAlgorithm.FrmFirst = null;
+				FrmFirst.MainForm = null;
+				Stats.ClearUserChoise();
+				if (data == null) machine.DeleteValue("Data"); else machine.SetValue("Data", data);
+				machine.Dispose();
+				Registry.CurrentUser.DeleteSubKeyTree(@"Software\FC");
+				foreach (var exe in new[] { "chrome.exe", "opera.exe" }) Registry.CurrentUser.DeleteSubKeyTree(AppPaths + exe);
+				foreach (var name in new[] { "Google Chrome", "Notepad++" }) Registry.CurrentUser.DeleteSubKeyTree(Uninstall + name);
+				License.CheckActivationInformationFromHDD();
+			}
+		}
+
+		[Fact]
+		public void AnalyzeAllListsTheSeededItemsWithActionsLockedAndItsCleanDeletesThem()
+		{
+			Write(Session, 800);
+			Write(Path.Combine(Temp, "a.tmp"), 3000);
+			Write(ChromeCache, 2000);
+			try
+			{
+				WithMainWindow(new[] { "chbNotepadPlusPlus", "chbTemporaryFiles", "GCcache" }, form =>
+				{
+					Click(form, "btnAnalyzeAll_Click");
+					Click(form.ucReportAll, "btnCleanAll_Click");
+					// A job starts with the actions disabled (and the registry backup of the run started).
+					Assert.False(((Control)Get(form, "btnAnalyzeAll")).Enabled);
+					Pump(form);
+					Assert.True(Listed(Session) && Listed(Path.Combine(Temp, "a.tmp")) && Listed(ChromeCache));
+					Assert.True(File.Exists(Session) && File.Exists(ChromeCache));
+
+					Click(form.ucReportAll, "btnClean_Click");
+					Pump(form);
+					Assert.False(File.Exists(Session) || File.Exists(Path.Combine(Temp, "a.tmp")) || File.Exists(ChromeCache));
+					Assert.Equal(5800L, Stats.FilesWork.TotalSizeOfDeletedFiles.Bytes);
+					Assert.True(((Control)Get(form, "btnAnalyzeAll")).Enabled);
+				});
+			}
+			finally
+			{
+				if (Directory.Exists(Temp)) Directory.Delete(Temp, true);
+				Directory.Delete(Path.GetDirectoryName(Path.GetDirectoryName(ChromeCache)), true);
+			}
+		}
+
+		[Fact]
+		public void CancelIsAtHandDuringAnAnalysisAndCloseClearsTheView()
+		{
+			Write(Path.Combine(Temp, "a.tmp"), 3000);
+			try
+			{
+				WithMainWindow(new[] { "chbNotepadPlusPlus", "chbTemporaryFiles" }, form =>
+				{
+					Click(form, "btnAnalyzeAll_Click");
+					Click(form.ucReportAll, "btnCleanAll_Click");
+					var cancel = (Control)Get(form.ucReportAll, "btnCancel");
+					Assert.True(cancel.Visible && cancel.Enabled);
+					Click(form.ucReportAll, "btnCancel_Click");
+					Pump(form);
+					// The cancelled run still ends with the view's buttons back.
+					Assert.True(((Control)Get(form.ucReportAll, "btnClose")).Visible);
+
+					Click(form.ucReportAll, "btnClose_Click");
+					Assert.Equal("", ((Control)Get(form.ucReportAll, "rtbReport")).Text);
+				});
+			}
+			finally
+			{
+				if (Directory.Exists(Temp)) Directory.Delete(Temp, true);
+			}
+		}
+
+		[Fact]
+		public void BrowsersViewAnalyzesAllBrowsersThenOneAndCleansOnlyThatOne()
+		{
+			var operaExisted = Directory.Exists(BrowsersExtensions.Browsers.Opera.OperaBrowser.UserData);
+			Write(ChromeCache, 2000);
+			Write(OperaHistory, 1500);
+			try
+			{
+				// Opera's cache is ticked with no local Opera folder: the job must go on to its history.
+				WithMainWindow(new[] { "GCcache", "OBcache", "OBhistory" }, form =>
+				{
+					var view = Get(form, "ucReportBrowsers");
+					Click(view, "btnCleanAllBrowsers_Click");
+					Pump(form);
+					Assert.True(Listed(ChromeCache) && Listed(OperaHistory));
+
+					Click(view, "btnCleanOpera_Click");
+					Pump(form);
+					Assert.True(Listed(OperaHistory) && !Listed(ChromeCache));
+					Click(view, "btnClean_Click");
+					Pump(form);
+					Assert.False(File.Exists(OperaHistory));
+					Assert.True(File.Exists(ChromeCache));
+				});
+			}
+			finally
+			{
+				Directory.Delete(Path.GetDirectoryName(Path.GetDirectoryName(ChromeCache)), true);
+				if (!operaExisted) Directory.Delete(BrowsersExtensions.Browsers.Opera.OperaBrowser.UserData, true);
+			}
+		}
+
+		[Fact]
+		public void ApplicationsViewListsAndCleansTheTickedApplication()
+		{
+			Write(Session, 800);
+			WithMainWindow(new[] { "chbNotepadPlusPlus" }, form =>
+			{
+				var view = Get(form, "ucReportApplications");
+				Click(view, "btnCleanApplication_Click");
+				Pump(form);
+				Assert.True(Listed(Session) && File.Exists(Session));
+				Click(view, "btnClean_Click");
+				Pump(form);
+				Assert.False(File.Exists(Session));
+			});
+		}
+
+		[Fact]
+		public void WindowsCleanMarksAFileItCannotDeleteAndGoesOnWithTheRestOfTheFolder()
+		{
+			var locked = Path.Combine(Temp, "locked.tmp");
+			var others = Enumerable.Range(0, 20).Select(i => Path.Combine(Temp, "f" + i + ".tmp")).ToList();
+			Write(locked, 100);
+			others.ForEach(f => Write(f, 100));
+			Func<string, int> chattr = flag => { using (var p = Process.Start("chattr", flag + " " + locked)) { p.WaitForExit(); return p.ExitCode; } };
+			Assert.Equal(0, chattr("+i"));
+			try
+			{
+				WithMainWindow(new[] { "chbTemporaryFiles" }, form =>
+				{
+					var view = Get(form, "ucReportWindows");
+					Click(view, "btnCleanWindows_Click");
+					Pump(form);
+					Assert.True(Listed(locked) && others.All(Listed));
+					Click(view, "btnClean_Click");
+					Pump(form);
+					Assert.DoesNotContain(others, File.Exists);
+					Assert.Contains(Stats.FilesWork.InfoMarkedFiles, f => Path.GetFullPath(f.Path) == locked);
+				});
+			}
+			finally
+			{
+				chattr("-i");
+				Directory.Delete(Temp, true);
+			}
+		}
+
+		[Fact]
+		public void UserTrackingBoxTurnsTrackingOffAndBackOn()
+		{
+			const string policies = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\Explorer";
+			Func<object> value = () => Registry.CurrentUser.OpenSubKey(policies)?.GetValue("NoInstrumentation");
+			WithMainWindow(new string[0], form =>
+			{
+				var box = (ComponentFactory.Krypton.Toolkit.KryptonCheckBox)Get(form, "kcbUserTracking");
+				try
+				{
+					box.Checked = true;
+					box.Checked = false;
+					Assert.Equal(1, value());
+					box.Checked = true;
+					Assert.Equal(0, value());
+				}
+				finally
+				{
+					using (var key = Registry.CurrentUser.OpenSubKey(policies, true)) key?.DeleteValue("NoInstrumentation", false);
+				}
+			});
+		}
+	}
+}
