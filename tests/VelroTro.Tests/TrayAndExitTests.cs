@@ -159,6 +159,9 @@ namespace VelroTro.Tests
 			{
 				try
 				{
+					// A popup an earlier test's findings raised is closed first.
+					foreach (var old in Application.OpenForms.OfType<UcProblemTrayMessage>().ToList())
+						old.Close();
 					Set("LastShow", DateTime.MinValue);
 					Set("Problems", TrayMessageTypeEnum.UnusedAddons);
 					UcProblemTrayMessage popup = null;
