@@ -81,6 +81,7 @@ namespace VelroTro
             // 
             // lblMessage
             // 
+            lblMessage.AutoSize = false;
             lblMessage.Dock = DockStyle.Fill;
             lblMessage.Name = "lblMessage";
             lblMessage.Padding = new Padding(20, 10, 20, 10);
