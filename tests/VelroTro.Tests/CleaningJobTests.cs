@@ -242,6 +242,34 @@ namespace VelroTro.Tests
 		}
 
 		[Fact]
+		public void TheRealTimeCleanerCleansATickedBrowserOnceItsProcessEndsAndLogsIt()
+		{
+			Write(ChromeCache, 2000);
+			var chrome = Path.Combine(Bin, "chrome");
+			Directory.CreateDirectory(Bin);
+			File.Copy("/bin/sleep", chrome, true);
+			WithMainWindow(new[] { "GCcache" }, form =>
+			{
+				// The tree shows the Analyze-all tools after the load; the real-time cleaner's node is ticked where it stands.
+				form.IsLoadEvent = true;
+				form.NodesTools[3].Nodes.Cast<TreeNode>().Single(n => (string)n.Tag == "chbRTMGoogleChrome").Checked = true;
+				form.IsLoadEvent = false;
+				form.GetType().GetMethod("LoadRTCCheck", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+				using (var process = Process.Start(chrome, "60"))
+				{
+					Pump(form, () => DateTime.Now > process.StartTime.AddSeconds(2.5));
+					Assert.True(File.Exists(ChromeCache));
+					process.Kill();
+				}
+				Pump(form, () => !File.Exists(ChromeCache));
+				Assert.False(File.Exists(ChromeCache));
+				Pump(form, () => ((Control)Get(Get(form, "ucReportRtc"), "rtbReport")).Text.Contains("Google Chrome cleared"));
+				Assert.Contains("Google Chrome cleared", ((Control)Get(Get(form, "ucReportRtc"), "rtbReport")).Text);
+				((ValsaTo.Core.RealTimeCleaner)Get(form, "_rtc")).Stop();
+			});
+		}
+
+		[Fact]
 		public void UserTrackingBoxTurnsTrackingOffAndBackOn()
 		{
 			const string policies = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\Explorer";

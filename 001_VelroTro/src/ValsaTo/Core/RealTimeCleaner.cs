@@ -156,13 +156,24 @@ namespace ValsaTo.Core
                     // The flag is set before cleaning starts. If Clean throws, the application is
                     // still treated as cleaned and is not retried until the process runs again.
                     ApplicationAlreadyClean = true;
-                    if (Application is IApplicationRealTimeCleaner)
+                    // The cleaners delete only in the Clean state, and the last analysis leaves Analyze:
+                    // the state is Clean while this application is cleaned, then put back.
+                    var state = VelroTro.Modify.CleanState;
+                    VelroTro.Modify.CleanState = CleaningState.Clean;
+                    try
                     {
-                        ((IApplicationRealTimeCleaner) Application).CleanForRealTimeCleaner();
+                        if (Application is IApplicationRealTimeCleaner)
+                        {
+                            ((IApplicationRealTimeCleaner) Application).CleanForRealTimeCleaner();
+                        }
+                        else
+                        {
+                            Application.Clean();
+                        }
                     }
-                    else
+                    finally
                     {
-                        Application.Clean();
+                        VelroTro.Modify.CleanState = state;
                     }
                     Stats.End();
                     // The placeholders are filled out of order: {0} is the time, {2} is the finish
