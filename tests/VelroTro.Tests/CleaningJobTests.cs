@@ -255,11 +255,13 @@ namespace VelroTro.Tests
 				form.NodesTools[3].Nodes.Cast<TreeNode>().Single(n => (string)n.Tag == "chbRTMGoogleChrome").Checked = true;
 				form.IsLoadEvent = false;
 				form.GetType().GetMethod("LoadRTCCheck", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
-				using (var process = Process.Start(chrome, "60"))
+				using (var process = Process.Start(new ProcessStartInfo(chrome, "30") { UseShellExecute = false }))
 				{
 					Pump(form, () => DateTime.Now > process.StartTime.AddSeconds(2.5));
 					Assert.True(File.Exists(ChromeCache));
+					// A browser left running would make every later browser clean ask to close it.
 					process.Kill();
+					process.WaitForExit();
 				}
 				Pump(form, () => !File.Exists(ChromeCache));
 				Assert.False(File.Exists(ChromeCache));

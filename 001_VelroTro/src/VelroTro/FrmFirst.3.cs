@@ -457,6 +457,14 @@ namespace VelroTro
         /// </summary>
         public void NotifyMessage(string strMessage)
         {
+            // The real-time cleaner and the startup timer call this from timer threads; under Mono a
+            // balloon made off the UI thread stalls the window's messages, so it is shown on the UI thread.
+            if (InvokeRequired)
+            {
+                Invoke(new Action<string>(NotifyMessage), strMessage);
+                return;
+            }
+
             notifyIconMain.BalloonTipIcon = ToolTipIcon.Info;
 
             notifyIconMain.BalloonTipText = strMessage;
