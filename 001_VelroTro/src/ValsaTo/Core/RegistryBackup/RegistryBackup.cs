@@ -102,7 +102,7 @@ namespace ValsaTo.Core.RegistryBackup
             if (_enabled && _keys.Count > 0)
             {
                 SaveBackup();
-                // Jobs that end without a Start first (bgWorkerPrepare) must not write these keys again.
+                // Written once: a second Finish before the next Start writes nothing again.
                 _keys = new List<RegistryBackupKey>();
             }
         }
