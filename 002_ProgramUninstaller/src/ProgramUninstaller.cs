@@ -216,7 +216,8 @@ namespace ProgramUninstaller
         {
             // Opens the view opposite to the process: the 32-bit view from a 64-bit process, and
             // the 64-bit view otherwise.
-            RegistryKey programsNode = Environment.Is64BitProcess ? RegistryKey.OpenBaseKey(registryHive, RegistryView.Registry32).OpenSubKey(subKey) : RegistryKey.OpenBaseKey(registryHive, RegistryView.Registry64).OpenSubKey(subKey);
+            RegistryKey hiveKey = RegistryKey.OpenBaseKey(registryHive, Environment.Is64BitProcess ? RegistryView.Registry32 : RegistryView.Registry64);
+            RegistryKey programsNode = hiveKey.OpenSubKey(subKey);
             if (programsNode == null) return;
 
             var firstWordFromName = program.Name.Split(' ').FirstOrDefault();
@@ -246,7 +247,7 @@ namespace ProgramUninstaller
 
             var filesPathes = new List<string>();
 
-            GetAllPathCandidatesRecursively(softwareKeyNames, program.BaseKey, programsNode, filesPathes, registryKeyToClean);
+            GetAllPathCandidatesRecursively(softwareKeyNames, hiveKey, programsNode, filesPathes, registryKeyToClean);
 
             var dirs = GetDirectoriesByPathes(filesPathes);
             dirs.ForEach(x => list.Add(x.ToString()));

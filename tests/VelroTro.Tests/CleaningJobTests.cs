@@ -250,11 +250,16 @@ namespace VelroTro.Tests
 			File.Copy("/bin/sleep", chrome, true);
 			WithMainWindow(new[] { "GCcache" }, form =>
 			{
-				// The tree shows the Analyze-all tools after the load; the real-time cleaner's node is ticked where it stands.
+				// The Real Time Cleaner view puts its options in the tree, where a click on one reaches the window.
+				((Button)Get(form, "btnToolsRealTimeClean")).PerformClick();
 				form.IsLoadEvent = true;
-				form.NodesTools[3].Nodes.Cast<TreeNode>().Single(n => (string)n.Tag == "chbRTMGoogleChrome").Checked = true;
+				var options = form.NodesTools[3].Nodes.Cast<TreeNode>().ToList();
+				options.Single(n => (string)n.Tag == "chbRTMGoogleChrome").Checked = true;
+				options.Single(n => (string)n.Tag == "chbRTMInternetExplorer").Checked = true;
 				form.IsLoadEvent = false;
 				form.GetType().GetMethod("LoadRTCCheck", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null);
+				// Unticking another option leaves the cleaner running for the browser still ticked.
+				options.Single(n => (string)n.Tag == "chbRTMInternetExplorer").Checked = false;
 				using (var process = Process.Start(new ProcessStartInfo(chrome, "30") { UseShellExecute = false }))
 				{
 					Pump(form, () => DateTime.Now > process.StartTime.AddSeconds(2.5));

@@ -19,6 +19,8 @@ namespace VelroTro.Tests
 		{
 			var path = @"Software\VelroTroTest" + Guid.NewGuid().ToString("N");
 			using (var key = Registry.CurrentUser.CreateSubKey(path)) key.SetValue("v", "x");
+			// A subkey with no values of its own is recorded for itself and comes back too.
+			Registry.CurrentUser.CreateSubKey(path + @"\Empty").Close();
 			// Other runs may write backups into the same folder meanwhile: this one is the new one from this source.
 			var before = RegistryBackupItem.GetAllItems().Select(i => i.DateObject).ToList();
 			Func<RegistryBackupItem, bool> mine = i => !before.Contains(i.DateObject) && i.Source == "Applications: WindowsRegedit";
@@ -34,6 +36,7 @@ namespace VelroTro.Tests
 
 				Assert.True(backup.Restore());
 				using (var key = Registry.CurrentUser.OpenSubKey(path)) Assert.Equal("x", key?.GetValue("v"));
+				using (var key = Registry.CurrentUser.OpenSubKey(path + @"\Empty")) Assert.NotNull(key);
 
 				backup.Remove();
 				Assert.Empty(RegistryBackupItem.GetAllItems().Where(mine));

@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using ProgramUninstaller;
+using ProgramUninstaller.Core;
+using ValsaTo.Core.Forms.UserControls;
 using ValsaTo.Core.Enums;
 using Xunit;
 
@@ -66,6 +70,44 @@ namespace VelroTro.Tests
 			Assert.Equal(RegistryResult.True, result);
 			Assert.Null(Registry.CurrentUser.OpenSubKey(Uninstall + removed));
 			Assert.NotNull(Registry.CurrentUser.OpenSubKey(Uninstall + kept));
+		}
+
+		[Fact]
+		public void ManualUninstallDeletesTheLeftoverKeysInBothHives()
+		{
+			// Lower case: Mono keeps key names in lower case, and a leftover's name must hold the program's name as it is.
+			var name = "mpv-" + id;
+			using (var key = Registry.LocalMachine.CreateSubKey(Uninstall + id + "-m"))
+			{
+				key.SetValue("DisplayName", name);
+				key.SetValue("UninstallString", "mpv-uninstall.exe");
+			}
+			foreach (var hive in new[] { Registry.LocalMachine, Registry.CurrentUser })
+				hive.CreateSubKey(@"Software\" + name).Close();
+			try
+			{
+				var program = Find(new InstalledProgramList(new List<Win32_Product>(), x => { }), id + "-m");
+				var leftovers = new Dictionary<string, CleanupResult.CleanupObject>();
+				ProgramUninstaller.ProgramUninstaller.GetAllDirectoiesRelatedToProgram(program, ref leftovers);
+				using (var form = new Form())
+				{
+					var view = new UcCleanupCandidates(leftovers);
+					form.Controls.Add(view);
+					form.Show();
+					view.Show();
+					view.GetType().GetMethod("btnClean_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { null, EventArgs.Empty });
+				}
+
+				Assert.Null(Registry.LocalMachine.OpenSubKey(Uninstall + id + "-m"));
+				Assert.Null(Registry.LocalMachine.OpenSubKey(@"Software\" + name));
+				Assert.Null(Registry.CurrentUser.OpenSubKey(@"Software\" + name));
+			}
+			finally
+			{
+				Registry.LocalMachine.DeleteSubKeyTree(Uninstall + id + "-m", false);
+				foreach (var hive in new[] { Registry.LocalMachine, Registry.CurrentUser })
+					hive.DeleteSubKeyTree(@"Software\" + name, false);
+			}
 		}
 	}
 }

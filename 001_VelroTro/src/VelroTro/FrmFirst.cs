@@ -376,8 +376,9 @@ namespace VelroTro
         {
             if (e.Node.Checked)
             {
-                // Real-time cleaning stops only when no child option is still checked.
-                if (!e.Node.Nodes.Cast<TreeNode>().Any(node => node.Checked))
+                // Unchecking the RealTime Cleaner node stops real-time cleaning; unchecking one of
+                // its options stops it only when no other option under that node is still checked.
+                if (e.Node.Tag?.ToString() == "chkRTMCleaner" || !e.Node.Parent.Nodes.Cast<TreeNode>().Any(node => node != e.Node && node.Checked))
                 {
                     _rtc.Stop();
                 }

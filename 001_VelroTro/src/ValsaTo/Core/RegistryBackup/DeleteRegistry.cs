@@ -125,7 +125,7 @@ namespace ValsaTo.Core.RegistryBackup
                         {
                             if (subKey != null)
                             {
-                                RegistryBackup.Instance.AddItem(new RegistryBackupKey(_keySource, key.Name, null, null));
+                                RegistryBackup.Instance.AddItem(new RegistryBackupKey(_keySource, subKey.Name, null, null));
                                 AddItem(subKey);
                             }
                         }
