@@ -3,7 +3,9 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using ValsaTo.Core;
 using Xunit;
 
@@ -61,6 +63,33 @@ namespace VelroTro.Tests
 			Assert.False(result.Item1);
 			Assert.Contains("refused", result.Item2);
 			Assert.False(License.IsActivated);
+		}
+
+		[Fact]
+		public void TheRegistrationDialogsReturnLeavesTheWindowBehindItUsableAndItOpensAgain()
+		{
+			using (var window = new Form())
+			using (var dialog = new FormRegistration(null))
+			using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
+			{
+				// Return is clicked once the dialog shows; one still open after that is closed by its X.
+				var ticks = 0;
+				timer.Tick += (o, e) =>
+				{
+					if (++ticks == 1) typeof(FormRegistration).GetMethod("pbClose_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+					else dialog.Close();
+				};
+				window.Show();
+				for (var i = 0; i < 2; i++)
+				{
+					ticks = 0;
+					timer.Start();
+					dialog.ShowDialog();
+					timer.Stop();
+					Assert.Equal(1, ticks);
+					Assert.True(window.Enabled);
+				}
+			}
 		}
 
 		[Fact]

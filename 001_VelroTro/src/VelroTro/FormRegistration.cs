@@ -63,8 +63,9 @@ namespace VelroTro
 
         private void pbClose_Click(object sender, EventArgs e)
         {
-            // Hide rather than Close, so the form is kept for reuse.
-            Hide();
+            // Setting DialogResult ends ShowDialog and hides the form without disposing it, so the
+            // form is kept for reuse (hiding it alone left the main window disabled under Mono).
+            DialogResult = DialogResult.Cancel;
         }
 
         private void btnUpgradeNow_Click(object sender, EventArgs e)
@@ -132,10 +133,10 @@ namespace VelroTro
                     {
                         FormMessage.Show(checkResult.Item2, "Warning", MessageBoxButtons.OK, "Cancel");
                     }
-                    // MakeProVersion runs only after a successful check; the dialog is then
-                    // hidden, not closed, so the instance can be shown again.
+                    // MakeProVersion runs only after a successful check; the dialog then ends
+                    // through its DialogResult, not disposed, so the instance can be shown again.
                     FormMain.MakeProVersion();
-                    this.Hide();
+                    this.DialogResult = DialogResult.OK;
                     return;
                 }
                 else
