@@ -132,6 +132,8 @@ namespace ValsaTo.Core.Forms.UserControls
                 if (CleaningState.Analyze == VelroTro.Modify.CleanState)
                 {
                     chlbReport.Items.Clear();
+                    // Under Mono each item added outside an update lays the whole list out again.
+                    chlbReport.BeginUpdate();
                     // Running index into chlbReport. It must advance once per added item so that
                     // SetItemChecked hits the item just added.
                     int i = 0;
@@ -170,6 +172,7 @@ namespace ValsaTo.Core.Forms.UserControls
                         ++i;
                     }
 
+                    chlbReport.EndUpdate();
                     btnClean.Show();
                     ViewState = DifferentViewState.AfterAnalyze;
                 }

@@ -95,6 +95,8 @@ namespace ValsaTo.Core.Forms.UserControls
                 {
                     // Если форма открыта после анализа
                     chlbReport.Items.Clear();
+                    // Under Mono each item added outside an update lays the whole list out again.
+                    chlbReport.BeginUpdate();
                     // Удаления файлов
                     var count = 0;
                     // count tracks the index of the row just added, so SetItemChecked marks that
@@ -127,6 +129,8 @@ namespace ValsaTo.Core.Forms.UserControls
                         chlbReport.SetItemChecked(count, true);
                         count++;
                     }
+
+                    chlbReport.EndUpdate();
 
                     // Cleaning needs an activated license. Without one, the button stays but is
                     // disabled.

@@ -110,6 +110,8 @@ namespace ValsaTo.Core.Forms.UserControls
         if (VelroTro.Modify.CleanState == CleaningState.Analyze)
         {
           chlbReport.Items.Clear();
+          // Under Mono each item added outside an update lays the whole list out again.
+          chlbReport.BeginUpdate();
 
           // i tracks the index of the item just added, because SetItemChecked needs an index
           // rather than the item.
@@ -143,6 +145,7 @@ namespace ValsaTo.Core.Forms.UserControls
             i++;
           }
 
+          chlbReport.EndUpdate();
           btnClean.Show();
 
           ViewState = DifferentViewState.AfterAnalyze;

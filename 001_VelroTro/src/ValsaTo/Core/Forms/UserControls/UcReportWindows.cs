@@ -134,6 +134,8 @@ namespace ValsaTo.Core.Forms.UserControls
                 if (CleaningState.Analyze == Modify.CleanState)
                 {
                     chlbReport.Items.Clear();
+                    // Under Mono each item added outside an update lays the whole list out again.
+                    chlbReport.BeginUpdate();
 
                     // Index of the next item added, so each new item can be ticked right after it
                     // is added. Every item starts ticked, meaning it will be cleaned unless the
@@ -167,6 +169,7 @@ namespace ValsaTo.Core.Forms.UserControls
                         number++;
                     }
 
+                    chlbReport.EndUpdate();
                     btnClean.Show();
                     ViewState = DifferentViewState.AfterAnalyze;
                 }
