@@ -37,6 +37,8 @@ namespace VelroTro.Tests
 				Assert.Equal("chkRTMCleaner", form.NodesTools[3].Tag);
 				foreach (var nodes in new[] { InternetExplorer.Nodes, MozillaFirefox.Nodes, GoogleChrome.Nodes, Brave.Nodes, Opera.Nodes, Safari.Nodes, MicrosoftEdge.Nodes })
 					Assert.DoesNotContain(null, nodes);
+				// The Large Files view's folder box ends before its Browse button.
+				Assert.True(form.Controls.Find("tbFolder", true).Single().Right < form.Controls.Find("btnBrowse", true).Single().Left);
 			}
 			finally
 			{

@@ -153,6 +153,12 @@ namespace VelroTro.Tests
 				File.WriteAllBytes(Path.Combine(dir, "e.mkv"), new byte[4000]);
 				Find<Button>(view, "btnSearch").PerformClick();
 				Assert.Equal(new[] { "c.zip", "e.mkv", "a.jpg", "b.mp3", "d.PNG" }, Shown(grid));
+
+				// A search with an empty folder box fails, is logged, and leaves the view usable.
+				Find<TextBox>(view, "tbFolder").Text = "";
+				Find<Button>(view, "btnSearch").PerformClick();
+				Assert.Empty(Shown(grid));
+				Assert.True(Find<Button>(view, "btnSearch").Enabled);
 			}
 			finally
 			{

@@ -303,6 +303,7 @@ namespace VelroTro
 			this.settingsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.enableRealTimeToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.exitToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.panelSubContent.SuspendLayout();
 			this.SuspendLayout();
 			this.contextMenuStrip1.Name = "contextMenuStrip1";
 			this.toolStripSeparator1.Name = "toolStripSeparator1";
@@ -723,6 +724,7 @@ namespace VelroTro
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Load += new System.EventHandler(this.frmFirst_Load);
 			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmFirst_FormClosing);
+			this.panelSubContent.ResumeLayout(false);
 			this.ResumeLayout(false);
 		}
 	}

@@ -66,8 +66,9 @@ namespace ValsaTo.Core.Forms.UserControls
 			List<LargeFilesListItem> found = null;
 			RunTask(() => found = FindLargestFiles(folder), () =>
 			{
+				// A search that failed (its error is logged) found nothing.
 				_files.Clear();
-				found.ForEach(_files.Add);
+				found?.ForEach(_files.Add);
 				_files.Filter = FilterName;
 			});
 		}
