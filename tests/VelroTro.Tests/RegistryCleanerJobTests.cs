@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using Microsoft.Win32;
 using ValsaTo.Core;
 using ValsaTo.Core.RegistryBackup;
@@ -18,7 +21,7 @@ namespace VelroTro.Tests
 	/// (Mono gives key names in lower case).
 	/// </summary>
 	[Collection("Modify.CleanState")]
-	public class RegistryCleanerJobTests : IDisposable
+	public class RegistryCleanerJobTests : IDisposable, IClassFixture<VendorServer>
 	{
 		private const string App = @"C:\Program Files\VelroTroTest\";
 		private const string Run = @"Software\Microsoft\Windows\CurrentVersion\Run";
@@ -127,6 +130,70 @@ namespace VelroTro.Tests
 		}
 
 		[Fact]
+		public void FixInTheViewDeletesTheCheckedRowsAtTheirOwnPathsAndKeepsTheUncheckedOnesListed()
+		{
+			// Mono has no Programs folder (""), so the menu-order key "tmp" stands for a program folder there (\tmp).
+			const string programFolder = @"Software\Microsoft\Windows\CurrentVersion\Explorer\MenuOrder\Start Menu2\Programs\tmp";
+			CreateKey(Registry.CurrentUser, programFolder + @"\" + _id, programFolder);
+			SetValue(Registry.CurrentUser, Run, _id + "fixed", "\"" + App + _id + "fixed.exe\"");
+			SetValue(Registry.CurrentUser, Run, _id + "kept", "\"" + App + _id + "kept.exe\"");
+			// The installer's marks: a fresh trial, so the licence gate lets the fix run.
+			SetValue(Registry.CurrentUser, @"Software\FC", "NoTrial", "");
+			var machine = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\ValsaTo");
+			var data = machine.GetValue("Data");
+			machine.SetValue("Data", "ValsaTo");
+			ValsaTo.Core.License.CheckActivationInformationFromHDD();
+			var backups = RegistryBackupItem.GetAllItems().Select(i => i.DateObject).ToList();
+			var messages = new List<string>();
+			var closer = new System.Windows.Forms.Timer { Interval = 200 };
+			closer.Tick += (s, e) =>
+			{
+				foreach (var message in Application.OpenForms.OfType<FormMessage>().ToList())
+				{
+					messages.Add(message.Controls.Find("lblMessage", true)[0].Text);
+					message.Close();
+				}
+			};
+			closer.Start();
+			var form = new FrmFirst();
+			try
+			{
+				form.Show();
+				var view = (ValsaTo.Core.Forms.UserControls.UcReportRegistryCleaner)typeof(FrmFirst).GetField("ucReportRegistryCleaner", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+				void Pump(Func<bool> done) { for (var end = DateTime.Now.AddSeconds(60); !done() && DateTime.Now < end; Thread.Sleep(10)) Application.DoEvents(); }
+				Pump(() => !form.bgWorker.IsBusy);
+				typeof(FrmFirst).GetMethod("btnToolsRegistryCleaner_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { null, EventArgs.Empty });
+				view.AnalyzeRegistry(new RegistryCleanerSettings { RunAtStartup = true, StartMenuOrdering = true });
+				var grid = (DataGridView)view.Controls.Find("dgvRegistryCleaner", true)[0];
+				List<RegistryCleaner.RegistryItem> Mine() => ((IEnumerable<RegistryCleaner.RegistryItem>)grid.DataSource).Where(i => (i.Data + i.RegistryPath).ToLowerInvariant().Contains(_id)).ToList();
+				Assert.Equal(3, Mine().Count);
+				foreach (RegistryCleaner.RegistryItem item in (IEnumerable<RegistryCleaner.RegistryItem>)grid.DataSource)
+					item.Checked = Mine().Contains(item) && item.Key != _id + "kept";
+
+				typeof(ValsaTo.Core.Forms.UserControls.UcReportRegistryCleaner).GetMethod("btnRegistryCleanerFix_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new object[] { null, EventArgs.Empty });
+				Pump(() => messages.Any(m => m.StartsWith("Total")));
+
+				Assert.Equal(new[] { "Total number of corrected registry issues: 2" }, messages);
+				Assert.Equal(_id + "kept", Assert.Single(Mine()).Key);
+				using (var key = Registry.CurrentUser.OpenSubKey(Run))
+					Assert.Equal(new[] { _id + "kept" }, key.GetValueNames().Where(n => n.Contains(_id)));
+				using (var key = Registry.CurrentUser.OpenSubKey(programFolder))
+					Assert.DoesNotContain(_id, key.GetSubKeyNames());
+			}
+			finally
+			{
+				closer.Stop();
+				form.Dispose();
+				ShredderAlgorithm.FrmFirst = null;
+				FrmFirst.MainForm = null;
+				foreach (var backup in RegistryBackupItem.GetAllItems().Where(i => !backups.Contains(i.DateObject)).ToList()) backup.Remove();
+				if (data == null) machine.DeleteValue("Data"); else machine.SetValue("Data", data);
+				machine.Dispose();
+				ValsaTo.Core.License.CheckActivationInformationFromHDD();
+			}
+		}
+
+		[Fact]
 		public void FileEntriesAreReportedWhenTheFileIsMissingAndKeptWhenItIsThere()
 		{
 			var fontsDir = Environment.GetFolderPath(Environment.SpecialFolder.Fonts);
@@ -139,8 +206,11 @@ namespace VelroTro.Tests
 			MakeFile(dir, "present.chm");
 			SetValue(Registry.LocalMachine, HtmlHelp, "present.chm", dir);
 			SetValue(Registry.LocalMachine, HtmlHelp, "missing.chm", dir);
+			// A system folder is not looked into (a 32-bit process is redirected away from it), in any letter case.
+			SetValue(Registry.LocalMachine, AppPaths + _id + ".exe", "", @"C:\Windows\System32\" + _id + ".exe");
+			_cleanup.Add(() => Registry.LocalMachine.DeleteSubKeyTree(AppPaths + _id + ".exe", false));
 
-			var found = Scan(new RegistryCleanerSettings { Fonts = true, MissingSharedDlls = true, HelpFiles = true });
+			var found = Scan(new RegistryCleanerSettings { Fonts = true, MissingSharedDlls = true, HelpFiles = true, ApplicationPaths = true });
 
 			Assert.Equal(new[] { RegistryKeySource.MissingSharedDlls, RegistryKeySource.HelpFiles, RegistryKeySource.Fonts }, found.Select(i => i.Item).ToArray());
 			Assert.All(found, i => Assert.Contains("missing", i.Data));
@@ -153,11 +223,12 @@ namespace VelroTro.Tests
 			const string clsids = @"SOFTWARE\Classes\CLSID";
 			var registered = "{" + Guid.NewGuid() + "}";
 			CreateKey(Registry.LocalMachine, clsids + @"\" + registered, clsids);
-			foreach (var proxyStub in new[] { registered, "{" + Guid.NewGuid() + "}" })
+			// A class id is the same in any letter case.
+			foreach (var proxyStub in new[] { registered, registered.ToUpperInvariant(), "{" + Guid.NewGuid() + "}" })
 			{
 				var path = @"Interface\{" + Guid.NewGuid() + "}";
 				CreateKey(Registry.ClassesRoot, path, "Interface");
-				SetValue(Registry.ClassesRoot, path, "", "I" + _id + (proxyStub == registered ? "Registered" : "Unregistered"));
+				SetValue(Registry.ClassesRoot, path, "", "I" + _id + (StringComparer.OrdinalIgnoreCase.Equals(proxyStub, registered) ? "Registered" : "Unregistered"));
 				SetValue(Registry.ClassesRoot, path + @"\TypeLib", "", "{" + Guid.NewGuid() + "}");
 				SetValue(Registry.ClassesRoot, path + @"\ProxyStubClsid32", "", proxyStub);
 			}

@@ -409,16 +409,16 @@ namespace VelroTro
             {
                 try
                 {
-                    // The writer is closed only on success; an exception part-way leaves it to be
-                    // collected.
-                    var writer = new StreamWriter(fileName, false);
-                    int itemNum = 0;
-                    foreach (var registryItem in Items)
+                    // The writer is closed also when an exception stops it part-way.
+                    using (var writer = new StreamWriter(fileName, false))
                     {
-                        itemNum++;
-                        writer.WriteLine("{0} - {1}   {2}   {3}", itemNum, registryItem.Problem, registryItem.Data, registryItem.RegistryPath);
+                        int itemNum = 0;
+                        foreach (var registryItem in Items)
+                        {
+                            itemNum++;
+                            writer.WriteLine("{0} - {1}   {2}   {3}", itemNum, registryItem.Problem, registryItem.Data, registryItem.RegistryPath);
+                        }
                     }
-                    writer.Close();
                 }
                 catch (IOException exception)
                 {
@@ -1057,7 +1057,7 @@ namespace VelroTro
                                 else
                                 {
                                     var pathExe = Helper.PrepareFilePath(registryDefault.KeyValue);
-                                    if (!string.IsNullOrEmpty(pathExe) && !File.Exists(pathExe) && !pathExe.Contains(@"system32"))
+                                    if (!string.IsNullOrEmpty(pathExe) && !File.Exists(pathExe) && pathExe.IndexOf(@"system32", StringComparison.OrdinalIgnoreCase) < 0)
                                     {
                                         var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.ApplicationPaths);
                                         registryItem.SetParamsDeleteKey(baseRegistryKey, SubKeyPath + @"\" + programName, registryDefault.KeyValue, ErrorCorrectPath, programName + @" - " + registryDefault.KeyValue, regKey.Name, false);
@@ -1067,6 +1067,7 @@ namespace VelroTro
                                         }
                                     }
                                 }
+                                registryDefault.Key.Close();
                             }
                         }
                     }
@@ -1423,7 +1424,8 @@ namespace VelroTro
                 if (!Directory.Exists(pathToCurrentUserApp) && !Directory.Exists(pathToAllUsersApp))
                 {
                     var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.StartMenuOrdering);
-                    registryItem.SetParamsDeleteSubKeyTree(currentUser, startMenu2ProgramsSubkeyPath + @"\" + currentProgramSubkey, currentProgramSubkey, OldStartMenuKey, currentRegKey.Name);
+                    // The key's own path under the hive, so a nested key keeps its parents.
+                    registryItem.SetParamsDeleteSubKeyTree(currentUser, currentRegKey.Name.Substring(currentUser.Name.Length + 1), currentProgramSubkey, OldStartMenuKey, currentRegKey.Name);
                     if(!result.Exist(registryItem))
                     {
                         result.Add(registryItem);
@@ -1462,24 +1464,25 @@ namespace VelroTro
 
             private static void GetSoundEvents(RegistryItemBindingList result, RegistryView view)
             {
+                // The base key stays open: the items found keep it for the fix.
                 var registryCurrentUser = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, view);
-                var soundEvents = registryCurrentUser.OpenSubKey(SoundEventsSubkeyPath);
+                using (var soundEvents = registryCurrentUser.OpenSubKey(SoundEventsSubkeyPath))
                 if (soundEvents != null)
                 {
                     var logicalDrives = Directory.GetLogicalDrives();
                     foreach (var soundKeyName in soundEvents.GetSubKeyNames())
                     {
-                        var soundKey = soundEvents.OpenSubKey(soundKeyName);
+                        using (var soundKey = soundEvents.OpenSubKey(soundKeyName))
                         if (soundKey != null)
                         {
                             foreach (var appSoundKeyName in soundKey.GetSubKeyNames())
                             {
-                                var appSoundKey = soundKey.OpenSubKey(appSoundKeyName);
+                                using (var appSoundKey = soundKey.OpenSubKey(appSoundKeyName))
                                 if (appSoundKey != null)
                                 {
                                     foreach (var indivSoundKeyName in appSoundKey.GetSubKeyNames())
                                     {
-                                        var indivSoundKey = appSoundKey.OpenSubKey(indivSoundKeyName);
+                                        using (var indivSoundKey = appSoundKey.OpenSubKey(indivSoundKeyName))
                                         CheckNode(registryCurrentUser, indivSoundKey, result,
                                                     string.Format(@"{0}\{1}\{2}\{3}", SoundEventsSubkeyPath, soundKeyName, appSoundKeyName, indivSoundKeyName),
                                                     logicalDrives);
@@ -1564,7 +1567,7 @@ namespace VelroTro
                         // The "Secure" key is never reported.
                         if (!ExcludeItems.Contains(swKeyName, ComparerIgnoreCase))
                         {
-                            var regSwKey = regSoftware.OpenSubKey(swKeyName);
+                            using (var regSwKey = regSoftware.OpenSubKey(swKeyName))
                             if (regSwKey != null)
                             {
                                 var regSwKeyValues = regSwKey.GetValueNames();
@@ -2081,9 +2084,9 @@ namespace VelroTro
                                 if (!string.IsNullOrEmpty(registryDefault.KeyValue))
                                 {
                                     // A helper object is reported when its class is missing from
-                                    // the default classes view, or on a 64-bit process also from
+                                    // the default classes view and, on a 64-bit process, also from
                                     // the 32-bit view.
-                                    if (!IsClsidExists(Registry.ClassesRoot, subKeyName) || (Environment.Is64BitProcess && !IsClsidExists(RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32), subKeyName)))
+                                    if (!IsClsidExists(Registry.ClassesRoot, subKeyName) && (!Environment.Is64BitProcess || !IsClsidExists(RegistryKey.OpenBaseKey(RegistryHive.ClassesRoot, RegistryView.Registry32), subKeyName)))
                                     {
                                         var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.RunAtStartup);
                                         registryItem.SetParamsDeleteKey(baseRegistryKey, SubKeyPathExplorer + @"\" + subKeyName, subKeyName, ErrorExplorer, registryDefault.KeyValue, registryDefault.Key.Name, false);
@@ -2231,7 +2234,7 @@ namespace VelroTro
                                                     // interface reportable regardless of CanModify; the
                                                     // item shows the proxy stub instead of the type
                                                     // library.
-                                                    if (!unitedArrayCLSID.Contains(proxyStubClsid32, ComparerOrdinal))
+                                                    if (!unitedArrayCLSID.Contains(proxyStubClsid32, ComparerIgnoreCase))
                                                     {
                                                         typeLibNodeValue = proxyStubClsid32;
 

@@ -123,14 +123,15 @@ namespace ValsaTo.Core.Forms.UserControls
         private void bgWorker_DoWork(object sender, DoWorkEventArgs e)
         {
             RegistryItemBindingList list = (RegistryItemBindingList) e.Argument;
-            // The loop walks the original list and removes from the copy, so the enumerated
-            // collection is never changed during the loop.
-            var listCopy = GetCopyOfList(list);
+            // The loop walks the checked rows and removes from a copy of all rows, so the
+            // enumerated collection is never changed during the loop and unchecked rows stay.
+            var listCopy = new RegistryItemBindingList();
+            listCopy.AddRange(list);
             listCopy.CountOfFixedErrors = 0;
 
             try
             {
-                foreach (RegistryItem item in list)
+                foreach (RegistryItem item in GetCopyOfList(list))
                 {
                     // The flag is set from the UI thread by the cancel button and is read once per
                     // item, so a cancel takes effect before the next item.
@@ -140,8 +141,8 @@ namespace ValsaTo.Core.Forms.UserControls
                     }
 
                     // Whatever is still in the copy afterwards was not processed, whether because
-                    // of a cancel or an exception. That remainder becomes the result and is shown
-                    // again in the grid.
+                    // it was unchecked, or because of a cancel or an exception. That remainder
+                    // becomes the result and is shown again in the grid.
                     listCopy.Remove(item);
 
                     // Each item adds 1 to the bar. The bar's Maximum was set to the count of
@@ -156,7 +157,7 @@ namespace ValsaTo.Core.Forms.UserControls
             }
 
             e.Result = listCopy;
-            if (listCopy.Count > 0)
+            if (listCopy.Any(item => item.Checked))
             {
                 VelroTro.FormMessage.Show("We were unable to fix some of the problems.", "ValsaTo",
                     MessageBoxButtons.OK, "Cancel");
@@ -277,11 +278,11 @@ namespace ValsaTo.Core.Forms.UserControls
                 _cancelRegistryFix = false;
 
                 _formMain.SetActionEnabled(false);
-                // The worker gets a copy, so the list bound to the grid is not touched while the
-                // worker runs.
-                bgWorker.RunWorkerAsync(
-                    GetCopyOfList(
-                        (RegistryItemBindingList) dgvRegistryCleaner.DataSource));
+                // The worker gets a copy of all rows, so the list bound to the grid is not touched
+                // while the worker runs.
+                var rows = new RegistryItemBindingList();
+                rows.AddRange((RegistryItemBindingList) dgvRegistryCleaner.DataSource);
+                bgWorker.RunWorkerAsync(rows);
             }
         }
 
