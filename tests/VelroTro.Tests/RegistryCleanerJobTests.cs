@@ -138,7 +138,7 @@ namespace VelroTro.Tests
 			SetValue(Registry.CurrentUser, Run, _id + "fixed", "\"" + App + _id + "fixed.exe\"");
 			SetValue(Registry.CurrentUser, Run, _id + "kept", "\"" + App + _id + "kept.exe\"");
 			// The installer's marks: a fresh trial, so the licence gate lets the fix run.
-			SetValue(Registry.CurrentUser, @"Software\FC", "NoTrial", "");
+			using (var key = Registry.CurrentUser.CreateSubKey(@"Software\FC")) key.SetValue("NoTrial", "");
 			var machine = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\ValsaTo");
 			var data = machine.GetValue("Data");
 			machine.SetValue("Data", "ValsaTo");
@@ -189,6 +189,7 @@ namespace VelroTro.Tests
 				foreach (var backup in RegistryBackupItem.GetAllItems().Where(i => !backups.Contains(i.DateObject)).ToList()) backup.Remove();
 				if (data == null) machine.DeleteValue("Data"); else machine.SetValue("Data", data);
 				machine.Dispose();
+				Registry.CurrentUser.DeleteSubKeyTree(@"Software\FC");
 				ValsaTo.Core.License.CheckActivationInformationFromHDD();
 			}
 		}
