@@ -35,6 +35,13 @@ namespace VelroTro.Tests
 		private static void Click(object o, string handler) =>
 			o.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, new object[] { null, EventArgs.Empty });
 
+		/// <summary>Clicks a tab (bReport, bImages, bDocsAndSites) of one of the window's view headers.</summary>
+		private static void Tab(FrmFirst form, string header, string tab)
+		{
+			var view = Get(form, header);
+			view.GetType().GetMethod("ButtonHeaderEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(view, new[] { Get(view, tab), EventArgs.Empty });
+		}
+
 		/// <summary>Lets the window run until its worker is idle and the condition holds.</summary>
 		private static void Pump(FrmFirst form, Func<bool> until = null)
 		{
@@ -163,6 +170,65 @@ namespace VelroTro.Tests
 		}
 
 		[Fact]
+		public void AWorkUntickedInTheExpertListIsKeptInThatCleanOnly()
+		{
+			WithMainWindow(new[] { "chbClipboard" }, form =>
+			{
+				// The Windows view, then Analyze All: each runs analyze and clean twice, the clipboard unticked the first time.
+				foreach (var (view, analyze) in new[] { (Get(form, "ucReportWindows"), "btnCleanWindows_Click"), (form.ucReportAll, "btnCleanAll_Click") })
+					for (var run = 0; run < 2; run++)
+					{
+						Click(view, analyze);
+						Pump(form);
+						var list = (CheckedListBox)Get(view, "chlbReport");
+						list.SetItemChecked(list.Items.IndexOf("Clipboard will be cleared."), run == 1);
+						Click(view, "btnClean_Click");
+						Pump(form);
+						Assert.Equal(run == 1, Stats.InformMessages.Contains("Clipboard cleared."));
+					}
+			});
+		}
+
+		[Fact]
+		public void TheTraysFixNowShowsTheCachedReportAndSaveReportAsksOnce()
+		{
+			// The settings class is internal: its Default is reached by reflection.
+			var type = typeof(FrmFirst).Assembly.GetType("ValsaTo.Core.ProblemsMessaging.ProblemsMessagingRepository");
+			var repository = type.GetProperty("Default").GetValue(null);
+			var cached = type.GetProperty("CashedStatistic");
+			var saved = cached.GetValue(repository);
+			WithMainWindow(new string[0], form =>
+			{
+				var dialogs = 0;
+				var closer = new System.Windows.Forms.Timer { Interval = 100 };
+				closer.Tick += (s, e) =>
+				{
+					foreach (var dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+					{
+						dialogs++;
+						dialog.Close();
+					}
+				};
+				try
+				{
+					cached.SetValue(repository, "vt cached report");
+					// "Fix problems now", clicked on two popups.
+					new ValsaTo.Core.ProblemsMessaging.ProblemFixManager(form).PrepareStatisticsDelegate(ValsaTo.Core.ProblemsMessaging.TrayMessageTypeEnum.PrivacyAtRisk);
+					new ValsaTo.Core.ProblemsMessaging.ProblemFixManager(form).PrepareStatisticsDelegate(ValsaTo.Core.ProblemsMessaging.TrayMessageTypeEnum.PrivacyAtRisk);
+					Assert.Equal("vt cached report", ((Control)Get(form.ucReportAll, "rtbReport")).Text);
+					closer.Start();
+					((Button)Get(form.ucReportAll, "btnSaveReport")).PerformClick();
+					Assert.Equal(1, dialogs);
+				}
+				finally
+				{
+					closer.Dispose();
+					cached.SetValue(repository, saved);
+				}
+			});
+		}
+
+		[Fact]
 		public void BrowsersViewAnalyzesAllBrowsersThenOneAndCleansOnlyThatOne()
 		{
 			var operaExisted = Directory.Exists(BrowsersExtensions.Browsers.Opera.OperaBrowser.UserData);
@@ -177,6 +243,10 @@ namespace VelroTro.Tests
 					Click(view, "btnCleanAllBrowsers_Click");
 					Pump(form);
 					Assert.True(Listed(ChromeCache) && Listed(OperaHistory));
+					// Back from the images to the report, the report can still be saved.
+					Tab(form, "dvhBrowsers", "bImages");
+					Tab(form, "dvhBrowsers", "bReport");
+					Assert.True(((Control)Get(view, "btnSaveReport")).Visible);
 
 					Click(view, "btnCleanOpera_Click");
 					Pump(form);
@@ -204,6 +274,9 @@ namespace VelroTro.Tests
 				Click(view, "btnCleanApplication_Click");
 				Pump(form);
 				Assert.True(Listed(Session) && File.Exists(Session));
+				Tab(form, "dvhApplications", "bDocsAndSites");
+				Tab(form, "dvhApplications", "bReport");
+				Assert.True(((Control)Get(view, "btnSaveReport")).Visible);
 				Click(view, "btnClean_Click");
 				Pump(form);
 				Assert.False(File.Exists(Session));
@@ -228,6 +301,9 @@ namespace VelroTro.Tests
 					Click(view, "btnCleanWindows_Click");
 					Pump(form);
 					Assert.True(Listed(locked) && others.All(Listed));
+					Tab(form, "dvhWindows", "bImages");
+					Tab(form, "dvhWindows", "bReport");
+					Assert.True(((Control)Get(view, "btnSaveReport")).Visible);
 					Click(view, "btnClean_Click");
 					Pump(form);
 					Assert.DoesNotContain(others, File.Exists);

@@ -112,12 +112,7 @@ namespace ValsaTo.Core.Forms.UserControls
             btnClean.Enabled = true;
             btnSaveReport.Show();
             btnSaveReport.Enabled = true;
-            // This handler saves the text passed in here. The designer handler saves a newly built
-            // statistics message.
-            btnSaveReport.Click += (e, i) =>
-            {
-                SaveReport(text);
-            };
+            // The designer handler saves rtbReport.Text, which now holds the text passed in here.
 
             ViewState = DifferentViewState.AfterAnalyze;
         }
@@ -181,6 +176,7 @@ namespace ValsaTo.Core.Forms.UserControls
                     Stats.FilesWork.FilesUserChoosesToSave.Clear();
                     Stats.RegistryWork.RegistryUserChoosesToSave.Clear();
                     Stats.DatabaseWork.DbItemsUserChoosesToSave.Clear();
+                    Stats.CustomWork.WorksUserChoosesToSave.Clear();
                     VelroTro.RegistryCleaner.Clear();
                     // Hide is marshalled through Invoke because LoadData can run from PresentData,
                     // which sets Visible through the thread-safe helper.
@@ -346,7 +342,7 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             try
             {
-                var dlg = new SaveFileDialog { Filter = "txt file (*.txt)|*.txt|All files (*.*)|*.*", RestoreDirectory = true, FileName = "report.txt" };
+                using var dlg = new SaveFileDialog { Filter = "txt file (*.txt)|*.txt|All files (*.*)|*.*", RestoreDirectory = true, FileName = "report.txt" };
 
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {
@@ -363,7 +359,7 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             try
             {
-                var dlg = new SaveFileDialog { Filter = "txt file (*.txt)|*.txt|All files (*.*)|*.*", RestoreDirectory = true, FileName = "report.txt" };
+                using var dlg = new SaveFileDialog { Filter = "txt file (*.txt)|*.txt|All files (*.*)|*.*", RestoreDirectory = true, FileName = "report.txt" };
 
                 if (dlg.ShowDialog() == DialogResult.OK)
                 {

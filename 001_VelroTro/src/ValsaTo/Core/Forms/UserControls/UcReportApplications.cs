@@ -150,6 +150,7 @@ namespace ValsaTo.Core.Forms.UserControls
                     Stats.FilesWork.FilesUserChoosesToSave.Clear();
                     Stats.RegistryWork.RegistryUserChoosesToSave.Clear();
                     Stats.DatabaseWork.DbItemsUserChoosesToSave.Clear();
+                    Stats.CustomWork.WorksUserChoosesToSave.Clear();
                     btnClean.Hide();
 
                     ViewState = DifferentViewState.BeforeAnalyze;
@@ -293,7 +294,7 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             try
             {
-                SaveFileDialog sfd = new SaveFileDialog
+                using SaveFileDialog sfd = new SaveFileDialog
                 {
                     Filter = @"txt file (*.txt)|*.txt|All files (*.*)|*.*",
                     RestoreDirectory = true,
@@ -398,9 +399,8 @@ namespace ValsaTo.Core.Forms.UserControls
                     panelReport.Show();
                     panelImages.Hide();
                     panelDocuments.Hide();
-                    // Every view change hides Save Report. The button comes back only through a
-                    // later call with enabled set to true.
-                    SetSaveReportButtonState(false);
+                    // Only the Report view shows Save Report, and only while Close is shown.
+                    SetSaveReportButtonState(true);
                     break;
                 case DifferentViewType.Images:
                     panelReport.Hide();

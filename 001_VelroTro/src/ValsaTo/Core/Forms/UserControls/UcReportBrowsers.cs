@@ -155,6 +155,7 @@ namespace ValsaTo.Core.Forms.UserControls
           Stats.FilesWork.FilesUserChoosesToSave.Clear();
           Stats.RegistryWork.RegistryUserChoosesToSave.Clear();
           Stats.DatabaseWork.DbItemsUserChoosesToSave.Clear();
+          Stats.CustomWork.WorksUserChoosesToSave.Clear();
 
           btnClean.Hide();
 
@@ -315,7 +316,7 @@ namespace ValsaTo.Core.Forms.UserControls
       {
         // WriteAllText replaces an existing file of the chosen name. The saved text is the same
         // statistics message shown in the report box.
-        var dlg = new SaveFileDialog { Filter = @"txt file (*.txt)|*.txt|All files (*.*)|*.*", RestoreDirectory = true, FileName = "report.txt" };
+        using var dlg = new SaveFileDialog { Filter = @"txt file (*.txt)|*.txt|All files (*.*)|*.*", RestoreDirectory = true, FileName = "report.txt" };
         if (dlg.ShowDialog() == DialogResult.OK)
         {
           System.IO.File.WriteAllText(dlg.FileName, rtbReport.Text);
@@ -489,8 +490,7 @@ namespace ValsaTo.Core.Forms.UserControls
     {
       _viewType = e.ViewType;
 
-      // Every case passes false, so switching views always hides Save Report until it is set
-      // again.
+      // Only the Report case passes true, so Save Report shows there alone, while Close is shown.
       switch (_viewType)
       {
         case DifferentViewType.DocumentsAndSites:
@@ -509,7 +509,7 @@ namespace ValsaTo.Core.Forms.UserControls
           panelReport.Show();
           panelImages.Hide();
           panelDocuments.Hide();
-          SetSaveReportButtonState(false);
+          SetSaveReportButtonState(true);
           break;
       }
     }

@@ -21,7 +21,7 @@ namespace ValsaTo.Core.Forms.UserControls
 		{
 			try
 			{
-				var saveFileDialog = new SaveFileDialog
+				using var saveFileDialog = new SaveFileDialog
 				{
 					Filter = @"txt file (*.txt)|*.txt|All files (*.*)|*.*",
 					RestoreDirectory = true,

@@ -178,6 +178,7 @@ namespace ValsaTo.Core.Forms.UserControls
                     Stats.FilesWork.FilesUserChoosesToSave.Clear();
                     Stats.RegistryWork.RegistryUserChoosesToSave.Clear();
                     Stats.DatabaseWork.DbItemsUserChoosesToSave.Clear();
+                    Stats.CustomWork.WorksUserChoosesToSave.Clear();
 
                     btnClean.Hide();
                     ViewState = DifferentViewState.BeforeAnalyze;
@@ -331,7 +332,7 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             try
             {
-                var saveFileDialog = new SaveFileDialog
+                using var saveFileDialog = new SaveFileDialog
                     {
                         Filter = "txt file (*.txt)|*.txt|All files (*.*)|*.*",
                         RestoreDirectory = true,
@@ -434,7 +435,7 @@ namespace ValsaTo.Core.Forms.UserControls
         }
 
         /// <summary>
-        /// Every view switch hides Save Report, whichever view is chosen.
+        /// Save Report shows again only on a switch to the Report view, while Close is shown.
         /// </summary>
         public void ViewChanged(object sender, DifferentViewHeader.ViewEventArgs e)
         {
@@ -459,7 +460,7 @@ namespace ValsaTo.Core.Forms.UserControls
                     panelReport.Show();
                     panelImages.Hide();
                     panelDocuments.Hide();
-                    SetSaveReportButtonState(false);
+                    SetSaveReportButtonState(true);
                     break;
             }
 
