@@ -464,11 +464,11 @@ namespace ValsaTo.Core.Forms.UserControls
 
         /// <summary>
         /// Removes the grid row of an item that was shredded successfully. This is called through
-        /// BeginInvoke from the shred thread.
+        /// BeginInvoke from the shred thread, with the row index as it was when the call was posted.
         /// </summary>
-        private void DgvRemoveItem()
+        private void DgvRemoveItem(int index)
         {
-            list.RemoveAt(_indexItemToRemove);
+            list.RemoveAt(index);
         }
 
         /// <summary>
@@ -745,7 +745,7 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             try
             {
-                var dlgt = new DelegateNoParams(DgvRemoveItem);
+                var dlgt = new Action<int>(DgvRemoveItem);
                 var dlgtShredFin = new DelegateShredderResultParam(ShredFinished);
                 var dlgtPbTooltip = new DelegateStringParam(DgvAddProgressBarTooltip);
 
@@ -784,8 +784,9 @@ namespace ValsaTo.Core.Forms.UserControls
                     // 1, and B's row 1 is removed.
                     if (shredResult == ShredderResult.Success)
                     {
-                        // call from gui thread
-                        BeginInvoke(dlgt);
+                        // call from gui thread; the index is passed now, because a later failure
+                        // steps it on before the UI thread runs the removal
+                        BeginInvoke(dlgt, _indexItemToRemove);
                     }
                     else
                     {
@@ -1092,7 +1093,11 @@ namespace ValsaTo.Core.Forms.UserControls
                                         // Here Size holds bytes, not the kilobytes stored when the
                                         // row was added. It feeds the progress estimate.
                                         shredderItem.Size = ModifyFileSystem.GetDirectorySize(shredderItem.Path);
-                                        fileCount += Directory.GetFiles(shredderItem.Path, "*", SearchOption.AllDirectories).Length;
+                                        // A size of -1 marks a folder with a subfolder that cannot be
+                                        // read. Listing its files would throw, so they are left out of
+                                        // the estimate and the shred reports the access error.
+                                        if (shredderItem.Size != -1)
+                                            fileCount += Directory.GetFiles(shredderItem.Path, "*", SearchOption.AllDirectories).Length;
                                     }
                                 }
                                 else if (shredderItem.Type == TypeShredderItem.File)
