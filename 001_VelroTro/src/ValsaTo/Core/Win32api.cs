@@ -48,7 +48,7 @@ namespace ValsaTo.Core
         }
 
         [DllImport("user32.dll")]
-        private static extern bool DestroyIcon(IntPtr hIcon);
+        internal static extern bool DestroyIcon(IntPtr hIcon);
 
         /// <summary>
         /// The shell's small icon for a file or folder, or null when it has none.

@@ -305,6 +305,9 @@ namespace ValsaTo.Core.Forms.UserControls
                     uint flags = 0x400 | 0x10;
                     // SHGFI_ICON | SHGFI_SMALLICON
                     Win32api.SHGetFileInfoW(filePath, 0, ref shinfo, (uint)Marshal.SizeOf(shinfo), 0x100 | 0x1 | flags);
+                    // Only the type name is read. The row's icon comes from GetSystemIconSmall.
+                    if (shinfo.hIcon != IntPtr.Zero)
+                        Win32api.DestroyIcon(shinfo.hIcon);
                     Icon icon = Win32api.GetSystemIconSmall(filePath);
 
                     string fileName = Path.GetFileName(filePath);
@@ -565,11 +568,13 @@ namespace ValsaTo.Core.Forms.UserControls
         }
 
         /// <summary>
-        /// Starts the background fill for the deferred list items. The counter and the event are
-        /// reset before the worker starts.
+        /// Starts the background fill for the deferred list items. A worker still filling the folder
+        /// shown before is cancelled. The counter and the event are reset before the worker starts.
         /// </summary>
         private void LoadLv1(List<ListViewItem> listToDo)
         {
+            if (Bgw2 != null)
+                Bgw2.CancelAsync();
             Bgw2 = new BackgroundWorker();
             _event2.Reset();
             Bgw2.WorkerReportsProgress = true;
