@@ -75,6 +75,54 @@ namespace VelroTro.Tests
 		}
 
 		[Fact]
+		public void ChromeCookiesInTheProfilesNetworkFolderAreListedAndDeleted()
+		{
+			var profile = Path.Combine(BrowsersExtensions.Browsers.GoogleChrome.Chrome.UserData, "VelroTroNetwork");
+			var cookies = Path.Combine(profile, "Network", "Cookies");
+			Directory.CreateDirectory(Path.GetDirectoryName(cookies));
+			File.WriteAllText(cookies, "cookies");
+			GoogleChrome.Nodes = new[] { new TreeNode { Checked = true } };
+			Action clean = () => new GoogleChrome().Clean(cache: false, cookies: true, databases: false, formInfo: false, history: false, passwords: false, sessions: false);
+			try
+			{
+				Run(CleaningState.Analyze, clean);
+				Assert.Contains(Stats.FilesWork.InfoDeletedFiles, f => f.Path == cookies);
+
+				Run(CleaningState.Clean, clean);
+				Assert.False(File.Exists(cookies));
+			}
+			finally
+			{
+				Directory.Delete(profile, true);
+			}
+		}
+
+		[Fact]
+		public void OperaCacheInTheProfileFolderItselfIsListedAndCleared()
+		{
+			var operaStable = Path.Combine(Helper.LocalAppData, "Opera Software", "Opera Stable");
+			string cache = Path.Combine(operaStable, "Cache", "Cache_Data", "data_1"), systemCache = Path.Combine(operaStable, "System Cache", "data_1");
+			Directory.CreateDirectory(Path.GetDirectoryName(cache));
+			Directory.CreateDirectory(Path.GetDirectoryName(systemCache));
+			File.WriteAllText(cache, "cached");
+			File.WriteAllText(systemCache, "cached");
+			Opera.Nodes = new[] { new TreeNode { Checked = true } };
+			Action clean = () => new Opera().Clean(true, false, false, false, false, false, false);
+			try
+			{
+				Run(CleaningState.Analyze, clean);
+				Assert.Equal(2, Stats.FilesWork.InfoDeletedFiles.FindAll(f => f.Path.EndsWith("data_1")).Count);
+
+				Run(CleaningState.Clean, clean);
+				Assert.False(File.Exists(cache) || File.Exists(systemCache));
+			}
+			finally
+			{
+				Directory.Delete(operaStable, true);
+			}
+		}
+
+		[Fact]
 		public void FirefoxAnalyzeListsAndCleanDeletesCookiesAndCacheAndVacuums()
 		{
 			const string profile = @"\Mozilla\Firefox\Profiles\vt-test.default";

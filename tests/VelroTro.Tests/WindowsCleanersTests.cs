@@ -1,3 +1,5 @@
+using System;
+using System.ComponentModel;
 using System.IO;
 using Microsoft.Win32;
 using ValsaTo.Core;
@@ -45,6 +47,35 @@ namespace VelroTro.Tests
 			Modify.CleanState = CleaningState.Clean;
 			new RunList().Clean();
 			using (var key = Registry.CurrentUser.OpenSubKey(path)) Assert.Empty(key.GetValueNames());
+		}
+
+		[Fact]
+		public void OfficePowerPointAloneListsAndDeletesItsOwnRecentFilesAndKeepsExcels()
+		{
+			const string powerPoint = @"Software\Microsoft\Office\11.0\PowerPoint\Recent File List", excel = @"Software\Microsoft\Office\11.0\Excel\Recent Files";
+			using (var key = Registry.CurrentUser.CreateSubKey(powerPoint)) key.SetValue("File1", @"C:\Docs\talk.ppt");
+			using (var key = Registry.CurrentUser.CreateSubKey(excel)) key.SetValue("File1", @"C:\Docs\budget.xls");
+			Modify.BackgroundWorker = new BackgroundWorker { WorkerSupportsCancellation = true };
+			Stats.Start();
+			// The order of FrmFirst's call: document imaging, Access, Excel, PowerPoint, then the other groups.
+			Action clean = () => new MicrosoftOffice().Clean(false, false, false, true, false, false, false, false, false, false, false, false, false);
+			try
+			{
+				Modify.CleanState = CleaningState.Analyze;
+				clean();
+				Assert.Contains(Stats.RegistryWork.Deleted, d => d.SubKeyPath.TrimEnd('\\') == powerPoint);
+				Assert.DoesNotContain(Stats.RegistryWork.Deleted, d => d.SubKeyPath.TrimEnd('\\') == excel);
+
+				Modify.CleanState = CleaningState.Clean;
+				clean();
+				Assert.Null(Registry.CurrentUser.OpenSubKey(powerPoint));
+				using (var key = Registry.CurrentUser.OpenSubKey(excel)) Assert.Equal(@"C:\Docs\budget.xls", key.GetValue("File1"));
+			}
+			finally
+			{
+				Registry.CurrentUser.DeleteSubKeyTree(powerPoint, false);
+				Registry.CurrentUser.DeleteSubKeyTree(excel, false);
+			}
 		}
 	}
 }

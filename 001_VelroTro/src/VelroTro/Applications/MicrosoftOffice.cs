@@ -104,7 +104,7 @@ namespace VelroTro.Applications
         {
           // This static overload takes the root key explicitly instead of using the shared
           // instance.
-          ModifyRegistry.DeleteSubKeyTree(Registry.CurrentUser, "Software\\Microsoft\\Office\\11.0\\Excel\\Recent Files\\", RegistryBackup.RegistryKeySource.MicrosoftOfficePowerPoint, false, false);
+          ModifyRegistry.DeleteSubKeyTree(Registry.CurrentUser, "Software\\Microsoft\\Office\\11.0\\PowerPoint\\Recent File List\\", RegistryBackup.RegistryKeySource.MicrosoftOfficePowerPoint, false, false);
           FindAndCleanOfficeMRU("Software\\Microsoft\\Office\\9.0\\Common\\Open Find\\Microsoft Office PowerPoint\\Settings", RegistryBackup.RegistryKeySource.MicrosoftOfficePowerPoint);
           FindAndCleanOfficeMRU("Software\\Microsoft\\Office\\10.0\\Common\\Open Find\\Microsoft Office PowerPoint\\Settings", RegistryBackup.RegistryKeySource.MicrosoftOfficePowerPoint);
           FindAndCleanOfficeMRU("Software\\Microsoft\\Office\\11.0\\Common\\Open Find\\Microsoft Office PowerPoint\\Settings", RegistryBackup.RegistryKeySource.MicrosoftOfficePowerPoint);
@@ -209,9 +209,11 @@ namespace VelroTro.Applications
         if (rk != null)
         {
           // The array of child names is taken once, so reassigning rk inside the loop does not
-          // change which children are visited.
+          // change which children are visited. The key it held before (the base key on the first
+          // pass) is closed first.
           foreach (string str in rk.GetSubKeyNames())
           {
+            rk.Close();
             rk = currentUser.OpenSubKey(basePath + "\\" + str);
             foreach (string str2 in rk.GetSubKeyNames())
             {
@@ -229,6 +231,10 @@ namespace VelroTro.Applications
       catch (Exception exc)
       {
         Helper.Log.Error(Helper.LogMessages.UnknownException, exc);
+      }
+      finally
+      {
+        rk?.Close();
       }
     }
   }

@@ -63,8 +63,8 @@ namespace VelroTro.Applications.Browsers
         }
 
         /// <summary>
-        /// Returns, for each top-level profile folder, the path of the named file directly inside
-        /// it, and adds it when a file of that name is found anywhere below the profile.
+        /// Returns, for each top-level profile folder, every file of that name found anywhere below
+        /// it, such as Cookies in the profile's Network folder.
         /// </summary>
         private List<string> GetDataFiles(string fileName)
         {
@@ -74,9 +74,7 @@ namespace VelroTro.Applications.Browsers
             {
                 foreach (string folder in Directory.GetDirectories(browserInfo.UserData, "*", SearchOption.TopDirectoryOnly))
                 {
-                    // The search is recursive but the path added is always at the profile root, so
-                    // the file may not exist at the returned path; callers must cope with that.
-                    if (Directory.GetFiles(folder, fileName, SearchOption.AllDirectories).Length > 0) files.Add(Path.Combine(folder, fileName));
+                    files.AddRange(Directory.GetFiles(folder, fileName, SearchOption.AllDirectories));
                 }
             }
             catch (Exception ex)
@@ -103,9 +101,9 @@ namespace VelroTro.Applications.Browsers
                 {
                     if (FormMessage.Show(string.Format(ApplicationIsRunningCloseAndContinueCleaning, browserInfo.BrowserName), "ValsaTo", MessageBoxButtons.OKCancel, "Skip") == System.Windows.Forms.DialogResult.Cancel)
                     {
-                        // A skipped application still advances progress by one step per checked
-                        // node, so the overall progress total stays consistent.
-                        MakeStep(Nodes.Count(n => n.Checked));
+                        // A skipped application still advances progress by one step per enabled
+                        // category, as a run does, so the overall progress total stays consistent.
+                        MakeStep(new[] { cache, cookies, databases, formInfo, history, passwords, sessions }.Count(c => c));
                         InformMessages.Add(string.Format(ApplicationIsOpenRunCleaningAgain, browserInfo.BrowserName, BrowsersExtensions.Browsers.Chromium.GetProcessInfo(browserInfo)));
                         return;
                     }
@@ -118,7 +116,7 @@ namespace VelroTro.Applications.Browsers
                 {
                     if (FormMessage.Show(string.Format(ApplicationIsRunningCloseAndContinueAnalyzing, browserInfo.BrowserName), "ValsaTo", MessageBoxButtons.OKCancel, "Skip") == System.Windows.Forms.DialogResult.Cancel)
                     {
-                        MakeStep(Nodes.Count(n => n.Checked));
+                        MakeStep(new[] { cache, cookies, databases, formInfo, history, passwords, sessions }.Count(c => c));
                         InformMessages.Add(string.Format(ApplicationIsOpenRunAnalyzingAgain, browserInfo.BrowserName, BrowsersExtensions.Browsers.Chromium.GetProcessInfo(browserInfo)));
                         return;
                     }

@@ -1,6 +1,7 @@
 #region Imports
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using ValsaTo.Core;
 #endregion
@@ -62,10 +63,11 @@ namespace VelroTro.Applications.Browsers
                 // A cancel request is honoured before any cache folder is touched.
                 if (Cancel()) return;
 
-                // Searches every level under Opera Stable, so any nested folder that has a Cache
-                // or System Cache child is emptied. Without that folder there is no cache to clear.
+                // Searches Opera Stable itself and every level under it, so any folder that has a
+                // Cache or System Cache child is emptied. Without that folder there is no cache to
+                // clear.
                 var operaStable = Path.Combine(Helper.LocalAppData, @"Opera Software\Opera Stable");
-                foreach (var dir in Directory.Exists(operaStable) ? Directory.GetDirectories(operaStable, "*", SearchOption.AllDirectories) : new string[0])
+                foreach (var dir in Directory.Exists(operaStable) ? Directory.GetDirectories(operaStable, "*", SearchOption.AllDirectories).Prepend(operaStable) : new string[0])
                 {
                     var cacheDir = Path.Combine(dir, "Cache");
                     if (Directory.Exists(cacheDir))
