@@ -62,6 +62,7 @@ namespace VelroTro.Applications
                 {
                     sVersion = version.ToString();
                 }
+                key.Close();
             }
             return sVersion;
         }

@@ -393,9 +393,12 @@ namespace VelroTro.Applications.Browsers
             {
                 UrlHistoryWrapperClass history = new UrlHistoryWrapperClass();
                 ArrayList args = new ArrayList();
-                // Every history entry is loaded into args before filtering. The wrapper is never
-                // disposed here.
-                history.GetEnumerator().GetUrlHistory(args);
+                // Every history entry is loaded into args before filtering; the enumerator and
+                // the wrapper are released once they are read.
+                var enumerator = history.GetEnumerator();
+                enumerator.GetUrlHistory(args);
+                enumerator.Release();
+                history.Dispose();
                 foreach (STATURL statUrl in args)
                 {
                     // Only http and https entries are kept, which leaves out the file: entries.
@@ -828,6 +831,14 @@ namespace VelroTro.Applications.Browsers
                     enumrator.Reset();
                 }
                 #endregion
+
+                /// <summary>
+                /// Releases the COM enumerator.
+                /// </summary>
+                public void Release()
+                {
+                    Marshal.ReleaseComObject(enumrator);
+                }
             }
         }
 

@@ -116,10 +116,10 @@ namespace VelroTro.Applications.Browsers
 
                 for (var i = 0; i < dirs.Length; ++i)
                 {
-                    // Progress is reported only while handling the last profile folder, so each
-                    // category costs exactly one step however many profiles exist. If the last
-                    // folder does not match ".default", no steps are reported at all.
-                    var isLast = (i == (dirs.Length - 1));
+                    // Progress is reported only while handling the last profile folder that
+                    // matches ".default", so each category costs exactly one step however many
+                    // profiles exist.
+                    var isLast = !dirs.Skip(i + 1).Any(d => new DirectoryInfo(d).Name.ToUpper().Contains(".DEFAULT"));
                     var dir = new DirectoryInfo(dirs[i]);
                     // Case-insensitive match, so folders such as "abc.default-release" are
                     // included too.

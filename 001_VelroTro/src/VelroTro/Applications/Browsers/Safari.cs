@@ -288,69 +288,74 @@ namespace VelroTro.Applications.Browsers
                         ? Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + @"\Safari\Apple Application Support\plutil.exe"
                         : Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles) + @"\Safari\Apple Application Support\plutil.exe";
 
-                    if (File.Exists(plutilPath))
+                    try
                     {
-                        var process = new ProcessStartInfo();
-                        process.FileName = plutilPath;
-                        // Converts the copy in place to XML so the Plist reader can parse it. The
-                        // path is quoted to allow spaces.
-                        process.Arguments = " -convert xml1 \"" + destinationTempFilePath + "\"";
-                        //win process with no window
-                        process.WindowStyle = ProcessWindowStyle.Hidden;
-                        process.CreateNoWindow = true;
-                        process.UseShellExecute = false;
-
-                        using (var exeProcess = Process.Start(process))
+                        if (File.Exists(plutilPath))
                         {
-                            // The converted file is read only after the tool has exited.
-                            exeProcess.WaitForExit();
-                        }
+                            var process = new ProcessStartInfo();
+                            process.FileName = plutilPath;
+                            // Converts the copy in place to XML so the Plist reader can parse it. The
+                            // path is quoted to allow spaces.
+                            process.Arguments = " -convert xml1 \"" + destinationTempFilePath + "\"";
+                            //win process with no window
+                            process.WindowStyle = ProcessWindowStyle.Hidden;
+                            process.CreateNoWindow = true;
+                            process.UseShellExecute = false;
 
-                        // Expects a dictionary at the top level. Any other shape throws a cast
-                        // exception, which is caught and logged below.
-                        var history = (Dictionary<string, object>)Plist.ReadPlist(destinationTempFilePath);
-                        if (history.Count > 0)
-                        {
-                            object webHistoryDates;
-                            if (history.TryGetValue("WebHistoryDates", out webHistoryDates))
+                            using (var exeProcess = Process.Start(process))
                             {
-                                foreach (var node in (List<object>)webHistoryDates)
-                                {
-                                    var dict = (Dictionary<string, object>)node;
-                                    object url;
-                                    if (dict.TryGetValue("", out url))
-                                    {
-                                        DateTime? visited = null;
-                                        object lastVisitedDate;
-                                        if (dict.TryGetValue("lastVisitedDate", out lastVisitedDate))
-                                        {
-                                            // Drops the fractional part, then counts seconds from
-                                            // 1970-01-01. For example "1234.5" becomes "1234",
-                                            // which gives 1970-01-01 00:20:34. If the text does
-                                            // not parse as an int, visited stays null.
-                                            var unixTime = lastVisitedDate.ToString();
-                                            if (unixTime.Contains("."))
-                                            {
-                                                unixTime = unixTime.Substring(0, unixTime.IndexOf(".", StringComparison.Ordinal));
-                                            }
-                                            int time;
-                                            if (int.TryParse(unixTime, out time))
-                                            {
-                                                visited = new DateTime(1970, 1, 1).AddSeconds(time);
-                                            }
-                                        }
+                                // The converted file is read only after the tool has exited.
+                                exeProcess.WaitForExit();
+                            }
 
-                                        // The URL is used as both the item's name and its value.
-                                        Stats.DocumentsAndSiteUrls.Add(new Stats.Item(url.ToString(), url.ToString(), visited, "Url"));
+                            // Expects a dictionary at the top level. Any other shape throws a cast
+                            // exception, which is caught and logged below.
+                            var history = (Dictionary<string, object>)Plist.ReadPlist(destinationTempFilePath);
+                            if (history.Count > 0)
+                            {
+                                object webHistoryDates;
+                                if (history.TryGetValue("WebHistoryDates", out webHistoryDates))
+                                {
+                                    foreach (var node in (List<object>)webHistoryDates)
+                                    {
+                                        var dict = (Dictionary<string, object>)node;
+                                        object url;
+                                        if (dict.TryGetValue("", out url))
+                                        {
+                                            DateTime? visited = null;
+                                            object lastVisitedDate;
+                                            if (dict.TryGetValue("lastVisitedDate", out lastVisitedDate))
+                                            {
+                                                // Drops the fractional part, then counts seconds from
+                                                // 1970-01-01. For example "1234.5" becomes "1234",
+                                                // which gives 1970-01-01 00:20:34. If the text does
+                                                // not parse as an int, visited stays null.
+                                                var unixTime = lastVisitedDate.ToString();
+                                                if (unixTime.Contains("."))
+                                                {
+                                                    unixTime = unixTime.Substring(0, unixTime.IndexOf(".", StringComparison.Ordinal));
+                                                }
+                                                int time;
+                                                if (int.TryParse(unixTime, out time))
+                                                {
+                                                    visited = new DateTime(1970, 1, 1).AddSeconds(time);
+                                                }
+                                            }
+
+                                            // The URL is used as both the item's name and its value.
+                                            Stats.DocumentsAndSiteUrls.Add(new Stats.Item(url.ToString(), url.ToString(), visited, "Url"));
+                                        }
                                     }
                                 }
                             }
                         }
                     }
-
-                    // Runs whether or not the conversion tool was found. It is skipped only when
-                    // an exception occurs first.
-                    File.Delete(destinationTempFilePath);
+                    finally
+                    {
+                        // Runs whether or not the conversion tool was found, and also when the
+                        // conversion or the parsing throws, so no copy is left in the temp folder.
+                        File.Delete(destinationTempFilePath);
+                    }
                 }
             }
             catch (Exception ex)
