@@ -147,6 +147,25 @@ namespace VelroTro.Tests
 		}
 
 		[Fact]
+		public void TheSchedulerStartsWhenTheRegistrysAlertCountIsNotANumber()
+		{
+			using (var key = Registry.CurrentUser.CreateSubKey(@"Software\WelreVan, Inc\ValsaTo"))
+				key.SetValue("mscount", "abc");
+			// The count is read once a process: a fresh domain reads it as the program's start does.
+			var domain = AppDomain.CreateDomain("mscount", null, AppDomain.CurrentDomain.SetupInformation);
+			try
+			{
+				domain.DoCallBack(ProblemMessageScheduler.Start);
+			}
+			finally
+			{
+				AppDomain.Unload(domain);
+				using (var key = Registry.CurrentUser.CreateSubKey(@"Software\WelreVan, Inc\ValsaTo"))
+					key.DeleteValue("mscount", false);
+			}
+		}
+
+		[Fact]
 		public void TheSchedulersAddOnsMessageOpensThePluginsView()
 		{
 			// The settings class is internal: its Default is reached by reflection.

@@ -1,6 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using ValsaTo.Core;
 using ValsaTo.Core.Forms.UserControls;
+using ValsaTo.Core.Forms.UserControls.DifferentView;
 using Xunit;
 
 namespace VelroTro.Tests
@@ -59,6 +66,37 @@ namespace VelroTro.Tests
 			// Closing the window answers as the last button; a lone OK keeps its own text.
 			Assert.Equal(DialogResult.No, ShowAndClick(MessageBoxButtons.YesNo, "Cancel", null));
 			Assert.Equal(DialogResult.OK, ShowAndClick(MessageBoxButtons.OK, "Cancel", "OK"));
+		}
+
+		[Fact]
+		public void ANewPageOfImagesDisposesTheThumbnailsItReplaces()
+		{
+			var dir = Path.Combine(Path.GetTempPath(), "vt-images-" + Path.GetRandomFileName());
+			Directory.CreateDirectory(dir);
+			var images = new List<Stats.Item>();
+			for (var i = 0; i < 3; i++)
+			{
+				var path = Path.Combine(dir, i + ".png");
+				using (var bitmap = new Bitmap(40, 30))
+					bitmap.Save(path, ImageFormat.Png);
+				images.Add(new Stats.Item(i + ".png", path, DateTime.Now, "Image"));
+			}
+			using (var form = new Form())
+			{
+				var gallery = new ViewImages();
+				form.Controls.Add(gallery);
+				form.Show();
+				var thumbnails = gallery.Controls.Find("flowLayoutPanel1", true)[0].Controls;
+				gallery.SetImages(images);
+				var first = thumbnails.Cast<Control>().ToList();
+
+				gallery.SetImages(images.Take(1).ToList());
+
+				Assert.Equal(3, first.Count);
+				Assert.All(first, thumbnail => Assert.True(thumbnail.IsDisposed));
+				Assert.Single(thumbnails);
+			}
+			Directory.Delete(dir, true);
 		}
 	}
 }

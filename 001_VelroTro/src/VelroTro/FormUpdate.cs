@@ -101,7 +101,7 @@ namespace VelroTro
 
         private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            if (pbDownloadFile.Value == pbDownloadFile.Maximum)
+            if (!e.Cancelled && e.Error == null)
             {
                 System.Diagnostics.Process.Start(ValsaTo.Core.Helper.ApplicationFolderPath + "\\" + _fileName);
                 FormMain.ExitApplication();
@@ -179,6 +179,11 @@ namespace VelroTro
 
                 int startUrl = json.IndexOf("Url:") + 4;
                 int urlLength = json.IndexOf("\n", startUrl);
+                // The Url line is the last one and may have no newline after it.
+                if (urlLength < 0)
+                {
+                    urlLength = json.Length;
+                }
             
                 _currentServerVersion = json.Substring(startVersion, versionLength - startVersion).Trim();
                 _currentDownloadUrl = json.Substring(startUrl, urlLength - startUrl).Trim();

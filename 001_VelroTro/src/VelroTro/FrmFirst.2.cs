@@ -31,7 +31,10 @@ namespace VelroTro
             {
                 // Helper.Dpi is read here before any panel initializes, since the panels may size
                 // themselves from it.
-                Helper.Dpi = CreateGraphics().DpiX;
+                using (var graphics = CreateGraphics())
+                {
+                    Helper.Dpi = graphics.DpiX;
+                }
 
                 ucSettings.Initialize();
                 ucShredder.Initialize();

@@ -811,8 +811,7 @@ namespace VelroTro
         avg.Clean();
       }
 
-      // This step has no cancellation check, so it runs even after a cancel was requested.
-      if (IsChecked("chb4Sync"))
+      if (IsChecked("chb4Sync") && !bgWorker.CancellationPending)
       {
         var fourSync = new FourSync();
         fourSync.Clean();

@@ -777,14 +777,20 @@ namespace VelroTro
 
         /// <summary>
         /// CheckedChanging handler shared by the five large-file filter buttons. If the clicked
-        /// button is already checked, the handler returns and leaves the change alone. Otherwise it
+        /// button is already checked, a click on the current filter's button is cancelled, and the
+        /// uncheck that comes after Filter has moved on is left alone. Otherwise it
         /// cancels the button's own toggle and sets ucLargeFiles.Filter. The Filter change then
         /// comes back through OnUcLargeFilesPropertyChanged, which checks exactly one button. That
         /// way the buttons always mirror the control's Filter and never drift from it.
         /// </summary>
         private void btnLargeFilesFilter_CheckedChanging(object sender, CancelEventArgs e)
         {
-            if (((KryptonCheckButton)sender).Checked) return;
+            if (((KryptonCheckButton)sender).Checked)
+            {
+                // The buttons in the order of the LargeFilesFilter values.
+                e.Cancel = sender == new[] { btnLargeFilesFilterAll, btnLargeFilesFilterImages, btnLargeFilesFilterMusic, btnLargeFilesFilterVideos, btnLargeFilesFilterCompressed }[(int)ucLargeFiles.Filter];
+                return;
+            }
             if (sender == btnLargeFilesFilterAll && ucLargeFiles.Filter != ValsaTo.Core.Models.LargeFiles.LargeFilesFilter.All)
             {
                 e.Cancel = true;

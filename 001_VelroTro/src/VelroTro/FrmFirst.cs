@@ -349,8 +349,9 @@ namespace VelroTro
 
         /// <summary>
         /// Prompts only when the node is going from unchecked to checked and alerts are not
-        /// suppressed. Otherwise e.Cancel and _alarmPasswordResult keep their current values. "No"
-        /// cancels the check and is remembered for the rest of a password batch.
+        /// suppressed. With alerts suppressed the answer counts as "Yes"; otherwise e.Cancel and
+        /// _alarmPasswordResult keep their current values. "No" cancels the check and is remembered
+        /// for the rest of a password batch.
         /// </summary>
         private void TreenodeCheckedChanged(TreeViewCancelEventArgs e, string text)
         {
@@ -366,6 +367,10 @@ namespace VelroTro
                 {
                     _alarmPasswordResult = true;
                 }
+            }
+            else if (DoNotAlert)
+            {
+                _alarmPasswordResult = true;
             }
         }
 

@@ -41,10 +41,12 @@ namespace ValsaTo.Core.ProblemsMessaging
                 if (key != null)
                 {
                     var perDay = key.GetValue("mscount") as string;
-                    if (!string.IsNullOrEmpty(perDay) && int.TryParse(perDay, out countPerDay))
+                    int parsed;
+                    if (!string.IsNullOrEmpty(perDay) && int.TryParse(perDay, out parsed))
                     {
-                        // Clamped to 1..24, so the hour step stays between 1 and 24.
-                        countPerDay = Math.Max(1, Math.Min(24, countPerDay));
+                        // Clamped to 1..24, so the hour step stays between 1 and 24. A value that
+                        // is not a number keeps the default.
+                        countPerDay = Math.Max(1, Math.Min(24, parsed));
                     }
                 }
             }

@@ -80,7 +80,8 @@ namespace ValsaTo.Core.Forms.UserControls.DifferentView
 
         protected override void OnPaint(PaintEventArgs e)
         {
-            using (Graphics g = e.Graphics)
+            // The Graphics belongs to the paint event, so it is not disposed here.
+            Graphics g = e.Graphics;
             {
                 if (g == null)
                     return;
@@ -119,18 +120,24 @@ namespace ValsaTo.Core.Forms.UserControls.DifferentView
                     originalHeight = _image.Height;
                 }
 
-                g.DrawRectangle(new Pen(Color.Gray), x, y, originalWidth, originalHeight);
+                using (var border = new Pen(Color.Gray))
+                {
+                    g.DrawRectangle(border, x, y, originalWidth, originalHeight);
+                }
 
                 // Draws a 3-pixel drop shadow offset by 3 px along the bottom and right edges. It
                 // is blue when IsActive and dark gray otherwise.
-                for (int i = 0; i < 3; i++)
+                using (var shadow = new Pen(_isActive ? Color.FromArgb(5, 128, 189) : Color.DarkGray))
                 {
-                    g.DrawLine(new Pen(_isActive ? Color.FromArgb(5, 128, 189) : Color.DarkGray),
-                        new Point(x + 3, y + originalHeight + 1 + i),
-                        new Point(x + originalWidth + 3, y + originalHeight + 1 + i));
-                    g.DrawLine(new Pen(_isActive ? Color.FromArgb(5, 128, 189) : Color.DarkGray),
-                        new Point(x + originalWidth + 1 + i, y + 3),
-                        new Point(x + originalWidth + 1 + i, y + originalHeight + 3));
+                    for (int i = 0; i < 3; i++)
+                    {
+                        g.DrawLine(shadow,
+                            new Point(x + 3, y + originalHeight + 1 + i),
+                            new Point(x + originalWidth + 3, y + originalHeight + 1 + i));
+                        g.DrawLine(shadow,
+                            new Point(x + originalWidth + 1 + i, y + 3),
+                            new Point(x + originalWidth + 1 + i, y + originalHeight + 3));
+                    }
                 }
 
                 g.DrawImage(_image, x, y, originalWidth, originalHeight);

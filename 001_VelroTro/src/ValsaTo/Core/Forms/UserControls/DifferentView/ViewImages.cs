@@ -30,9 +30,13 @@ namespace ValsaTo.Core.Forms.UserControls.DifferentView
         {
             try
             {
+                // Controls.Clear does not dispose the removed thumbnails, so each is disposed here
+                // to free its window handle; their bitmaps stay alive until they are collected.
+                for (int i = flowLayoutPanel1.Controls.Count - 1; i >= 0; i--)
+                {
+                    flowLayoutPanel1.Controls[i].Dispose();
+                }
                 flowLayoutPanel1.Controls.Clear();
-                // Controls.Clear does not dispose the removed thumbnails, so their bitmaps stay
-                // alive until they are collected.
                 GC.Collect();
                 if (images == null)
                 {
