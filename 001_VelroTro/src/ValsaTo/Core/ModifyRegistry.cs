@@ -57,7 +57,7 @@ namespace ValsaTo.Core
             // Only one matching pair of outer quotes is removed. A string that opens with one kind
             // of quote and closes with the other is returned unchanged, and a lone quote character
             // is returned as it is too.
-            if ((input.StartsWith("\"") && input.EndsWith("\"")) || (input.StartsWith("'") && input.EndsWith("'")))
+            if (input.Length > 1 && ((input.StartsWith("\"") && input.EndsWith("\"")) || (input.StartsWith("'") && input.EndsWith("'"))))
                 return input.Substring(1, input.Length - 2);
             return input;
         }
@@ -75,14 +75,18 @@ namespace ValsaTo.Core
             }
             if (rezult == null)
             {
+                if (key != null)
+                {
+                    key.Close();
+                }
                 key = Registry.CurrentUser.OpenSubKey(keyName);
                 if (key != null)
                 {
                     rezult = key.GetValue("");
                 }
             }
-            // Only the key opened last is closed here, so when both lookups found a key, the HKLM
-            // key stays open.
+            // An HKLM key without a default value was closed above before the HKCU lookup, so only
+            // the key opened last is left to close here.
             if (key != null)
             {
                 key.Close();
@@ -157,6 +161,7 @@ namespace ValsaTo.Core
                             }
                         }
                     }
+                    rk.Close();
                 }
             }
 
@@ -214,6 +219,7 @@ namespace ValsaTo.Core
                 {
                     Helper.Log.Error(this, ex);
                 }
+                rk.Close();
             }
             return value;
         }
@@ -234,6 +240,7 @@ namespace ValsaTo.Core
                     {
                         value = reval.ToString();
                     }
+                    subkeyOpened.Close();
                 }
             }
             catch (Exception ex)
@@ -539,7 +546,7 @@ namespace ValsaTo.Core
                                 foreach (var vName in subValuesNames)
                                 {
                                     if (Stats.RegistryWork.IsUserChoiseContainsThis(BaseRegistryKey, SubKeyPath, vName) ||
-                                        vName == "(Default)")
+                                        vName == "")
                                     {
                                         continue;
                                     }
@@ -564,7 +571,7 @@ namespace ValsaTo.Core
                         foreach (var vName in subValuesNames)
                         {
                             if (Stats.RegistryWork.IsUserChoiseContainsThis(BaseRegistryKey, SubKeyPath, vName) ||
-                                vName == "(Default)")
+                                vName == "")
                             {
                                 continue;
                             }
@@ -671,6 +678,7 @@ namespace ValsaTo.Core
                         // pointing at the last child that was processed rather than at the parent.
                         Stats.RegistryWork.AddDeletedIfNew(BaseRegistryKey, SubKeyPath, "");
                     }
+                    subKeyTree.Close();
                     return RegistryResult.True;
                 }
             }
@@ -714,9 +722,9 @@ namespace ValsaTo.Core
         /// <returns></returns>
         public static bool CanModify(RegistryKey key)
         {
-            // The key counts as modifiable when any rule, explicit or inherited, grants Delete to
-            // an account whose name does not contain TrustedInstaller. Allow and Deny rules are
-            // not told apart.
+            // The first rule, explicit before inherited, that names Delete for an account whose
+            // name does not contain TrustedInstaller decides: an Allow rule makes the key
+            // modifiable, a Deny rule does not.
             var modifey = false;
 
             AuthorizationRuleCollection rules;
@@ -735,7 +743,7 @@ namespace ValsaTo.Core
                 if (rule.RegistryRights.HasFlag(RegistryRights.Delete) &&
                     !rule.IdentityReference.Value.Contains(@"TrustedInstaller"))
                 {
-                    modifey = true;
+                    modifey = rule.AccessControlType == AccessControlType.Allow;
                     break;
                 }
             }

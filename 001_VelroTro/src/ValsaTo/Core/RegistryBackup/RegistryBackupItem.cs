@@ -131,11 +131,11 @@ namespace ValsaTo.Core.RegistryBackup
                         if (file.Name == _id)
                         {
                             // With admin rights needed, the import goes through ValsaToCom and
-                            // is not waited on here; the unquoted path in that branch splits if it
-                            // contains spaces.
+                            // is not waited on here; the path is quoted as in the other branch, so
+                            // one with spaces stays one argument.
                             if (ValsaToCom.IsNeedAdminRights())
                             {
-                                ValsaToCom.Instance.ExecuteProgram(_registryPath, " -s " + file.FullName);
+                                ValsaToCom.Instance.ExecuteProgram(_registryPath, " -s \"" + file.FullName + "\"");
                             }
                             else
                             {
@@ -254,10 +254,11 @@ namespace ValsaTo.Core.RegistryBackup
                             source.Append(current.Substring(1));
                             isInSourceBlock = true;
                         }
-                        else if (isInSourceBlock)
+                        else if (isInSourceBlock || current.StartsWith("["))
                         {
-                            // Stops at the first line after the block, so later "@=" default-value
-                            // lines in key sections are never read as source.
+                            // Stops at the first line after the block, or at the first key section
+                            // when there is no block, so "@=" default-value lines in key sections
+                            // are never read as source.
                             break;
                         }
 
