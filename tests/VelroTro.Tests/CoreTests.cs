@@ -45,6 +45,24 @@ namespace VelroTro.Tests
 		}
 
 		[Fact]
+		public void DeletingAKeysValuesKeepsItsDefaultValue()
+		{
+			var path = @"Software\VelroTroTest" + Guid.NewGuid().ToString("N");
+			using (var key = Registry.CurrentUser.CreateSubKey(path)) { key.SetValue("", "d"); key.SetValue("v", "x"); }
+			try
+			{
+				// As the Run list cleaner does it.
+				Modify.CleanState = CleaningState.Clean;
+				Assert.Equal(RegistryResult.True, new ModifyRegistry { BaseRegistryKey = Registry.CurrentUser, SubKeyPath = path }.DeleteSubKeyValues());
+				using (var key = Registry.CurrentUser.OpenSubKey(path)) Assert.Equal(new[] { "" }, key.GetValueNames());
+			}
+			finally
+			{
+				Registry.CurrentUser.DeleteSubKeyTree(path, false);
+			}
+		}
+
+		[Fact]
 		public void ClearDirectoryListsInAnalyzeAndDeletesInClean()
 		{
 			var dir = NewTempDir();
