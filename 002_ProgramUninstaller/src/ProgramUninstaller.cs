@@ -157,14 +157,16 @@ namespace ProgramUninstaller
                 // Takes everything from the first '{' to the end, so the product code must end the
                 // string. If there is no '{', Substring(-1) throws.
                 string guid = program.UninstallString.Substring(iindex);
-                // The buffer is 512 characters. A non-zero size after the call is taken to mean an
-                // install location was returned.
+                // The buffer is 512 characters. A successful call with a non-zero size after it is
+                // taken to mean an install location was returned.
                 int size = 512;
                 var outBuff = new StringBuilder(size);
 
                 try
                 {
-                    MsiGetProductInfo(guid, "InstallLocation", outBuff, ref size);
+                    // An unknown product or a location longer than the buffer returns an error code.
+                    if (MsiGetProductInfo(guid, "InstallLocation", outBuff, ref size) != 0)
+                        size = 0;
                 }
                 catch (DllNotFoundException)
                 {
@@ -217,8 +219,13 @@ namespace ProgramUninstaller
             // Opens the view opposite to the process: the 32-bit view from a 64-bit process, and
             // the 64-bit view otherwise.
             RegistryKey hiveKey = RegistryKey.OpenBaseKey(registryHive, Environment.Is64BitProcess ? RegistryView.Registry32 : RegistryView.Registry64);
-            RegistryKey programsNode = hiveKey.OpenSubKey(subKey);
-            if (programsNode == null) return;
+            // hiveKey stays open once matching keys are queued with it as their BaseKey.
+            using RegistryKey programsNode = hiveKey.OpenSubKey(subKey);
+            if (programsNode == null)
+            {
+                hiveKey.Close();
+                return;
+            }
 
             var firstWordFromName = program.Name.Split(' ').FirstOrDefault();
 
@@ -242,6 +249,7 @@ namespace ProgramUninstaller
 
             if (softwareKeyNames.Count <= 0)
             {
+                hiveKey.Close();
                 return;
             }
 
@@ -320,7 +328,7 @@ namespace ProgramUninstaller
                     }
                 }
 
-                var paths = subNoteNames.Where(y => y.ToLower().Contains("path")).ToList();
+                var paths = programValues.Where(y => y.ToLower().Contains("path")).ToList();
                 paths.ForEach(z =>
                 {
                     var subPath = similarNode.GetValue(z);
@@ -333,7 +341,9 @@ namespace ProgramUninstaller
                 foreach (var rSK in subNoteNames.Select(similarNode.OpenSubKey).Where(openSubKey => openSubKey != null))
                 {
                     GetAllPathCandidatesRecursively(rSK.GetSubKeyNames().ToList(), rootKey, rSK, filesPathes, registryKeyToClean);
+                    rSK.Close();
                 }
+                similarNode.Close();
             });
         }
 
@@ -354,7 +364,7 @@ namespace ProgramUninstaller
                 if (File.Exists(x))
                 {
                     var info = new FileInfo(x);
-                    if (!dirs.Contains(info.Directory))
+                    if (dirs.All(d => d.FullName != info.Directory.FullName))
                     {
                         dirs.Add(info.Directory);
                     }
@@ -364,7 +374,7 @@ namespace ProgramUninstaller
                     if (Directory.Exists(x))
                     {
                         var dir = new DirectoryInfo(x);
-                        if (!dirs.Contains(dir))
+                        if (dirs.All(d => d.FullName != dir.FullName))
                         {
                             dirs.Add(dir);
                         }
@@ -375,8 +385,8 @@ namespace ProgramUninstaller
         }
 
         /// <summary>
-        /// Estimates last use from Windows prefetch files and returns the latest creation time in
-        /// UTC. Returns null if the install directory is given but does not exist, or if nothing
+        /// Estimates last use from Windows prefetch files, which are rewritten on each run, and
+        /// returns the latest write time in UTC. Returns null if the install directory is given but does not exist, or if nothing
         /// matches.
         /// </summary>
         public static DateTime? GetProgramLastAccessDate(string installDirectoryPath, string programName)
@@ -410,7 +420,7 @@ namespace ProgramUninstaller
                         {
                             continue;
                         }
-                        var lastAccess = prefetchedFileInfo.CreationTimeUtc;
+                        var lastAccess = prefetchedFileInfo.LastWriteTimeUtc;
                         if (lastAccess > retVal) retVal = lastAccess;
                     }
                     catch
@@ -430,7 +440,7 @@ namespace ProgramUninstaller
                 if (fallbackPrefetchedFile == null) return retVal;
                 var fallbackPrefetchedFileInfo = new FileInfo(fallbackPrefetchedFile);
                 if (!fallbackPrefetchedFileInfo.Exists) return retVal;
-                return fallbackPrefetchedFileInfo.CreationTimeUtc;
+                return fallbackPrefetchedFileInfo.LastWriteTimeUtc;
             }
 
             return retVal;

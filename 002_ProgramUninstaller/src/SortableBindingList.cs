@@ -50,11 +50,13 @@ namespace ProgramUninstaller
         {
             _sortDirection = ListSortDirection.Ascending;
             _sortProperty = null;
+            _isSorted = false;
         }
 
         /// <summary>
         /// Only properties whose type implements IComparable are reordered, but every request is
-        /// still reported as sorted. Descending order is the ascending result reversed.
+        /// still reported as sorted. Descending order is the ascending result reversed. A Reset
+        /// tells bound views to show the new order; it skips subclass overrides of OnListChanged.
         /// </summary>
         protected override void ApplySortCore(PropertyDescriptor prop, ListSortDirection direction)
         {
@@ -73,6 +75,8 @@ namespace ProgramUninstaller
             _isSorted = true;
             _sortProperty = prop;
             _sortDirection = direction;
+            if (RaiseListChangedEvents)
+                base.OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         private int Compare(T lhs, T rhs)

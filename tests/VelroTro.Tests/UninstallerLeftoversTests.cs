@@ -12,13 +12,29 @@ namespace VelroTro.Tests
 		{
 			var root = Path.Combine(Path.GetTempPath(), "vt-leftovers-" + Path.GetRandomFileName());
 			Directory.CreateDirectory(Path.Combine(root, "sub"));
+			Directory.CreateDirectory(Path.Combine(root, "sub2"));
 			File.WriteAllText(Path.Combine(root, "a.txt"), "a");
 			File.WriteAllText(Path.Combine(root, "sub", "b.txt"), "bb");
+			File.WriteAllText(Path.Combine(root, "sub2", "c.txt"), "ccc");
 
 			var results = DirectoryHelper.DeleteDirectoryFileByFile(root);
 
 			Assert.False(Directory.Exists(root));
-			Assert.Contains(results, r => r.IsCleanupSuccessfull && r.Size == 1);
+			Assert.Equal(new long[] { 1, 2, 3 }, results.Where(r => r.IsCleanupSuccessfull).Select(r => r.Size).OrderBy(x => x));
+		}
+
+		[Fact]
+		public void DeleteDirectoryRemovesAFolderWithItsEntries()
+		{
+			var root = Path.Combine(Path.GetTempPath(), "vt-leftovers-" + Path.GetRandomFileName());
+			Directory.CreateDirectory(Path.Combine(root, "sub"));
+			File.WriteAllText(Path.Combine(root, "sub", "b.txt"), "bb");
+
+			var result = DirectoryHelper.DeleteDirectory(root);
+
+			Assert.True(result.IsCleanupSuccessfull, result.Message);
+			Assert.False(Directory.Exists(root));
+			Assert.Equal(2, result.Size);
 		}
 	}
 }

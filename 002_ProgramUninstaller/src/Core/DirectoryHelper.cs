@@ -12,9 +12,9 @@ namespace ProgramUninstaller.Core
     public static class DirectoryHelper
     {
         /// <summary>
-        /// Size and entry names are read before deleting because they cannot be read afterwards. A
-        /// non-recursive Directory.Delete fails on a non-empty directory. Any exception is returned
-        /// as a failed result, never thrown.
+        /// Size and entry names are read before deleting because they cannot be read afterwards. The
+        /// directory is deleted with its contents. Any exception is returned as a failed result,
+        /// never thrown.
         /// </summary>
         public static CleanupObject DeleteDirectory(string path)
         {
@@ -27,7 +27,7 @@ namespace ProgramUninstaller.Core
                 {
                     builder.AppendLine(Path.GetFileName(dir.Name));
                 }
-                Directory.Delete(path);
+                Directory.Delete(path, true);
                 return new CleanupObject
                 {
                     CleanupObjectType = CleanupObjectType.Directory,
@@ -48,18 +48,17 @@ namespace ProgramUninstaller.Core
             }
         }
 
-        private static List<CleanupObject> temp = new List<CleanupObject>();
         /// <summary>
         /// Works depth first: subdirectories, then entries, then the directory itself. Every
         /// failure is swallowed.
         /// </summary>
         public static List<CleanupObject> DeleteDirectoryFileByFile(string path)
         {
-            temp = new List<CleanupObject>();
+            var temp = new List<CleanupObject>();
             foreach (var innerPath in new DirectoryInfo(path).GetDirectories())
             {
                 try {
-                    DeleteDirectoryFileByFile(innerPath.FullName);
+                    temp.AddRange(DeleteDirectoryFileByFile(innerPath.FullName));
                 }
                 catch
                 {

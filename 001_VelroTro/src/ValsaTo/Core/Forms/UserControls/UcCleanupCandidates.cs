@@ -422,7 +422,14 @@ namespace ValsaTo.Core.Forms.UserControls
                 if (IsExePathRelatesToLink(linkFullName, targetInstalllationDirectory))
                 {
                     var shortcutDirectory = new DirectoryInfo(linkFullName).Parent;
-                    if (shortcutDirectory != null)
+                    // A shortcut directly in a shared Start Menu folder is deleted alone, keeping the
+                    // other programs' shortcuts there.
+                    var shared = new[] { Environment.SpecialFolder.CommonStartMenu, Environment.SpecialFolder.CommonPrograms, Environment.SpecialFolder.CommonStartup };
+                    if (shortcutDirectory != null && shared.Any(x => string.Equals(Environment.GetFolderPath(x).TrimEnd('\\'), shortcutDirectory.FullName.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase)))
+                    {
+                        File.Delete(linkFullName);
+                    }
+                    else if (shortcutDirectory != null)
                     {
                         DeleteFilesAndFoldersRecursively(shortcutDirectory.FullName);
                     }
@@ -469,7 +476,8 @@ namespace ValsaTo.Core.Forms.UserControls
             }
 
             var linkFileInfo = new FileInfo(linkTargetFile);
-            if (linkFileInfo.DirectoryName == targetInstalllationDirectory)
+            // The target may lie in the folder itself or in any of its subfolders; case is ignored.
+            if ((linkFileInfo.DirectoryName + "\\").StartsWith(targetInstalllationDirectory.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
             {
                 return true;
             }
@@ -569,14 +577,14 @@ namespace ValsaTo.Core.Forms.UserControls
                     CallRecursive((KryptonTreeView)control);
 
                     // For each folder tree, every .lnk anywhere under the common Start Menu is
-                    // tested. A link counts only when the folder of its target equals the tree's
-                    // root path as an exact, case-sensitive string, so a trailing backslash or a
-                    // different case gives no match.
+                    // tested. A link counts when its target lies in the tree's root folder or in a
+                    // subfolder of it, whatever the letter case.
                     var files = GetFiles(Environment.GetFolderPath(Environment.SpecialFolder.CommonStartMenu), "*.lnk");
                     foreach (var file in files)
                     {
                         // On a match, the whole folder holding the shortcut is removed, not just
-                        // the .lnk file. Nodes[0] is the single root node added by ListDirectory.
+                        // the .lnk file, unless that folder is a shared Start Menu folder. Nodes[0]
+                        // is the single root node added by ListDirectory.
                         DeleteParentDirectoryOfShortcutWithValidTarget(file, ((KryptonTreeView)control).Nodes[0].Text);
                     }
 

@@ -128,10 +128,14 @@ namespace ValsaTo.Core.Forms.UserControls
         /// </remarks>
         public void Initialize(bool force = false)
         {
-            // Skipped entirely while the parent worker is busy. A forced refresh requested
-            // meanwhile is not queued, so the grid stays as it was until the next call.
+            // Skipped while the parent worker is busy. A forced refresh requested meanwhile is
+            // not queued, so the grid, hidden by a caller for the reload, is shown again as it was
+            // until the next call.
             if (this.parentBackgroundWorker.IsBusy)
+            {
+                this.dgvPrograms.SetPropertyThreadSafe(() => this.dgvPrograms.Visible, true);
                 return;
+            }
 
             // The body runs on the UI thread through Invoke, so callers may call this from any
             // thread. It needs the control's handle to exist, because Invoke throws before the
@@ -228,6 +232,17 @@ namespace ValsaTo.Core.Forms.UserControls
         /// </param>
         private void bg_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            // A list that failed to build is logged and nothing is bound: the bar is hidden, the
+            // grid is shown with what it held, and the next Initialize loads again, since
+            // IsInitialized is not set.
+            if (e.Error != null)
+            {
+                Log.Error("Unable to load programs list", e.Error);
+                this.ProgressBar.Visible = false;
+                this.dgvPrograms.Visible = true;
+                return;
+            }
+
             // привязка данных
             this.dgvPrograms.DataSource = e.Result;
 
@@ -337,9 +352,11 @@ namespace ValsaTo.Core.Forms.UserControls
             ucList.NeedShowMainForm += (o, args) => this.Initialize();
 
             this.pnlManualCleanup.Visible = true;
-            // Any earlier cleanup control is removed first, so only the control for the current
-            // program sits in the panel.
+            // Any earlier cleanup control is removed and disposed first, so only the control for
+            // the current program sits in the panel.
+            var earlier = this.pnlManualCleanup.Controls.Cast<Control>().ToList();
             this.pnlManualCleanup.Controls.Clear();
+            earlier.ForEach(x => x.Dispose());
             this.pnlManualCleanup.Controls.Add(ucList);
             ucList.Show();
 
