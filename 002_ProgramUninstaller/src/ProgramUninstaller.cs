@@ -386,8 +386,8 @@ namespace ProgramUninstaller
 
         /// <summary>
         /// Estimates last use from Windows prefetch files, which are rewritten on each run, and
-        /// returns the latest write time in UTC. Returns null if the install directory is given but does not exist, or if nothing
-        /// matches.
+        /// returns the latest write time in UTC. Returns null if the install directory is given
+        /// but does not exist, or if nothing matches.
         /// </summary>
         public static DateTime? GetProgramLastAccessDate(string installDirectoryPath, string programName)
         {
