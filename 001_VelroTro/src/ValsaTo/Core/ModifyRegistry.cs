@@ -722,9 +722,9 @@ namespace ValsaTo.Core
         /// <returns></returns>
         public static bool CanModify(RegistryKey key)
         {
-            // The first rule, explicit before inherited, that names Delete for an account whose
-            // name does not contain TrustedInstaller decides: an Allow rule makes the key
-            // modifiable, a Deny rule does not.
+            // The key counts as modifiable when any rule, explicit or inherited, grants Delete to
+            // an account whose name does not contain TrustedInstaller. Allow and Deny rules are
+            // not told apart.
             var modifey = false;
 
             AuthorizationRuleCollection rules;
@@ -743,7 +743,7 @@ namespace ValsaTo.Core
                 if (rule.RegistryRights.HasFlag(RegistryRights.Delete) &&
                     !rule.IdentityReference.Value.Contains(@"TrustedInstaller"))
                 {
-                    modifey = rule.AccessControlType == AccessControlType.Allow;
+                    modifey = true;
                     break;
                 }
             }
