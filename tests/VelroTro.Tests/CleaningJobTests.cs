@@ -75,12 +75,7 @@ namespace VelroTro.Tests
 			}
 			foreach (var name in new[] { "Google Chrome", "Notepad++" })
 				using (var key = Registry.CurrentUser.CreateSubKey(Uninstall + name)) key.SetValue("DisplayName", name);
-			// The installer's marks; Trial.Check then starts the trial itself.
-			using (var key = Registry.CurrentUser.CreateSubKey(@"Software\FC")) key.SetValue("NoTrial", "");
-			var machine = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\ValsaTo");
-			var data = machine.GetValue("Data");
-			machine.SetValue("Data", "ValsaTo");
-			License.CheckActivationInformationFromHDD();
+			var marks = new TrialMarks();
 			var worker = Modify.BackgroundWorker;
 			var form = new FrmFirst();
 			try
@@ -101,12 +96,9 @@ namespace VelroTro.Tests
 				ShredderAlgorithm.FrmFirst = null;
 				FrmFirst.MainForm = null;
 				Stats.ClearUserChoise();
-				if (data == null) machine.DeleteValue("Data"); else machine.SetValue("Data", data);
-				machine.Dispose();
-				Registry.CurrentUser.DeleteSubKeyTree(@"Software\FC");
+				marks.Dispose();
 				foreach (var exe in new[] { "chrome.exe", "opera.exe" }) Registry.CurrentUser.DeleteSubKeyTree(AppPaths + exe);
 				foreach (var name in new[] { "Google Chrome", "Notepad++" }) Registry.CurrentUser.DeleteSubKeyTree(Uninstall + name);
-				License.CheckActivationInformationFromHDD();
 			}
 		}
 

@@ -137,12 +137,7 @@ namespace VelroTro.Tests
 			CreateKey(Registry.CurrentUser, programFolder + @"\" + _id, programFolder);
 			SetValue(Registry.CurrentUser, Run, _id + "fixed", "\"" + App + _id + "fixed.exe\"");
 			SetValue(Registry.CurrentUser, Run, _id + "kept", "\"" + App + _id + "kept.exe\"");
-			// The installer's marks: a fresh trial, so the licence gate lets the fix run.
-			using (var key = Registry.CurrentUser.CreateSubKey(@"Software\FC")) key.SetValue("NoTrial", "");
-			var machine = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\ValsaTo");
-			var data = machine.GetValue("Data");
-			machine.SetValue("Data", "ValsaTo");
-			ValsaTo.Core.License.CheckActivationInformationFromHDD();
+			var marks = new TrialMarks();
 			var backups = RegistryBackupItem.GetAllItems().Select(i => i.DateObject).ToList();
 			var messages = new List<string>();
 			var closer = new System.Windows.Forms.Timer { Interval = 200 };
@@ -187,10 +182,7 @@ namespace VelroTro.Tests
 				ShredderAlgorithm.FrmFirst = null;
 				FrmFirst.MainForm = null;
 				foreach (var backup in RegistryBackupItem.GetAllItems().Where(i => !backups.Contains(i.DateObject)).ToList()) backup.Remove();
-				if (data == null) machine.DeleteValue("Data"); else machine.SetValue("Data", data);
-				machine.Dispose();
-				Registry.CurrentUser.DeleteSubKeyTree(@"Software\FC");
-				ValsaTo.Core.License.CheckActivationInformationFromHDD();
+				marks.Dispose();
 			}
 		}
 

@@ -119,11 +119,7 @@ namespace VelroTro.Tests
 				if (text != "Shred now?") summary = text;
 				message.Controls.Find("flowLayoutButtons", true)[0].Controls.OfType<Button>().First(b => b.Text == "Yes" || b.Text == "OK").PerformClick();
 			};
-			using (var key = Registry.CurrentUser.CreateSubKey(@"Software\FC")) key.SetValue("NoTrial", "");
-			var machine = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\ValsaTo");
-			var data = machine.GetValue("Data");
-			machine.SetValue("Data", "ValsaTo");
-			License.CheckActivationInformationFromHDD();
+			var marks = new TrialMarks();
 			var worker = Modify.BackgroundWorker;
 			var form = new FrmFirst();
 			bool user = asUser && geteuid() == 0;
@@ -156,10 +152,7 @@ namespace VelroTro.Tests
 				Modify.BackgroundWorker = worker;
 				ShredderAlgorithm.FrmFirst = null;
 				FrmFirst.MainForm = null;
-				if (data == null) machine.DeleteValue("Data"); else machine.SetValue("Data", data);
-				machine.Dispose();
-				Registry.CurrentUser.DeleteSubKeyTree(@"Software\FC");
-				License.CheckActivationInformationFromHDD();
+				marks.Dispose();
 			}
 		}
 
