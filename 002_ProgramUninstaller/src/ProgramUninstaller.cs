@@ -64,7 +64,7 @@ namespace ProgramUninstaller
         /// The completion callback is invoked only from the msiexec branch, when that process
         /// exits.
         /// </summary>
-        public static void RunDefaultUninstall(InstalledProgram program, Action unsinstallCompleted)
+        public static void RunDefaultUninstall(InstalledProgram program, Action uninstallCompleted)
         {
             // The string is lower-cased so the msiexec prefix test and the "/i" replacement ignore
             // case. The arguments passed on are lower-case too.
@@ -79,7 +79,7 @@ namespace ProgramUninstaller
                 var proc = new Process { StartInfo = { FileName = MsiApplicationName, Arguments = unUninstallString } };
                 proc.Exited += (sender, e) =>
                 {
-                    unsinstallCompleted.Invoke();
+                    uninstallCompleted.Invoke();
                 };
                 // Without this, Exited is never raised and the callback never runs.
                 proc.EnableRaisingEvents = true;
@@ -109,7 +109,7 @@ namespace ProgramUninstaller
         /// install location, in registryKeyToClean. Add throws if a key is already in the
         /// dictionary.
         /// </summary>
-        public static List<string> GetAllDirectoiesRelatedToProgram(InstalledProgram program, ref Dictionary<string, CleanupObject> registryKeyToClean)
+        public static List<string> GetAllDirectoriesRelatedToProgram(InstalledProgram program, ref Dictionary<string, CleanupObject> registryKeyToClean)
         {
             List<string> dirs = new List<string>();
 
@@ -253,11 +253,11 @@ namespace ProgramUninstaller
                 return;
             }
 
-            var filesPathes = new List<string>();
+            var filePaths = new List<string>();
 
-            GetAllPathCandidatesRecursively(softwareKeyNames, hiveKey, programsNode, filesPathes, registryKeyToClean);
+            GetAllPathCandidatesRecursively(softwareKeyNames, hiveKey, programsNode, filePaths, registryKeyToClean);
 
-            var dirs = GetDirectoriesByPathes(filesPathes);
+            var dirs = GetDirectoriesByPaths(filePaths);
             dirs.ForEach(x => list.Add(x.ToString()));
         }
 
@@ -266,7 +266,7 @@ namespace ProgramUninstaller
         /// deletion and walks its values and subkeys. rootKey is stored as BaseKey on every queued
         /// entry.
         /// </summary>
-        private static void GetAllPathCandidatesRecursively(List<string> softwareKeys, RegistryKey rootKey, RegistryKey baseKey, List<string> filesPathes, Dictionary<string, CleanupObject> registryKeyToClean)
+        private static void GetAllPathCandidatesRecursively(List<string> softwareKeys, RegistryKey rootKey, RegistryKey baseKey, List<string> filePaths, Dictionary<string, CleanupObject> registryKeyToClean)
         {            
             foreach (var rootValue in baseKey.GetValueNames())
             {
@@ -282,15 +282,15 @@ namespace ProgramUninstaller
                 var dirPath = DirectoryHelper.TryGetDirectoryPathFormString(rootPath);
                 if (dirPath != null)
                 {
-                    if (!filesPathes.Contains(dirPath))
+                    if (!filePaths.Contains(dirPath))
                     {
-                        filesPathes.Add(dirPath);
+                        filePaths.Add(dirPath);
                     }
                 }
             }
             // Values whose names contain "path" are added as they are, without the drive check or
             // the duplicate check.
-            filesPathes.AddRange(baseKey.GetValueNames().Where(rootValue => rootValue.ToLower().Contains("path")).Select(value => baseKey.GetValue(value).ToString()));
+            filePaths.AddRange(baseKey.GetValueNames().Where(rootValue => rootValue.ToLower().Contains("path")).Select(value => baseKey.GetValue(value).ToString()));
 
             softwareKeys.ForEach(x =>
             {
@@ -316,7 +316,7 @@ namespace ProgramUninstaller
                 if (similarNode == null)
                     return;
 
-                string[] subNoteNames = similarNode.GetSubKeyNames();
+                string[] subNodeNames = similarNode.GetSubKeyNames();
                 string[] programValues = similarNode.GetValueNames();
 
 
@@ -324,7 +324,7 @@ namespace ProgramUninstaller
                 {
                     if (similarNode.GetValue(val).ToString().Contains(@":\"))
                     {
-                        filesPathes.Add(similarNode.GetValue(val).ToString());
+                        filePaths.Add(similarNode.GetValue(val).ToString());
                     }
                 }
 
@@ -333,14 +333,14 @@ namespace ProgramUninstaller
                 {
                     var subPath = similarNode.GetValue(z);
                     if (subPath != null)
-                        filesPathes.Add(subPath.ToString());
+                        filePaths.Add(subPath.ToString());
                 });
 
                 // Every subkey name of a nested key is passed on as a match, so all descendants of
                 // a matching key are queued.
-                foreach (var rSK in subNoteNames.Select(similarNode.OpenSubKey).Where(openSubKey => openSubKey != null))
+                foreach (var rSK in subNodeNames.Select(similarNode.OpenSubKey).Where(openSubKey => openSubKey != null))
                 {
-                    GetAllPathCandidatesRecursively(rSK.GetSubKeyNames().ToList(), rootKey, rSK, filesPathes, registryKeyToClean);
+                    GetAllPathCandidatesRecursively(rSK.GetSubKeyNames().ToList(), rootKey, rSK, filePaths, registryKeyToClean);
                     rSK.Close();
                 }
                 similarNode.Close();
@@ -353,11 +353,11 @@ namespace ProgramUninstaller
         /// An existing file maps to its parent folder and an existing directory maps to itself.
         /// "file:" strings, blank strings and strings longer than 255 characters are skipped.
         /// </summary>
-        private static List<DirectoryInfo> GetDirectoriesByPathes(List<string> filesPathes)
+        private static List<DirectoryInfo> GetDirectoriesByPaths(List<string> filePaths)
         {
             List<DirectoryInfo> dirs = new List<DirectoryInfo>();
 
-            filesPathes.ForEach(x =>
+            filePaths.ForEach(x =>
             {
                 if (x.StartsWith("file:", StringComparison.InvariantCulture) || string.IsNullOrWhiteSpace(x) || x.Length > 255)
                     return;

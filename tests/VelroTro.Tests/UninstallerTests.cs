@@ -88,7 +88,7 @@ namespace VelroTro.Tests
 			{
 				var program = Find(new InstalledProgramList(new List<Win32_Product>(), x => { }), id + "-m");
 				var leftovers = new Dictionary<string, CleanupResult.CleanupObject>();
-				ProgramUninstaller.ProgramUninstaller.GetAllDirectoiesRelatedToProgram(program, ref leftovers);
+				ProgramUninstaller.ProgramUninstaller.GetAllDirectoriesRelatedToProgram(program, ref leftovers);
 				using (var form = new Form())
 				{
 					var view = new UcCleanupCandidates(leftovers);

@@ -321,7 +321,7 @@ namespace ValsaTo.Core.Forms.UserControls
             var programObjects = new Dictionary<string, CleanupResult.CleanupObject>();
             // The helper fills programObjects through ref and also returns a list of directories.
             // Both are merged into the candidate list below.
-            var dirs = ProgramUninstaller.GetAllDirectoiesRelatedToProgram(program, ref programObjects);
+            var dirs = ProgramUninstaller.GetAllDirectoriesRelatedToProgram(program, ref programObjects);
 
             dirs.ForEach(
                 x =>
