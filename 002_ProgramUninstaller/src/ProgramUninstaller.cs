@@ -74,9 +74,9 @@ namespace ProgramUninstaller
             {
                 // Turns an install command into an uninstall one. For example, "msiexec.exe
                 // /i{...}" becomes "/x{...}" once the program name is removed.
-                string unUninstallString = uninstallString.Replace(MsiInstallArgument, MsiUnInstallArgument);
-                unUninstallString = unUninstallString.Replace(MsiApplicationName, "").Trim();
-                var proc = new Process { StartInfo = { FileName = MsiApplicationName, Arguments = unUninstallString } };
+                string uninstallArguments = uninstallString.Replace(MsiInstallArgument, MsiUnInstallArgument);
+                uninstallArguments = uninstallArguments.Replace(MsiApplicationName, "").Trim();
+                var proc = new Process { StartInfo = { FileName = MsiApplicationName, Arguments = uninstallArguments } };
                 proc.Exited += (sender, e) =>
                 {
                     uninstallCompleted.Invoke();
@@ -153,10 +153,10 @@ namespace ProgramUninstaller
             else
             {
                 // MSI can have different install location controlled by user so we need to check it manually
-                int iindex = program.UninstallString.IndexOf('{');
+                int guidIndex = program.UninstallString.IndexOf('{');
                 // Takes everything from the first '{' to the end, so the product code must end the
                 // string. If there is no '{', Substring(-1) throws.
-                string guid = program.UninstallString.Substring(iindex);
+                string guid = program.UninstallString.Substring(guidIndex);
                 // The buffer is 512 characters. A successful call with a non-zero size after it is
                 // taken to mean an install location was returned.
                 int size = 512;
@@ -338,10 +338,10 @@ namespace ProgramUninstaller
 
                 // Every subkey name of a nested key is passed on as a match, so all descendants of
                 // a matching key are queued.
-                foreach (var rSK in subNodeNames.Select(similarNode.OpenSubKey).Where(openSubKey => openSubKey != null))
+                foreach (var subKey in subNodeNames.Select(similarNode.OpenSubKey).Where(openSubKey => openSubKey != null))
                 {
-                    GetAllPathCandidatesRecursively(rSK.GetSubKeyNames().ToList(), rootKey, rSK, filePaths, registryKeyToClean);
-                    rSK.Close();
+                    GetAllPathCandidatesRecursively(subKey.GetSubKeyNames().ToList(), rootKey, subKey, filePaths, registryKeyToClean);
+                    subKey.Close();
                 }
                 similarNode.Close();
             });
@@ -401,12 +401,12 @@ namespace ProgramUninstaller
                 }
                 // Only executables directly in the install folder are checked, not those in
                 // subfolders.
-                var fls = Directory.GetFiles(installDirectoryPath, "*.exe").ToList();
-                foreach (var fl in fls)
+                var exeFiles = Directory.GetFiles(installDirectoryPath, "*.exe").ToList();
+                foreach (var exePath in exeFiles)
                 {
                     try
                     {
-                        var file = new FileInfo(fl);
+                        var file = new FileInfo(exePath);
                         var exeName = file.Name.ToUpper();
                         // The name is upper-cased to match prefetch file names. This is a
                         // substring match, so "APP.EXE" also matches a file for "MYAPP.EXE".
