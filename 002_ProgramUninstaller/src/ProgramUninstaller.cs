@@ -279,7 +279,7 @@ namespace ProgramUninstaller
 
                 // A directory is kept only if the file the string names exists. Duplicates are
                 // skipped here.
-                var dirPath = DirectoryHelper.TryGetDirectoryPathFormString(rootPath);
+                var dirPath = DirectoryHelper.TryGetDirectoryPathFromString(rootPath);
                 if (dirPath != null)
                 {
                     if (!filePaths.Contains(dirPath))

@@ -125,14 +125,14 @@ namespace ProgramUninstaller.Core
         /// Marks every file and directory under path as not yet cleaned. If addTo is given, it is
         /// filled and returned.
         /// </summary>
-        public static Dictionary<string,CleanupObject> EmumerateDirectoriesAndFiles(string path, Dictionary<string, CleanupObject> addTo = null)
+        public static Dictionary<string,CleanupObject> EnumerateDirectoriesAndFiles(string path, Dictionary<string, CleanupObject> addTo = null)
         {
             var filesDirectories = addTo ?? new Dictionary<string, CleanupObject>();
-            EmumerateDirectoriesAndFilesRecursively(path, filesDirectories);
+            EnumerateDirectoriesAndFilesRecursively(path, filesDirectories);
             return filesDirectories;
         }
 
-        private static void EmumerateDirectoriesAndFilesRecursively(string path, IDictionary<string, CleanupObject> list)
+        private static void EnumerateDirectoriesAndFilesRecursively(string path, IDictionary<string, CleanupObject> list)
         {
             string[] files;
             try
@@ -178,7 +178,7 @@ namespace ProgramUninstaller.Core
             string[] directories = Directory.GetDirectories(path);
             foreach (var directory in directories)
             {
-                EmumerateDirectoriesAndFilesRecursively(directory, list);
+                EnumerateDirectoriesAndFilesRecursively(directory, list);
             }
 
             // Each directory is added after its contents. Add throws if the path is already a key,
@@ -208,7 +208,7 @@ namespace ProgramUninstaller.Core
         /// folder only if the file exists. For example, "\"C:\App\bin\run.exe\" -x" gives
         /// "C:\App\bin", because quotes end the match.
         /// </summary>
-        public static string TryGetDirectoryPathFormString(string source)
+        public static string TryGetDirectoryPathFromString(string source)
         {
             var r = new Regex(@"\b[a-z]:\\(?:[^<>:""/\\|?*\n\r\0-\37]+\\)*[^<>:""/\\|?*\n\r\0-\37]+\.[a-z0-9\.]{1,5}",
             RegexOptions.IgnoreCase | RegexOptions.Singleline);
