@@ -23,9 +23,9 @@ namespace ProgramUninstaller.Core
                 var dirSize = GetDirectorySize(path);
 
                 var builder = new StringBuilder();
-                foreach (var dir in new DirectoryInfo(path).GetFileSystemInfos())
+                foreach (var entry in new DirectoryInfo(path).GetFileSystemInfos())
                 {
-                    builder.AppendLine(Path.GetFileName(dir.Name));
+                    builder.AppendLine(Path.GetFileName(entry.Name));
                 }
                 Directory.Delete(path, true);
                 return new CleanupObject
@@ -54,11 +54,11 @@ namespace ProgramUninstaller.Core
         /// </summary>
         public static List<CleanupObject> DeleteDirectoryFileByFile(string path)
         {
-            var temp = new List<CleanupObject>();
+            var results = new List<CleanupObject>();
             foreach (var innerPath in new DirectoryInfo(path).GetDirectories())
             {
                 try {
-                    temp.AddRange(DeleteDirectoryFileByFile(innerPath.FullName));
+                    results.AddRange(DeleteDirectoryFileByFile(innerPath.FullName));
                 }
                 catch
                 {
@@ -72,7 +72,7 @@ namespace ProgramUninstaller.Core
             {
                 try
                 {
-                    temp.Add(DeleteFile(file.FullName));
+                    results.Add(DeleteFile(file.FullName));
                 }
                 catch
                 {
@@ -89,7 +89,7 @@ namespace ProgramUninstaller.Core
                 // ignored
             }
 
-            return temp;
+            return results;
         }
 
         /// <summary>
@@ -99,14 +99,14 @@ namespace ProgramUninstaller.Core
         {
             try
             {
-                var dirSize = new FileInfo(path).Length;
+                var fileSize = new FileInfo(path).Length;
                 File.Delete(path);
                 return new CleanupObject
                 {
                     CleanupObjectType = CleanupObjectType.File,
                     IsCleanupSuccessfull = true,
                     Message = "Deleted",
-                    Size = dirSize,
+                    Size = fileSize,
                     Files = path
                 };
             }
@@ -132,7 +132,7 @@ namespace ProgramUninstaller.Core
             return filesDirectories;
         }
 
-        private static void EnumerateDirectoriesAndFilesRecursively(string path, IDictionary<string, CleanupObject> list)
+        private static void EnumerateDirectoriesAndFilesRecursively(string path, IDictionary<string, CleanupObject> filesDirectories)
         {
             string[] files;
             try
@@ -143,7 +143,7 @@ namespace ProgramUninstaller.Core
             {
                 // A directory whose files cannot be listed is recorded as failed and is not
                 // descended into.
-                list.Add(path, new CleanupObject
+                filesDirectories.Add(path, new CleanupObject
                 {
                     CleanupObjectType = CleanupObjectType.Directory,
                     IsCleanupSuccessfull = false,
@@ -160,9 +160,9 @@ namespace ProgramUninstaller.Core
                     {
                         continue;
                     }
-                    if (!list.ContainsKey(file))
+                    if (!filesDirectories.ContainsKey(file))
                     {
-                        list.Add(file, new CleanupObject
+                        filesDirectories.Add(file, new CleanupObject
                         {
                             CleanupObjectType = CleanupObjectType.File,
                             IsCleanupSuccessfull = false
@@ -178,12 +178,12 @@ namespace ProgramUninstaller.Core
             string[] directories = Directory.GetDirectories(path);
             foreach (var directory in directories)
             {
-                EnumerateDirectoriesAndFilesRecursively(directory, list);
+                EnumerateDirectoriesAndFilesRecursively(directory, filesDirectories);
             }
 
             // Each directory is added after its contents. Add throws if the path is already a key,
             // for example when addTo already holds it.
-            list.Add(path, new CleanupObject
+            filesDirectories.Add(path, new CleanupObject
             {
                 CleanupObjectType = CleanupObjectType.Directory,
                 IsCleanupSuccessfull = false
@@ -210,9 +210,9 @@ namespace ProgramUninstaller.Core
         /// </summary>
         public static string TryGetDirectoryPathFromString(string source)
         {
-            var r = new Regex(@"\b[a-z]:\\(?:[^<>:""/\\|?*\n\r\0-\37]+\\)*[^<>:""/\\|?*\n\r\0-\37]+\.[a-z0-9\.]{1,5}",
+            var regex = new Regex(@"\b[a-z]:\\(?:[^<>:""/\\|?*\n\r\0-\37]+\\)*[^<>:""/\\|?*\n\r\0-\37]+\.[a-z0-9\.]{1,5}",
             RegexOptions.IgnoreCase | RegexOptions.Singleline);
-            var match = r.Match(source);
+            var match = regex.Match(source);
             if (!match.Success)
                 return null;
             var dir = GetDirectoryByFile(match.Groups[0].Value);
