@@ -182,7 +182,7 @@ namespace ProgramUninstaller
                     registryKeyToClean.Add(outBuff.ToString(), new CleanupObject()
                     {
                         CleanupObjectType = CleanupObjectType.Directory,
-                        IsCleanupSuccessfull = false,
+                        IsCleanupSuccessful = false,
                         BaseKey = program.BaseKey
                     });
                 }
@@ -192,7 +192,7 @@ namespace ProgramUninstaller
             registryKeyToClean.Add(program.RegistryPathData.RootKey, new CleanupObject()
             {
                 CleanupObjectType = CleanupObjectType.Registry,
-                IsCleanupSuccessfull = false,
+                IsCleanupSuccessful = false,
                 BaseKey = program.BaseKey
             });
             // Looks under Software in both hives for subkeys whose names contain the program name.
@@ -299,7 +299,7 @@ namespace ProgramUninstaller
                 registryKeyToClean.Add(baseKey + @"\" + x, new CleanupObject()
                 {
                     CleanupObjectType = CleanupObjectType.Registry,
-                    IsCleanupSuccessfull = false,
+                    IsCleanupSuccessful = false,
                     BaseKey = rootKey
                 });
 

@@ -20,7 +20,7 @@ namespace VelroTro.Tests
 			var results = DirectoryHelper.DeleteDirectoryFileByFile(root);
 
 			Assert.False(Directory.Exists(root));
-			Assert.Equal(new long[] { 1, 2, 3 }, results.Where(r => r.IsCleanupSuccessfull).Select(r => r.Size).OrderBy(x => x));
+			Assert.Equal(new long[] { 1, 2, 3 }, results.Where(r => r.IsCleanupSuccessful).Select(r => r.Size).OrderBy(x => x));
 		}
 
 		[Fact]
@@ -32,7 +32,7 @@ namespace VelroTro.Tests
 
 			var result = DirectoryHelper.DeleteDirectory(root);
 
-			Assert.True(result.IsCleanupSuccessfull, result.Message);
+			Assert.True(result.IsCleanupSuccessful, result.Message);
 			Assert.False(Directory.Exists(root));
 			Assert.Equal(2, result.Size);
 		}

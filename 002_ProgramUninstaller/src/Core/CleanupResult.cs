@@ -20,7 +20,7 @@ namespace ProgramUninstaller.Core
         }
         public class CleanupObject
         {
-            public bool IsCleanupSuccessfull { get; set; }
+            public bool IsCleanupSuccessful { get; set; }
             public CleanupObjectType CleanupObjectType { get; set; }
             public string Message { get; set; }
 

@@ -31,7 +31,7 @@ namespace ProgramUninstaller.Core
                 return new CleanupObject
                 {
                     CleanupObjectType = CleanupObjectType.Directory,
-                    IsCleanupSuccessfull = true,
+                    IsCleanupSuccessful = true,
                     Message = "Deleted",
                     Size = dirSize,
                     Files = builder.ToString()
@@ -42,7 +42,7 @@ namespace ProgramUninstaller.Core
                 return new CleanupObject
                 {
                     CleanupObjectType = CleanupObjectType.Directory,
-                    IsCleanupSuccessfull = false,
+                    IsCleanupSuccessful = false,
                     Message = ex.Message
                 };
             }
@@ -104,7 +104,7 @@ namespace ProgramUninstaller.Core
                 return new CleanupObject
                 {
                     CleanupObjectType = CleanupObjectType.File,
-                    IsCleanupSuccessfull = true,
+                    IsCleanupSuccessful = true,
                     Message = "Deleted",
                     Size = fileSize,
                     Files = path
@@ -115,7 +115,7 @@ namespace ProgramUninstaller.Core
                 return new CleanupObject
                 {
                     CleanupObjectType = CleanupObjectType.File,
-                    IsCleanupSuccessfull = false,
+                    IsCleanupSuccessful = false,
                     Message = ex.Message
                 };
             }
@@ -146,7 +146,7 @@ namespace ProgramUninstaller.Core
                 filesDirectories.Add(path, new CleanupObject
                 {
                     CleanupObjectType = CleanupObjectType.Directory,
-                    IsCleanupSuccessfull = false,
+                    IsCleanupSuccessful = false,
                     Message = ex.Message
                 });
                 return;
@@ -165,7 +165,7 @@ namespace ProgramUninstaller.Core
                         filesDirectories.Add(file, new CleanupObject
                         {
                             CleanupObjectType = CleanupObjectType.File,
-                            IsCleanupSuccessfull = false
+                            IsCleanupSuccessful = false
                         });
                     }
                 }
@@ -186,7 +186,7 @@ namespace ProgramUninstaller.Core
             filesDirectories.Add(path, new CleanupObject
             {
                 CleanupObjectType = CleanupObjectType.Directory,
-                IsCleanupSuccessfull = false
+                IsCleanupSuccessful = false
             });
         }
 

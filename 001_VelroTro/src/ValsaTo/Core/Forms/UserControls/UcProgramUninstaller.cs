@@ -332,7 +332,7 @@ namespace ValsaTo.Core.Forms.UserControls
                                 new CleanupResult.CleanupObject
                                     {
                                         CleanupObjectType = CleanupResult.CleanupObjectType.Directory, 
-                                        IsCleanupSuccessfull = false
+                                        IsCleanupSuccessful = false
                                     });
                         // When a directory is already a key, the entry the helper created for it
                         // is kept. The new placeholder is dropped, so there are no
