@@ -14,7 +14,7 @@ namespace ProgramUninstaller.Core.Converters
         public static string Convert(Int64 value, bool isFileBytes = false)
         {
             int counter = 0;
-            decimal number = (decimal)value;
+            decimal number = value;
             while (Math.Round(number / 1024) >= 1)
             {
                 number = number / 1024;
