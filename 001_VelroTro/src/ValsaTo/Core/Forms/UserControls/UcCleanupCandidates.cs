@@ -355,16 +355,16 @@ namespace ValsaTo.Core.Forms.UserControls
         }
 
         /// <summary>Delete shortcuts from special folder.</summary>
-        /// <param name="specialFodler">The special fodler.</param>
-        /// <param name="targetInstalllationDirectory">The target installlation directory.</param>
-        private void DeleteShortcutsFromSpecialFolder(Environment.SpecialFolder specialFodler, string targetInstalllationDirectory)
+        /// <param name="specialFolder">The special folder.</param>
+        /// <param name="targetInstallationDirectory">The target installation directory.</param>
+        private void DeleteShortcutsFromSpecialFolder(Environment.SpecialFolder specialFolder, string targetInstallationDirectory)
         {
-            var desktopFiles = new DirectoryInfo(Environment.GetFolderPath(specialFodler));
+            var desktopFiles = new DirectoryInfo(Environment.GetFolderPath(specialFolder));
             // Mono names these folders even where the desktop has none.
             if (!desktopFiles.Exists) return;
             foreach (var finfo in desktopFiles.GetFiles("*.lnk"))
             {
-                DeleteShortcutWithValidTarget(finfo.FullName, targetInstalllationDirectory);
+                DeleteShortcutWithValidTarget(finfo.FullName, targetInstallationDirectory);
             }
         }
 
@@ -394,14 +394,14 @@ namespace ValsaTo.Core.Forms.UserControls
 
         /// <summary>Delete shortcut with valid target.</summary>
         /// <param name="linkFullName">Full name of the link.</param>
-        /// <param name="targetInstalllationDirectory">The target installlation directory.</param>
-        private void DeleteShortcutWithValidTarget(string linkFullName, string targetInstalllationDirectory)
+        /// <param name="targetInstallationDirectory">The target installation directory.</param>
+        private void DeleteShortcutWithValidTarget(string linkFullName, string targetInstallationDirectory)
         {
             // A shortcut that cannot be read or deleted is skipped, so one bad link does not stop
             // the rest.
             try
             {
-                if (IsExePathRelatesToLink(linkFullName, targetInstalllationDirectory))
+                if (IsExePathRelatesToLink(linkFullName, targetInstallationDirectory))
                 {
                     File.Delete(linkFullName);
                 }
@@ -414,12 +414,12 @@ namespace ValsaTo.Core.Forms.UserControls
 
         /// <summary>Delete directory of shortcut with valid target.</summary>
         /// <param name="linkFullName">Full name of the link.</param>
-        /// <param name="targetInstalllationDirectory">The target installlation directory.</param>
-        private void DeleteParentDirectoryOfShortcutWithValidTarget(string linkFullName, string targetInstalllationDirectory)
+        /// <param name="targetInstallationDirectory">The target installation directory.</param>
+        private void DeleteParentDirectoryOfShortcutWithValidTarget(string linkFullName, string targetInstallationDirectory)
         {
             try
             {
-                if (IsExePathRelatesToLink(linkFullName, targetInstalllationDirectory))
+                if (IsExePathRelatesToLink(linkFullName, targetInstallationDirectory))
                 {
                     var shortcutDirectory = new DirectoryInfo(linkFullName).Parent;
                     // A shortcut directly in a shared Start Menu folder is deleted alone, keeping the
@@ -465,8 +465,8 @@ namespace ValsaTo.Core.Forms.UserControls
 
         /// <summary>Determines whether [is exe path relates to link].</summary>
         /// <param name="linkFullName">Full name of the link.</param>
-        /// <param name="targetInstalllationDirectory">The target installlation directory.</param>
-        private bool IsExePathRelatesToLink(string linkFullName, string targetInstalllationDirectory)
+        /// <param name="targetInstallationDirectory">The target installation directory.</param>
+        private bool IsExePathRelatesToLink(string linkFullName, string targetInstallationDirectory)
         {
             var linkTargetFile = GetShortcutTargetFile(linkFullName);
             if (string.IsNullOrWhiteSpace(linkTargetFile))
@@ -477,7 +477,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
             var linkFileInfo = new FileInfo(linkTargetFile);
             // The target may lie in the folder itself or in any of its subfolders; case is ignored.
-            if ((linkFileInfo.DirectoryName + "\\").StartsWith(targetInstalllationDirectory.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
+            if ((linkFileInfo.DirectoryName + "\\").StartsWith(targetInstallationDirectory.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
             {
                 return true;
             }
