@@ -170,8 +170,8 @@ namespace ValsaTo.Core.Forms.UserControls
                 if (row.Cells[0] is DataGridViewCheckBoxCell checkCell && (bool)checkCell.Value)
                 {
                     var path = ((RegistryBindItem)row.DataBoundItem).Name;
-                    var basekey = ((RegistryBindItem)row.DataBoundItem).BaseKey;
-                    // Worked example: path "X\Software\Vendor\App" with basekey "X" gives
+                    var baseKey = ((RegistryBindItem)row.DataBoundItem).BaseKey;
+                    // Worked example: path "X\Software\Vendor\App" with baseKey "X" gives
                     // parentPath "X\Software\Vendor", subKeyName "Software\Vendor" and name "App",
                     // so the key passed is "Software\Vendor\App".
                     var parentPath = path.Contains(@"\") ? path.Substring(0, path.LastIndexOf('\\')) : null;
@@ -179,9 +179,9 @@ namespace ValsaTo.Core.Forms.UserControls
                     // no result row is added.
                     if (parentPath != null)
                     {
-                        var subKeyName = parentPath.Replace(basekey + @"\", string.Empty);
+                        var subKeyName = parentPath.Replace(baseKey + @"\", string.Empty);
                         var name = path.Substring(path.LastIndexOf('\\') + 1);
-                        var regResult = ProgramUninstaller.Core.ModifyRegistry.DeleteKey(basekey, subKeyName + @"\" + name, name, RegistryKeySource.None, false);
+                        var regResult = ProgramUninstaller.Core.ModifyRegistry.DeleteKey(baseKey, subKeyName + @"\" + name, name, RegistryKeySource.None, false);
                         
                         // Only the exact strings "Deleted" and "Error" are counted by
                         // GenerateTextForReport. Any other wording drops the row out of both
@@ -288,7 +288,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
             // Dictionary keys are the paths shown to the user. Only registry items carry a
             // BaseKey, which CleanRegistry needs to split the path.
-            var rg = cleanupObjects.Where(x =>
+            var registryItems = cleanupObjects.Where(x =>
                     x.Value.CleanupObjectType == CleanupObjectType.Registry).Select(x => new RegistryBindItem
                     {
                         Name = x.Key,
@@ -299,7 +299,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
             // Folders reuse RegistryBindItem only for the path. Each one becomes its own checked
             // tree view and is not bound to the grid.
-            var df = cleanupObjects.Where(x =>
+            var folderItems = cleanupObjects.Where(x =>
                     x.Value.CleanupObjectType == CleanupObjectType.Directory).Select(x => new RegistryBindItem
                     {
                         Name = x.Key,
@@ -307,23 +307,23 @@ namespace ValsaTo.Core.Forms.UserControls
                     })
                 .ToList();
 
-            dgvRegistryCleanupCandidates.DataSource = rg;
+            dgvRegistryCleanupCandidates.DataSource = registryItems;
 
-            df.ForEach(y =>
+            folderItems.ForEach(folder =>
             {
-                var trv =new KryptonTreeView
+                var treeView =new KryptonTreeView
                 {
                     CheckBoxes = true,
                     Dock = DockStyle.Top
                 };
-                trv.AfterCheck += treeView1_AfterCheck;
+                treeView.AfterCheck += treeView1_AfterCheck;
 
-                ListDirectory(trv, y.Name);
+                ListDirectory(treeView, folder.Name);
 
-                mainContainer.Panel2.Controls.Add(trv);
+                mainContainer.Panel2.Controls.Add(treeView);
                 // Height is set after the add, so each tree keeps a fixed height of 150 and the
                 // panel scrolls through AutoScroll.
-                trv.Height = 150;
+                treeView.Height = 150;
             });
 
             // This label is added after the trees. With docking to the top, the control added last
@@ -359,12 +359,12 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <param name="targetInstallationDirectory">The target installation directory.</param>
         private void DeleteShortcutsFromSpecialFolder(Environment.SpecialFolder specialFolder, string targetInstallationDirectory)
         {
-            var desktopFiles = new DirectoryInfo(Environment.GetFolderPath(specialFolder));
+            var folder = new DirectoryInfo(Environment.GetFolderPath(specialFolder));
             // Mono names these folders even where the desktop has none.
-            if (!desktopFiles.Exists) return;
-            foreach (var finfo in desktopFiles.GetFiles("*.lnk"))
+            if (!folder.Exists) return;
+            foreach (var linkFile in folder.GetFiles("*.lnk"))
             {
-                DeleteShortcutWithValidTarget(finfo.FullName, targetInstallationDirectory);
+                DeleteShortcutWithValidTarget(linkFile.FullName, targetInstallationDirectory);
             }
         }
 
@@ -444,23 +444,23 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <summary>
         ///   Delete all files and directories in directory.
         /// </summary>
-        /// <param name="target_dir">The directory path.</param>
-        public static void DeleteFilesAndFoldersRecursively(string target_dir)
+        /// <param name="targetDirectory">The directory path.</param>
+        public static void DeleteFilesAndFoldersRecursively(string targetDirectory)
         {
             // Files go first and subfolders recurse before Directory.Delete, because
             // Directory.Delete without the recursive flag needs an empty folder.
-            foreach (var file in Directory.GetFiles(target_dir))
+            foreach (var file in Directory.GetFiles(targetDirectory))
             {
                 File.Delete(file);
             }
 
-            foreach (var subDir in Directory.GetDirectories(target_dir))
+            foreach (var subDir in Directory.GetDirectories(targetDirectory))
             {
                 DeleteFilesAndFoldersRecursively(subDir);
             }
 
             Thread.Sleep(1);
-            Directory.Delete(target_dir);
+            Directory.Delete(targetDirectory);
         }
 
         /// <summary>Determines whether [is exe path relates to link].</summary>
@@ -496,17 +496,17 @@ namespace ValsaTo.Core.Forms.UserControls
             // Folders are walked breadth-first with a queue. The enumeration is lazy, so folders
             // the caller deletes while it runs are met later; the swallowed exceptions make those,
             // and any unreadable folders, yield nothing instead of stopping the walk.
-            var foldersStack = new Queue<string>();
-            foldersStack.Enqueue(path);
-            while (foldersStack.Count > 0)
+            var foldersQueue = new Queue<string>();
+            foldersQueue.Enqueue(path);
+            while (foldersQueue.Count > 0)
             {
-                path = foldersStack.Dequeue();
+                path = foldersQueue.Dequeue();
 
                 try
                 {
                     foreach (var subDir in Directory.GetDirectories(path))
                     {
-                        foldersStack.Enqueue(subDir);
+                        foldersQueue.Enqueue(subDir);
                     }
                 }
                 catch (Exception)
