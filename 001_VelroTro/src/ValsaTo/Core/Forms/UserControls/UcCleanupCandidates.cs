@@ -22,7 +22,7 @@ namespace ValsaTo.Core.Forms.UserControls
     public sealed partial class UcCleanupCandidates : KryptonForm
     {
         private readonly Dictionary<string, CleanupObject> cleanupObjects;
-        private static bool isUpdated;
+        private static bool isUpdating;
 
         /// <summary>Initializes a new instance of the <see cref="UcCleanupCandidates" /> class.</summary>
         /// <param name="cleanupObjects">The containers.</param>
@@ -104,17 +104,17 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <param name="e">
         ///   <see cref="TreeViewEventArgs" />.
         /// </param>
-        private static void treeView1_AfterCheck(object sender, TreeViewEventArgs e)
+        private static void treeView_AfterCheck(object sender, TreeViewEventArgs e)
         {
             // AfterCheck fires again for every Checked change made inside this handler. The flag
             // makes those nested calls return at once, so only the user's own click cascades. The
             // flag is static, so it is shared by every tree view of every instance.
-            if (isUpdated)
+            if (isUpdating)
             {
                 return;
             }
 
-            isUpdated = true;
+            isUpdating = true;
             CheckAllChildNodes(e.Node, e.Node.Checked);
 
             // Unchecking a node unchecks every ancestor up to the root, so a folder is deleted
@@ -132,7 +132,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 }
             }
 
-            isUpdated = false;
+            isUpdating = false;
         }
 
         /// <summary>Checks all child nodes.</summary>
@@ -150,13 +150,13 @@ namespace ValsaTo.Core.Forms.UserControls
             }
         }
 
-        /// <summary>Calls the recursive.</summary>
+        /// <summary>Deletes what is checked in the tree view.</summary>
         /// <param name="treeView">The tree view.</param>
-        private void CallRecursive(KryptonTreeView treeView)
+        private void DeleteCheckedInTree(KryptonTreeView treeView)
         {
             foreach (TreeNode node in treeView.Nodes)
             {
-                DoRecursive(node);
+                DeleteCheckedInNode(node);
             }
         }
 
@@ -197,9 +197,9 @@ namespace ValsaTo.Core.Forms.UserControls
             }
         }
 
-        /// <summary>Do the recursive.</summary>
+        /// <summary>Deletes what is checked in the node and below it.</summary>
         /// <param name="treeNode">The tree node.</param>
-        private void DoRecursive(TreeNode treeNode)
+        private void DeleteCheckedInNode(TreeNode treeNode)
         {
             // A checked folder is deleted whole, and its children are skipped by the return
             // because they go with it. An unchecked folder falls through, and its children are
@@ -235,7 +235,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
             foreach (TreeNode node in treeNode.Nodes)
             {
-                DoRecursive(node);
+                DeleteCheckedInNode(node);
             }
         }
 
@@ -316,7 +316,7 @@ namespace ValsaTo.Core.Forms.UserControls
                     CheckBoxes = true,
                     Dock = DockStyle.Top
                 };
-                treeView.AfterCheck += treeView1_AfterCheck;
+                treeView.AfterCheck += treeView_AfterCheck;
 
                 ListDirectory(treeView, folder.Name);
 
@@ -334,7 +334,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 Dock = DockStyle.Top,
             });
             
-            // Results is created only here, so CleanRegistry and DoRecursive need Load to have run
+            // Results is created only here, so CleanRegistry and DeleteCheckedInNode need Load to have run
             // before Clean Up is clicked.
             Results = new List<CleanupResultInfo>();
 
@@ -574,7 +574,7 @@ namespace ValsaTo.Core.Forms.UserControls
             {
                 if (control.GetType() == typeof(KryptonTreeView))
                 {
-                    CallRecursive((KryptonTreeView)control);
+                    DeleteCheckedInTree((KryptonTreeView)control);
 
                     // For each folder tree, every .lnk anywhere under the common Start Menu is
                     // tested. A link counts when its target lies in the tree's root folder or in a
