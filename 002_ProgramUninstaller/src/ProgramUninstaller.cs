@@ -64,7 +64,7 @@ namespace ProgramUninstaller
         /// The completion callback is invoked only from the msiexec branch, when that process
         /// exits.
         /// </summary>
-        public static void RunDefaultUninstall(InstalledProgram program, Action unsinstallCompleted)
+        public static void RunDefaultUninstall(InstalledProgram program, Action uninstallCompleted)
         {
             // The string is lower-cased so the msiexec prefix test and the "/i" replacement ignore
             // case. The arguments passed on are lower-case too.
@@ -74,12 +74,12 @@ namespace ProgramUninstaller
             {
                 // Turns an install command into an uninstall one. For example, "msiexec.exe
                 // /i{...}" becomes "/x{...}" once the program name is removed.
-                string unUninstallString = uninstallString.Replace(MsiInstallArgument, MsiUnInstallArgument);
-                unUninstallString = unUninstallString.Replace(MsiApplicationName, "").Trim();
-                var proc = new Process { StartInfo = { FileName = MsiApplicationName, Arguments = unUninstallString } };
+                string uninstallArguments = uninstallString.Replace(MsiInstallArgument, MsiUnInstallArgument);
+                uninstallArguments = uninstallArguments.Replace(MsiApplicationName, "").Trim();
+                var proc = new Process { StartInfo = { FileName = MsiApplicationName, Arguments = uninstallArguments } };
                 proc.Exited += (sender, e) =>
                 {
-                    unsinstallCompleted.Invoke();
+                    uninstallCompleted.Invoke();
                 };
                 // Without this, Exited is never raised and the callback never runs.
                 proc.EnableRaisingEvents = true;
@@ -109,7 +109,7 @@ namespace ProgramUninstaller
         /// install location, in registryKeyToClean. Add throws if a key is already in the
         /// dictionary.
         /// </summary>
-        public static List<string> GetAllDirectoiesRelatedToProgram(InstalledProgram program, ref Dictionary<string, CleanupObject> registryKeyToClean)
+        public static List<string> GetAllDirectoriesRelatedToProgram(InstalledProgram program, ref Dictionary<string, CleanupObject> registryKeyToClean)
         {
             List<string> dirs = new List<string>();
 
@@ -153,10 +153,10 @@ namespace ProgramUninstaller
             else
             {
                 // MSI can have different install location controlled by user so we need to check it manually
-                int iindex = program.UninstallString.IndexOf('{');
+                int guidIndex = program.UninstallString.IndexOf('{');
                 // Takes everything from the first '{' to the end, so the product code must end the
                 // string. If there is no '{', Substring(-1) throws.
-                string guid = program.UninstallString.Substring(iindex);
+                string guid = program.UninstallString.Substring(guidIndex);
                 // The buffer is 512 characters. A successful call with a non-zero size after it is
                 // taken to mean an install location was returned.
                 int size = 512;
@@ -182,7 +182,7 @@ namespace ProgramUninstaller
                     registryKeyToClean.Add(outBuff.ToString(), new CleanupObject()
                     {
                         CleanupObjectType = CleanupObjectType.Directory,
-                        IsCleanupSuccessfull = false,
+                        IsCleanupSuccessful = false,
                         BaseKey = program.BaseKey
                     });
                 }
@@ -192,7 +192,7 @@ namespace ProgramUninstaller
             registryKeyToClean.Add(program.RegistryPathData.RootKey, new CleanupObject()
             {
                 CleanupObjectType = CleanupObjectType.Registry,
-                IsCleanupSuccessfull = false,
+                IsCleanupSuccessful = false,
                 BaseKey = program.BaseKey
             });
             // Looks under Software in both hives for subkeys whose names contain the program name.
@@ -253,11 +253,11 @@ namespace ProgramUninstaller
                 return;
             }
 
-            var filesPathes = new List<string>();
+            var filePaths = new List<string>();
 
-            GetAllPathCandidatesRecursively(softwareKeyNames, hiveKey, programsNode, filesPathes, registryKeyToClean);
+            GetAllPathCandidatesRecursively(softwareKeyNames, hiveKey, programsNode, filePaths, registryKeyToClean);
 
-            var dirs = GetDirectoriesByPathes(filesPathes);
+            var dirs = GetDirectoriesByPaths(filePaths);
             dirs.ForEach(x => list.Add(x.ToString()));
         }
 
@@ -266,7 +266,7 @@ namespace ProgramUninstaller
         /// deletion and walks its values and subkeys. rootKey is stored as BaseKey on every queued
         /// entry.
         /// </summary>
-        private static void GetAllPathCandidatesRecursively(List<string> softwareKeys, RegistryKey rootKey, RegistryKey baseKey, List<string> filesPathes, Dictionary<string, CleanupObject> registryKeyToClean)
+        private static void GetAllPathCandidatesRecursively(List<string> softwareKeys, RegistryKey rootKey, RegistryKey baseKey, List<string> filePaths, Dictionary<string, CleanupObject> registryKeyToClean)
         {            
             foreach (var rootValue in baseKey.GetValueNames())
             {
@@ -279,18 +279,18 @@ namespace ProgramUninstaller
 
                 // A directory is kept only if the file the string names exists. Duplicates are
                 // skipped here.
-                var dirPath = DirectoryHelper.TryGetDirectoryPathFormString(rootPath);
+                var dirPath = DirectoryHelper.TryGetDirectoryPathFromString(rootPath);
                 if (dirPath != null)
                 {
-                    if (!filesPathes.Contains(dirPath))
+                    if (!filePaths.Contains(dirPath))
                     {
-                        filesPathes.Add(dirPath);
+                        filePaths.Add(dirPath);
                     }
                 }
             }
             // Values whose names contain "path" are added as they are, without the drive check or
             // the duplicate check.
-            filesPathes.AddRange(baseKey.GetValueNames().Where(rootValue => rootValue.ToLower().Contains("path")).Select(value => baseKey.GetValue(value).ToString()));
+            filePaths.AddRange(baseKey.GetValueNames().Where(rootValue => rootValue.ToLower().Contains("path")).Select(value => baseKey.GetValue(value).ToString()));
 
             softwareKeys.ForEach(x =>
             {
@@ -299,7 +299,7 @@ namespace ProgramUninstaller
                 registryKeyToClean.Add(baseKey + @"\" + x, new CleanupObject()
                 {
                     CleanupObjectType = CleanupObjectType.Registry,
-                    IsCleanupSuccessfull = false,
+                    IsCleanupSuccessful = false,
                     BaseKey = rootKey
                 });
 
@@ -316,7 +316,7 @@ namespace ProgramUninstaller
                 if (similarNode == null)
                     return;
 
-                string[] subNoteNames = similarNode.GetSubKeyNames();
+                string[] subNodeNames = similarNode.GetSubKeyNames();
                 string[] programValues = similarNode.GetValueNames();
 
 
@@ -324,7 +324,7 @@ namespace ProgramUninstaller
                 {
                     if (similarNode.GetValue(val).ToString().Contains(@":\"))
                     {
-                        filesPathes.Add(similarNode.GetValue(val).ToString());
+                        filePaths.Add(similarNode.GetValue(val).ToString());
                     }
                 }
 
@@ -333,15 +333,15 @@ namespace ProgramUninstaller
                 {
                     var subPath = similarNode.GetValue(z);
                     if (subPath != null)
-                        filesPathes.Add(subPath.ToString());
+                        filePaths.Add(subPath.ToString());
                 });
 
                 // Every subkey name of a nested key is passed on as a match, so all descendants of
                 // a matching key are queued.
-                foreach (var rSK in subNoteNames.Select(similarNode.OpenSubKey).Where(openSubKey => openSubKey != null))
+                foreach (var subKey in subNodeNames.Select(similarNode.OpenSubKey).Where(openSubKey => openSubKey != null))
                 {
-                    GetAllPathCandidatesRecursively(rSK.GetSubKeyNames().ToList(), rootKey, rSK, filesPathes, registryKeyToClean);
-                    rSK.Close();
+                    GetAllPathCandidatesRecursively(subKey.GetSubKeyNames().ToList(), rootKey, subKey, filePaths, registryKeyToClean);
+                    subKey.Close();
                 }
                 similarNode.Close();
             });
@@ -353,11 +353,11 @@ namespace ProgramUninstaller
         /// An existing file maps to its parent folder and an existing directory maps to itself.
         /// "file:" strings, blank strings and strings longer than 255 characters are skipped.
         /// </summary>
-        private static List<DirectoryInfo> GetDirectoriesByPathes(List<string> filesPathes)
+        private static List<DirectoryInfo> GetDirectoriesByPaths(List<string> filePaths)
         {
             List<DirectoryInfo> dirs = new List<DirectoryInfo>();
 
-            filesPathes.ForEach(x =>
+            filePaths.ForEach(x =>
             {
                 if (x.StartsWith("file:", StringComparison.InvariantCulture) || string.IsNullOrWhiteSpace(x) || x.Length > 255)
                     return;
@@ -401,12 +401,12 @@ namespace ProgramUninstaller
                 }
                 // Only executables directly in the install folder are checked, not those in
                 // subfolders.
-                var fls = Directory.GetFiles(installDirectoryPath, "*.exe").ToList();
-                foreach (var fl in fls)
+                var exeFiles = Directory.GetFiles(installDirectoryPath, "*.exe").ToList();
+                foreach (var exePath in exeFiles)
                 {
                     try
                     {
-                        var file = new FileInfo(fl);
+                        var file = new FileInfo(exePath);
                         var exeName = file.Name.ToUpper();
                         // The name is upper-cased to match prefetch file names. This is a
                         // substring match, so "APP.EXE" also matches a file for "MYAPP.EXE".

@@ -22,7 +22,7 @@ namespace ValsaTo.Core.Forms.UserControls
     public sealed partial class UcCleanupCandidates : KryptonForm
     {
         private readonly Dictionary<string, CleanupObject> cleanupObjects;
-        private static bool isUpdated;
+        private static bool isUpdating;
 
         /// <summary>Initializes a new instance of the <see cref="UcCleanupCandidates" /> class.</summary>
         /// <param name="cleanupObjects">The containers.</param>
@@ -104,17 +104,17 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <param name="e">
         ///   <see cref="TreeViewEventArgs" />.
         /// </param>
-        private static void treeView1_AfterCheck(object sender, TreeViewEventArgs e)
+        private static void treeView_AfterCheck(object sender, TreeViewEventArgs e)
         {
             // AfterCheck fires again for every Checked change made inside this handler. The flag
             // makes those nested calls return at once, so only the user's own click cascades. The
             // flag is static, so it is shared by every tree view of every instance.
-            if (isUpdated)
+            if (isUpdating)
             {
                 return;
             }
 
-            isUpdated = true;
+            isUpdating = true;
             CheckAllChildNodes(e.Node, e.Node.Checked);
 
             // Unchecking a node unchecks every ancestor up to the root, so a folder is deleted
@@ -132,7 +132,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 }
             }
 
-            isUpdated = false;
+            isUpdating = false;
         }
 
         /// <summary>Checks all child nodes.</summary>
@@ -150,13 +150,13 @@ namespace ValsaTo.Core.Forms.UserControls
             }
         }
 
-        /// <summary>Calls the recursive.</summary>
+        /// <summary>Deletes what is checked in the tree view.</summary>
         /// <param name="treeView">The tree view.</param>
-        private void CallRecursive(KryptonTreeView treeView)
+        private void DeleteCheckedInTree(KryptonTreeView treeView)
         {
             foreach (TreeNode node in treeView.Nodes)
             {
-                DoRecursive(node);
+                DeleteCheckedInNode(node);
             }
         }
 
@@ -170,8 +170,8 @@ namespace ValsaTo.Core.Forms.UserControls
                 if (row.Cells[0] is DataGridViewCheckBoxCell checkCell && (bool)checkCell.Value)
                 {
                     var path = ((RegistryBindItem)row.DataBoundItem).Name;
-                    var basekey = ((RegistryBindItem)row.DataBoundItem).BaseKey;
-                    // Worked example: path "X\Software\Vendor\App" with basekey "X" gives
+                    var baseKey = ((RegistryBindItem)row.DataBoundItem).BaseKey;
+                    // Worked example: path "X\Software\Vendor\App" with baseKey "X" gives
                     // parentPath "X\Software\Vendor", subKeyName "Software\Vendor" and name "App",
                     // so the key passed is "Software\Vendor\App".
                     var parentPath = path.Contains(@"\") ? path.Substring(0, path.LastIndexOf('\\')) : null;
@@ -179,9 +179,9 @@ namespace ValsaTo.Core.Forms.UserControls
                     // no result row is added.
                     if (parentPath != null)
                     {
-                        var subKeyName = parentPath.Replace(basekey + @"\", string.Empty);
+                        var subKeyName = parentPath.Replace(baseKey + @"\", string.Empty);
                         var name = path.Substring(path.LastIndexOf('\\') + 1);
-                        var regResult = ProgramUninstaller.Core.ModifyRegistry.DeleteKey(basekey, subKeyName + @"\" + name, name, RegistryKeySource.None, false);
+                        var regResult = ProgramUninstaller.Core.ModifyRegistry.DeleteKey(baseKey, subKeyName + @"\" + name, name, RegistryKeySource.None, false);
                         
                         // Only the exact strings "Deleted" and "Error" are counted by
                         // GenerateTextForReport. Any other wording drops the row out of both
@@ -197,9 +197,9 @@ namespace ValsaTo.Core.Forms.UserControls
             }
         }
 
-        /// <summary>Do the recursive.</summary>
+        /// <summary>Deletes what is checked in the node and below it.</summary>
         /// <param name="treeNode">The tree node.</param>
-        private void DoRecursive(TreeNode treeNode)
+        private void DeleteCheckedInNode(TreeNode treeNode)
         {
             // A checked folder is deleted whole, and its children are skipped by the return
             // because they go with it. An unchecked folder falls through, and its children are
@@ -235,7 +235,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
             foreach (TreeNode node in treeNode.Nodes)
             {
-                DoRecursive(node);
+                DeleteCheckedInNode(node);
             }
         }
 
@@ -288,7 +288,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
             // Dictionary keys are the paths shown to the user. Only registry items carry a
             // BaseKey, which CleanRegistry needs to split the path.
-            var rg = cleanupObjects.Where(x =>
+            var registryItems = cleanupObjects.Where(x =>
                     x.Value.CleanupObjectType == CleanupObjectType.Registry).Select(x => new RegistryBindItem
                     {
                         Name = x.Key,
@@ -299,7 +299,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
             // Folders reuse RegistryBindItem only for the path. Each one becomes its own checked
             // tree view and is not bound to the grid.
-            var df = cleanupObjects.Where(x =>
+            var folderItems = cleanupObjects.Where(x =>
                     x.Value.CleanupObjectType == CleanupObjectType.Directory).Select(x => new RegistryBindItem
                     {
                         Name = x.Key,
@@ -307,23 +307,23 @@ namespace ValsaTo.Core.Forms.UserControls
                     })
                 .ToList();
 
-            dgvRegistryCleanupCandidates.DataSource = rg;
+            dgvRegistryCleanupCandidates.DataSource = registryItems;
 
-            df.ForEach(y =>
+            folderItems.ForEach(folder =>
             {
-                var trv =new KryptonTreeView
+                var treeView =new KryptonTreeView
                 {
                     CheckBoxes = true,
                     Dock = DockStyle.Top
                 };
-                trv.AfterCheck += treeView1_AfterCheck;
+                treeView.AfterCheck += treeView_AfterCheck;
 
-                ListDirectory(trv, y.Name);
+                ListDirectory(treeView, folder.Name);
 
-                mainContainer.Panel2.Controls.Add(trv);
+                mainContainer.Panel2.Controls.Add(treeView);
                 // Height is set after the add, so each tree keeps a fixed height of 150 and the
                 // panel scrolls through AutoScroll.
-                trv.Height = 150;
+                treeView.Height = 150;
             });
 
             // This label is added after the trees. With docking to the top, the control added last
@@ -334,7 +334,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 Dock = DockStyle.Top,
             });
             
-            // Results is created only here, so CleanRegistry and DoRecursive need Load to have run
+            // Results is created only here, so CleanRegistry and DeleteCheckedInNode need Load to have run
             // before Clean Up is clicked.
             Results = new List<CleanupResultInfo>();
 
@@ -355,16 +355,16 @@ namespace ValsaTo.Core.Forms.UserControls
         }
 
         /// <summary>Delete shortcuts from special folder.</summary>
-        /// <param name="specialFodler">The special fodler.</param>
-        /// <param name="targetInstalllationDirectory">The target installlation directory.</param>
-        private void DeleteShortcutsFromSpecialFolder(Environment.SpecialFolder specialFodler, string targetInstalllationDirectory)
+        /// <param name="specialFolder">The special folder.</param>
+        /// <param name="targetInstallationDirectory">The target installation directory.</param>
+        private void DeleteShortcutsFromSpecialFolder(Environment.SpecialFolder specialFolder, string targetInstallationDirectory)
         {
-            var desktopFiles = new DirectoryInfo(Environment.GetFolderPath(specialFodler));
+            var folder = new DirectoryInfo(Environment.GetFolderPath(specialFolder));
             // Mono names these folders even where the desktop has none.
-            if (!desktopFiles.Exists) return;
-            foreach (var finfo in desktopFiles.GetFiles("*.lnk"))
+            if (!folder.Exists) return;
+            foreach (var linkFile in folder.GetFiles("*.lnk"))
             {
-                DeleteShortcutWithValidTarget(finfo.FullName, targetInstalllationDirectory);
+                DeleteShortcutWithValidTarget(linkFile.FullName, targetInstallationDirectory);
             }
         }
 
@@ -394,14 +394,14 @@ namespace ValsaTo.Core.Forms.UserControls
 
         /// <summary>Delete shortcut with valid target.</summary>
         /// <param name="linkFullName">Full name of the link.</param>
-        /// <param name="targetInstalllationDirectory">The target installlation directory.</param>
-        private void DeleteShortcutWithValidTarget(string linkFullName, string targetInstalllationDirectory)
+        /// <param name="targetInstallationDirectory">The target installation directory.</param>
+        private void DeleteShortcutWithValidTarget(string linkFullName, string targetInstallationDirectory)
         {
             // A shortcut that cannot be read or deleted is skipped, so one bad link does not stop
             // the rest.
             try
             {
-                if (IsExePathRelatesToLink(linkFullName, targetInstalllationDirectory))
+                if (IsExePathRelatesToLink(linkFullName, targetInstallationDirectory))
                 {
                     File.Delete(linkFullName);
                 }
@@ -414,12 +414,12 @@ namespace ValsaTo.Core.Forms.UserControls
 
         /// <summary>Delete directory of shortcut with valid target.</summary>
         /// <param name="linkFullName">Full name of the link.</param>
-        /// <param name="targetInstalllationDirectory">The target installlation directory.</param>
-        private void DeleteParentDirectoryOfShortcutWithValidTarget(string linkFullName, string targetInstalllationDirectory)
+        /// <param name="targetInstallationDirectory">The target installation directory.</param>
+        private void DeleteParentDirectoryOfShortcutWithValidTarget(string linkFullName, string targetInstallationDirectory)
         {
             try
             {
-                if (IsExePathRelatesToLink(linkFullName, targetInstalllationDirectory))
+                if (IsExePathRelatesToLink(linkFullName, targetInstallationDirectory))
                 {
                     var shortcutDirectory = new DirectoryInfo(linkFullName).Parent;
                     // A shortcut directly in a shared Start Menu folder is deleted alone, keeping the
@@ -444,29 +444,29 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <summary>
         ///   Delete all files and directories in directory.
         /// </summary>
-        /// <param name="target_dir">The directory path.</param>
-        public static void DeleteFilesAndFoldersRecursively(string target_dir)
+        /// <param name="targetDirectory">The directory path.</param>
+        public static void DeleteFilesAndFoldersRecursively(string targetDirectory)
         {
             // Files go first and subfolders recurse before Directory.Delete, because
             // Directory.Delete without the recursive flag needs an empty folder.
-            foreach (var file in Directory.GetFiles(target_dir))
+            foreach (var file in Directory.GetFiles(targetDirectory))
             {
                 File.Delete(file);
             }
 
-            foreach (var subDir in Directory.GetDirectories(target_dir))
+            foreach (var subDir in Directory.GetDirectories(targetDirectory))
             {
                 DeleteFilesAndFoldersRecursively(subDir);
             }
 
             Thread.Sleep(1);
-            Directory.Delete(target_dir);
+            Directory.Delete(targetDirectory);
         }
 
         /// <summary>Determines whether [is exe path relates to link].</summary>
         /// <param name="linkFullName">Full name of the link.</param>
-        /// <param name="targetInstalllationDirectory">The target installlation directory.</param>
-        private bool IsExePathRelatesToLink(string linkFullName, string targetInstalllationDirectory)
+        /// <param name="targetInstallationDirectory">The target installation directory.</param>
+        private bool IsExePathRelatesToLink(string linkFullName, string targetInstallationDirectory)
         {
             var linkTargetFile = GetShortcutTargetFile(linkFullName);
             if (string.IsNullOrWhiteSpace(linkTargetFile))
@@ -477,7 +477,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
             var linkFileInfo = new FileInfo(linkTargetFile);
             // The target may lie in the folder itself or in any of its subfolders; case is ignored.
-            if ((linkFileInfo.DirectoryName + "\\").StartsWith(targetInstalllationDirectory.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
+            if ((linkFileInfo.DirectoryName + "\\").StartsWith(targetInstallationDirectory.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
             {
                 return true;
             }
@@ -496,17 +496,17 @@ namespace ValsaTo.Core.Forms.UserControls
             // Folders are walked breadth-first with a queue. The enumeration is lazy, so folders
             // the caller deletes while it runs are met later; the swallowed exceptions make those,
             // and any unreadable folders, yield nothing instead of stopping the walk.
-            var foldersStack = new Queue<string>();
-            foldersStack.Enqueue(path);
-            while (foldersStack.Count > 0)
+            var foldersQueue = new Queue<string>();
+            foldersQueue.Enqueue(path);
+            while (foldersQueue.Count > 0)
             {
-                path = foldersStack.Dequeue();
+                path = foldersQueue.Dequeue();
 
                 try
                 {
                     foreach (var subDir in Directory.GetDirectories(path))
                     {
-                        foldersStack.Enqueue(subDir);
+                        foldersQueue.Enqueue(subDir);
                     }
                 }
                 catch (Exception)
@@ -574,7 +574,7 @@ namespace ValsaTo.Core.Forms.UserControls
             {
                 if (control.GetType() == typeof(KryptonTreeView))
                 {
-                    CallRecursive((KryptonTreeView)control);
+                    DeleteCheckedInTree((KryptonTreeView)control);
 
                     // For each folder tree, every .lnk anywhere under the common Start Menu is
                     // tested. A link counts when its target lies in the tree's root folder or in a

@@ -321,7 +321,7 @@ namespace ValsaTo.Core.Forms.UserControls
             var programObjects = new Dictionary<string, CleanupResult.CleanupObject>();
             // The helper fills programObjects through ref and also returns a list of directories.
             // Both are merged into the candidate list below.
-            var dirs = ProgramUninstaller.GetAllDirectoiesRelatedToProgram(program, ref programObjects);
+            var dirs = ProgramUninstaller.GetAllDirectoriesRelatedToProgram(program, ref programObjects);
 
             dirs.ForEach(
                 x =>
@@ -332,7 +332,7 @@ namespace ValsaTo.Core.Forms.UserControls
                                 new CleanupResult.CleanupObject
                                     {
                                         CleanupObjectType = CleanupResult.CleanupObjectType.Directory, 
-                                        IsCleanupSuccessfull = false
+                                        IsCleanupSuccessful = false
                                     });
                         // When a directory is already a key, the entry the helper created for it
                         // is kept. The new placeholder is dropped, so there are no
