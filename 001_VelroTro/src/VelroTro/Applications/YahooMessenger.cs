@@ -39,12 +39,12 @@ namespace VelroTro.Applications
                 var keyPath = @"Software\Yahoo\";
 
                 // Only these subtrees under the key are removed.
-                var tesrt = new[]
+                var subKeyNames = new[]
                     {
                         "Alerts", "Archive", "Chat", "FriendTree", "Games", "IM UI Settings", "IMVironments", "Launchcast",
                         "Plugins", "PSTN", "Skins", "UI Settings", "Webcam", "YbSkin", "default"
                     };
-                registry.DeleteSubKeyTreesWithinNames(Registry.CurrentUser, keyPath, tesrt);
+                registry.DeleteSubKeyTreesWithinNames(Registry.CurrentUser, keyPath, subKeyNames);
 
                 MakeStep();
             }
