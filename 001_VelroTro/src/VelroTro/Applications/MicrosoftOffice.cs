@@ -75,10 +75,10 @@ namespace VelroTro.Applications
         {
           // These OneNote trees are deleted with RegistryKeySource.None, unlike most groups, which
           // pass their own source.
-          string path = "Software\\Microsoft\\Office\\12.0\\OneNote";
-          string str2 = "Software\\Microsoft\\Office\\14.0\\OneNote";
-          modifyRegistry.DeleteCurrentUserTree(path, RegistryBackup.RegistryKeySource.None);
-          modifyRegistry.DeleteCurrentUserTree(str2, RegistryBackup.RegistryKeySource.None);
+          string oneNote12Path = "Software\\Microsoft\\Office\\12.0\\OneNote";
+          string oneNote14Path = "Software\\Microsoft\\Office\\14.0\\OneNote";
+          modifyRegistry.DeleteCurrentUserTree(oneNote12Path, RegistryBackup.RegistryKeySource.None);
+          modifyRegistry.DeleteCurrentUserTree(oneNote14Path, RegistryBackup.RegistryKeySource.None);
           // Clears OneNote folders in both local and roaming application data, plus the Office
           // Recent folder and the OneNote runtime cache under Temp.
           ModifyFileSystem.ClearDirectory(Helper.LocalAppData + "\\Microsoft\\OneNote\\", true, true);
@@ -197,7 +197,7 @@ namespace VelroTro.Applications
     /// whose name contains "MRU". The match is case-sensitive, so a name such as "Mru" is kept. If
     /// basePath does not exist, nothing happens. Any exception stops the walk and is logged.
     /// </summary>
-    private void FindAndCleanOfficeMRU(string basePath, RegistryBackup.RegistryKeySource item = RegistryBackup.RegistryKeySource.None)
+    private void FindAndCleanOfficeMRU(string basePath, RegistryBackup.RegistryKeySource keySource = RegistryBackup.RegistryKeySource.None)
     {
       var modifyRegistry = new ModifyRegistry();
       modifyRegistry.BaseRegistryKey = Registry.CurrentUser;
@@ -211,18 +211,18 @@ namespace VelroTro.Applications
           // The array of child names is taken once, so reassigning rk inside the loop does not
           // change which children are visited. The key it held before (the base key on the first
           // pass) is closed first.
-          foreach (string str in rk.GetSubKeyNames())
+          foreach (string childName in rk.GetSubKeyNames())
           {
             rk.Close();
-            rk = currentUser.OpenSubKey(basePath + "\\" + str);
-            foreach (string str2 in rk.GetSubKeyNames())
+            rk = currentUser.OpenSubKey(basePath + "\\" + childName);
+            foreach (string grandchildName in rk.GetSubKeyNames())
             {
-              if (str2.Contains("MRU"))
+              if (grandchildName.Contains("MRU"))
               {
                 // SubKeyPath must be set before the call, because this DeleteSubKeyTree overload
                 // acts on the stored path. Example: basePath plus "\\Settings" plus "\\File MRU".
-                modifyRegistry.SubKeyPath = basePath + "\\" + str + "\\" + str2;
-                modifyRegistry.DeleteSubKeyTree(item);
+                modifyRegistry.SubKeyPath = basePath + "\\" + childName + "\\" + grandchildName;
+                modifyRegistry.DeleteSubKeyTree(keySource);
               }
             }
           }
