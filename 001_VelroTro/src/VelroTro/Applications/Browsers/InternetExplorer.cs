@@ -31,7 +31,7 @@ namespace VelroTro.Applications.Browsers
         }
 
         public const string ProcessName = "iexplore";
-        private const string InternetExplorerjournalwillbecleaned = "Internet Explorer journal will be cleaned.";
+        private const string InternetExplorerJournalWillBeCleaned = "Internet Explorer journal will be cleaned.";
         const string ApplicationIsOpenRunCleaningAgain = "Internet explorer is running. {0}Please close application and run cleaning again.";
         const string ApplicationIsOpenRunAnalyzingAgain = "Internet explorer is running. {0}Please close application and run analysis again.";
 
@@ -216,7 +216,7 @@ namespace VelroTro.Applications.Browsers
                     try
                     {
                         // go on journal
-                        if (Modify.CleanState == CleaningState.Clean && !Stats.CustomWork.WorksUserChoosesToSave.Contains(InternetExplorerjournalwillbecleaned))
+                        if (Modify.CleanState == CleaningState.Clean && !Stats.CustomWork.WorksUserChoosesToSave.Contains(InternetExplorerJournalWillBeCleaned))
                         {
                             // ClearMyTracksByProcess is started as a separate process and is not
                             // awaited, so it may still be running while the next steps execute.
@@ -227,8 +227,8 @@ namespace VelroTro.Applications.Browsers
                         {
                             // In analysis mode nothing is cleared. The message is recorded as a
                             // pending work item so the user can choose to keep it.
-                            Stats.InformMessages.Add(InternetExplorerjournalwillbecleaned);
-                            Stats.CustomWork.Works.Add(InternetExplorerjournalwillbecleaned);
+                            Stats.InformMessages.Add(InternetExplorerJournalWillBeCleaned);
+                            Stats.CustomWork.Works.Add(InternetExplorerJournalWillBeCleaned);
                         }
 
                         // The Last Active recovery folders are cleared in both modes, whatever
@@ -392,14 +392,14 @@ namespace VelroTro.Applications.Browsers
             try
             {
                 UrlHistoryWrapperClass history = new UrlHistoryWrapperClass();
-                ArrayList args = new ArrayList();
-                // Every history entry is loaded into args before filtering; the enumerator and
+                ArrayList entries = new ArrayList();
+                // Every history entry is loaded into entries before filtering; the enumerator and
                 // the wrapper are released once they are read.
                 var enumerator = history.GetEnumerator();
-                enumerator.GetUrlHistory(args);
+                enumerator.GetUrlHistory(entries);
                 enumerator.Release();
                 history.Dispose();
-                foreach (STATURL statUrl in args)
+                foreach (STATURL statUrl in entries)
                 {
                     // Only http and https entries are kept, which leaves out the file: entries.
                     if (statUrl.URL.StartsWith("http"))
