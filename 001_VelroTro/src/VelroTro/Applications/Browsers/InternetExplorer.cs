@@ -640,7 +640,7 @@ namespace VelroTro.Applications.Browsers
         public class UrlHistoryWrapperClass
         {
             private UrlHistoryClass urlHistory;
-            private IUrlHistoryStg2 obj;
+            private IUrlHistoryStg2 urlHistoryStg;
 
             /// <summary>
             /// The UrlHistoryWrapper constructor creates the COM class
@@ -648,7 +648,7 @@ namespace VelroTro.Applications.Browsers
             public UrlHistoryWrapperClass()
             {
                 this.urlHistory = new UrlHistoryClass();
-                this.obj = (IUrlHistoryStg2)this.urlHistory;
+                this.urlHistoryStg = (IUrlHistoryStg2)this.urlHistory;
             }
 
             /// <summary>
@@ -656,9 +656,9 @@ namespace VelroTro.Applications.Browsers
             /// </summary>
             public void Dispose()
             {
-                // Only obj is released. The same RCW backs urlHistory, so that field is simply
-                // dropped.
-                Marshal.ReleaseComObject(this.obj);
+                // Only urlHistoryStg is released. The same RCW backs urlHistory, so that field is
+                // simply dropped.
+                Marshal.ReleaseComObject(this.urlHistoryStg);
                 urlHistory = null;
             }
 
@@ -670,7 +670,7 @@ namespace VelroTro.Applications.Browsers
             /// <param name="dwFlags">Flags associated with the operation.</param>
             public void AddHistoryEntry(string pocsUrl, string pocsTitle, ADDURL_FLAG dwFlags)
             {
-                obj.AddUrl(pocsUrl, pocsTitle, dwFlags);
+                urlHistoryStg.AddUrl(pocsUrl, pocsTitle, dwFlags);
             }
 
             /// <summary>
@@ -683,7 +683,7 @@ namespace VelroTro.Applications.Browsers
                 try
                 {
                     // Failures are ignored, so a missing URL never throws to the caller.
-                    obj.DeleteUrl(pocsUrl, dwFlags);
+                    urlHistoryStg.DeleteUrl(pocsUrl, dwFlags);
                 }
                 catch (Exception)
                 {
@@ -703,7 +703,7 @@ namespace VelroTro.Applications.Browsers
                 {
                     // A URL with no history entry surfaces as FileNotFoundException, and the empty
                     // STATURL is returned in that case.
-                    obj.QueryUrl(pocsUrl, dwFlags, ref RetVal);
+                    urlHistoryStg.QueryUrl(pocsUrl, dwFlags, ref RetVal);
                     return RetVal;
                 }
                 catch (FileNotFoundException)
@@ -717,7 +717,7 @@ namespace VelroTro.Applications.Browsers
             /// </summary>
             public void ClearHistory()
             {
-                obj.ClearHistory();
+                urlHistoryStg.ClearHistory();
             }
 
             /// <summary>
@@ -726,7 +726,7 @@ namespace VelroTro.Applications.Browsers
             /// <returns>STATURLEnumerator object</returns>
             public STATURLEnumerator GetEnumerator()
             {
-                return new STATURLEnumerator((IEnumSTATURL)(obj.EnumUrls));
+                return new STATURLEnumerator((IEnumSTATURL)(urlHistoryStg.EnumUrls));
             }
 
             /// <summary>
@@ -734,13 +734,13 @@ namespace VelroTro.Applications.Browsers
             /// </summary>
             public class STATURLEnumerator
             {
-                public STATURLEnumerator(IEnumSTATURL enumrator)
+                public STATURLEnumerator(IEnumSTATURL enumerator)
                 {
-                    this.enumrator = enumrator;
+                    this.enumerator = enumerator;
                 }
 
-                private IEnumSTATURL enumrator;
-                private int index;
+                private IEnumSTATURL enumerator;
+                private int fetched;
                 private STATURL staturl;
 
                 #region IEnumerator Members
@@ -752,10 +752,10 @@ namespace VelroTro.Applications.Browsers
                 public bool MoveNext()
                 {
                     staturl = new STATURL();
-                    // index receives the fetched count. A count of 0 marks the end of the
+                    // fetched receives the fetched count. A count of 0 marks the end of the
                     // sequence.
-                    enumrator.Next(1, ref staturl, out index);
-                    if (index == 0)
+                    enumerator.Next(1, ref staturl, out fetched);
+                    if (fetched == 0)
                         return false;
                     else
                         return true;
@@ -782,7 +782,7 @@ namespace VelroTro.Applications.Browsers
                 /// <param name="celt">Number of elements to skip in the enumeration sequence</param>
                 public void Skip(int celt)
                 {
-                    enumrator.Skip(celt);
+                    enumerator.Skip(celt);
                 }
 
                 /// <summary>
@@ -790,7 +790,7 @@ namespace VelroTro.Applications.Browsers
                 /// </summary>
                 public void Reset()
                 {
-                    enumrator.Reset();
+                    enumerator.Reset();
                 }
 
                 /// <summary>
@@ -800,7 +800,7 @@ namespace VelroTro.Applications.Browsers
                 public STATURLEnumerator Clone()
                 {
                     IEnumSTATURL retVal;
-                    enumrator.Clone(out retVal);
+                    enumerator.Clone(out retVal);
                     return new STATURLEnumerator(retVal);
                 }
 
@@ -811,7 +811,7 @@ namespace VelroTro.Applications.Browsers
                 /// <param name="dwFlags">Flags used in searching for URL history entries. </param>
                 public void SetFilter(string poszFilter, STATURLFLAGS dwFlags)
                 {
-                    enumrator.SetFilter(poszFilter, dwFlags);
+                    enumerator.SetFilter(poszFilter, dwFlags);
                 }
 
                 /// <summary>
@@ -823,12 +823,12 @@ namespace VelroTro.Applications.Browsers
                     while (true)
                     {
                         staturl = new STATURL();
-                        enumrator.Next(1, ref staturl, out index);
-                        if (index == 0)
+                        enumerator.Next(1, ref staturl, out fetched);
+                        if (fetched == 0)
                             break;
                         list.Add(staturl);
                     }
-                    enumrator.Reset();
+                    enumerator.Reset();
                 }
                 #endregion
 
@@ -837,7 +837,7 @@ namespace VelroTro.Applications.Browsers
                 /// </summary>
                 public void Release()
                 {
-                    Marshal.ReleaseComObject(enumrator);
+                    Marshal.ReleaseComObject(enumerator);
                 }
             }
         }
