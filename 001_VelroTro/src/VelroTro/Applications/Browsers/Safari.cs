@@ -23,11 +23,11 @@ namespace VelroTro.Applications.Browsers
         {
             public static object ReadPlist(string path)
             {
-                XmlDocument sContents = new XmlDocument();
+                XmlDocument document = new XmlDocument();
                 // With no resolver, loading does not fetch external DTDs or entities.
-                sContents.XmlResolver = null;
-                sContents.Load(path);
-                return ReadXml(sContents);
+                document.XmlResolver = null;
+                document.Load(path);
+                return ReadXml(document);
             }
 
             private static object ReadXml(XmlDocument xml)
@@ -292,17 +292,17 @@ namespace VelroTro.Applications.Browsers
                     {
                         if (File.Exists(plutilPath))
                         {
-                            var process = new ProcessStartInfo();
-                            process.FileName = plutilPath;
+                            var startInfo = new ProcessStartInfo();
+                            startInfo.FileName = plutilPath;
                             // Converts the copy in place to XML so the Plist reader can parse it. The
                             // path is quoted to allow spaces.
-                            process.Arguments = " -convert xml1 \"" + destinationTempFilePath + "\"";
+                            startInfo.Arguments = " -convert xml1 \"" + destinationTempFilePath + "\"";
                             //win process with no window
-                            process.WindowStyle = ProcessWindowStyle.Hidden;
-                            process.CreateNoWindow = true;
-                            process.UseShellExecute = false;
+                            startInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                            startInfo.CreateNoWindow = true;
+                            startInfo.UseShellExecute = false;
 
-                            using (var exeProcess = Process.Start(process))
+                            using (var exeProcess = Process.Start(startInfo))
                             {
                                 // The converted file is read only after the tool has exited.
                                 exeProcess.WaitForExit();
