@@ -42,49 +42,42 @@ namespace ValsaTo.Core.Applications.Browsers
             dirs = dirs.Concat(dirs.SelectMany(s => s.EnumerateDirectories("User").SelectMany(s1 => s1.EnumerateDirectories("*")))).ToArray();
             // Only folders that actually exist are returned, so callers never pass a missing path
             // to ClearDirectory.
-            var result = dirs.Select(s => Path.Combine(s.FullName, folderPattern)).Where(Directory.Exists).ToArray();
-            return result;
+            return dirs.Select(s => Path.Combine(s.FullName, folderPattern)).Where(Directory.Exists).ToArray();
         }
 
         private static IEnumerable<string> GetTempFolders()
         {
-            var result = GetDataFolders("Temp");
-            return result;
+            return GetDataFolders("Temp");
         }
 
         private static IEnumerable<string> GetCacheFolders()
         {
             // Cache and AppCache are cleared as one step, so they produce a single progress
             // increment.
-            var result = GetDataFolders("Cache").Concat(GetDataFolders("AppCache"));
-            return result;
+            return GetDataFolders("Cache").Concat(GetDataFolders("AppCache"));
         }
 
         private static IEnumerable<string> GetCookiesFolders()
         {
-            var result = GetDataFolders("Cookies");
-            return result;
+            return GetDataFolders("Cookies");
         }
 
         private static IEnumerable<string> GetHistoriesFolders()
         {
-            var result = GetDataFolders("History");
-            return result;
+            return GetDataFolders("History");
         }
 
         private static IEnumerable<string> GetDownloadHistoriesFolders()
         {
-            var result = GetDataFolders("DownloadHistory");
-            return result;
+            return GetDataFolders("DownloadHistory");
         }
 
         public void Clean(bool tempFiles, bool cache = true, bool cookies = true, bool history = true, bool downloadHistory = true)
         {
             // Nothing is cleared when the node array is null or when no node is checked, even if
             // every flag is true.
-            var d = Nodes;
-            if (d == null) return;
-            if (!d.Any(n => n.Checked)) return;
+            if (Nodes == null) return;
+            if (!Nodes.Any(n => n.Checked)) return;
 
             if (tempFiles)
             {
@@ -175,19 +168,16 @@ namespace ValsaTo.Core.Applications.Browsers
             }
 
             // Returns the first listed folder that exists under basePath, or null when none does.
-            string result = _edgeWindowsAppFolders
+            return _edgeWindowsAppFolders
                 .Select(combineFolder => Path.Combine(basePath, combineFolder))
                 .FirstOrDefault(Directory.Exists);
-
-            return result;
         }
 
         public static bool IsExists()
         {
             // Edge counts as installed only when both its data folder and its SystemApps folder
             // were found.
-            var result = !string.IsNullOrEmpty(_edgeDataFolder) && !string.IsNullOrEmpty(_edgeApplicationFolder);
-            return result;
+            return !string.IsNullOrEmpty(_edgeDataFolder) && !string.IsNullOrEmpty(_edgeApplicationFolder);
         }
     }
 }
