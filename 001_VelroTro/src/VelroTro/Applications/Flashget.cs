@@ -20,19 +20,19 @@ namespace VelroTro.Applications
             {
                 // Each path below is relative to this dat folder, so it keeps its trailing
                 // backslash.
-                string r = ValsaTo.Core.Helper.AppData + @"\FlashGet\v3\dat\";
+                string datFolder = ValsaTo.Core.Helper.AppData + @"\FlashGet\v3\dat\";
 
-                if (backup) ModifyFileSystem.DeleteFilesInDirectory(r, ".bak");
+                if (backup) ModifyFileSystem.DeleteFilesInDirectory(datFolder, ".bak");
 
-                if (appSettings) ModifyFileSystem.DeleteFile(r + "Appsetting.cfg");
+                if (appSettings) ModifyFileSystem.DeleteFile(datFolder + "Appsetting.cfg");
 
-                if (statData) ModifyFileSystem.ClearDirectory(r + @"stat\statdata\", true, true);
+                if (statData) ModifyFileSystem.ClearDirectory(datFolder + @"stat\statdata\", true, true);
 
-                if (advertisement) ModifyFileSystem.ClearDirectory(r + @"stat\advertisement\", true, true);
+                if (advertisement) ModifyFileSystem.ClearDirectory(datFolder + @"stat\advertisement\", true, true);
 
-                if (directUI) ModifyFileSystem.ClearDirectory(r + @"directui\", true, true);
+                if (directUI) ModifyFileSystem.ClearDirectory(datFolder + @"directui\", true, true);
 
-                if (flashGetDB) ModifyFileSystem.DeleteFile(r + "FlashGet3db.db");
+                if (flashGetDB) ModifyFileSystem.DeleteFile(datFolder + "FlashGet3db.db");
 
                 MakeStep();
             }

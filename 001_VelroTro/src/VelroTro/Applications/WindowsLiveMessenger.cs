@@ -25,8 +25,8 @@ namespace VelroTro.Applications
                 ModifyFileSystem.ClearDirectory(ValsaTo.Core.Helper.UserProfile + @"\Application Data\Microsoft\MSN Messenger\", true, true);
 
                 // Only the values under OfflineCreds are removed; the key itself stays.
-                var mrk = new ValsaTo.Core.ModifyRegistry { BaseRegistryKey = Registry.CurrentUser, SubKeyPath = @"Software\Microsoft\IdentityCRL\OfflineCreds" };
-                mrk.DeleteSubKeyValues();
+                var offlineCreds = new ValsaTo.Core.ModifyRegistry { BaseRegistryKey = Registry.CurrentUser, SubKeyPath = @"Software\Microsoft\IdentityCRL\OfflineCreds" };
+                offlineCreds.DeleteSubKeyValues();
 
                 ModifyRegistry.DeleteSubKeyTree(Registry.CurrentUser, @"Software\Microsoft\IdentityCRL\UserExtendedProperties");
                 ModifyRegistry.DeleteSubKeyTree(Registry.CurrentUser, @"Software\Microsoft\MSNMessenger\PerPassportSettings");
