@@ -13,7 +13,7 @@ namespace VelroTro.Applications.Windows
         public static readonly string Disable = "Disable";
         public static readonly string Disabled = "Disabled";
 
-        private const string SubKeyNameNoInstrumentation = "NoInstrumentation";
+        private const string ValueNameNoInstrumentation = "NoInstrumentation";
         private const string SubKeyPathNoInstrumentation =
             @"SOFTWARE\Microsoft\Windows\CurrentVersion\Policies\Explorer";
 
@@ -22,16 +22,16 @@ namespace VelroTro.Applications.Windows
         {
             get
             {
-                var statusUsrTrck = NoInstrumentation();
+                var noInstrumentation = NoInstrumentation();
                 var result = true;
 
                 // A missing or empty value counts as tracking on; any value other than "0" or "1"
                 // also leaves the result true.
-                if ("0" == statusUsrTrck || string.IsNullOrEmpty(statusUsrTrck))
+                if ("0" == noInstrumentation || string.IsNullOrEmpty(noInstrumentation))
                 {
                     result = true;
                 }
-                else if ("1" == statusUsrTrck)
+                else if ("1" == noInstrumentation)
                 {
                     result = false;
                 }
@@ -43,7 +43,7 @@ namespace VelroTro.Applications.Windows
         public static string NoInstrumentation()
         {
             return ValsaTo.Core.ModifyRegistry.Read(Registry.CurrentUser, SubKeyPathNoInstrumentation,
-                SubKeyNameNoInstrumentation);
+                ValueNameNoInstrumentation);
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace VelroTro.Applications.Windows
                 var val = disable ? "1" : "0";
 
                 ValsaTo.Core.ModifyRegistry.Write(Registry.CurrentUser, SubKeyPathNoInstrumentation,
-                    SubKeyNameNoInstrumentation,
+                    ValueNameNoInstrumentation,
                     val, RegistryValueKind.DWord);
             }
             catch (System.Exception ex)
