@@ -19,16 +19,16 @@ namespace VelroTro.Applications
         {
             get
             {
-                string str = string.Empty;
+                string folder = string.Empty;
 
-                str = ModifyRegistry.Read(Microsoft.Win32.Registry.CurrentUser,
-                                          @"Software\Microsoft\Windows\CurrentVersion\Uninstall\QIP 2005\",
-                                          "Inno Setup: App Path");
+                folder = ModifyRegistry.Read(Microsoft.Win32.Registry.CurrentUser,
+                                             @"Software\Microsoft\Windows\CurrentVersion\Uninstall\QIP 2005\",
+                                             "Inno Setup: App Path");
 
-                if (!string.IsNullOrEmpty(str))
-                    str += @"\Users\";
+                if (!string.IsNullOrEmpty(folder))
+                    folder += @"\Users\";
 
-                return str;
+                return folder;
             }
         }
 
@@ -40,16 +40,16 @@ namespace VelroTro.Applications
         {
             get
             {
-                string str = string.Empty;
+                string folder = string.Empty;
 
-                str = ModifyRegistry.Read(Microsoft.Win32.Registry.CurrentUser,
-                                          @"Software\Microsoft\Windows\CurrentVersion\Uninstall\QIP 2010\",
-                                          "Inno Setup: App Path");
+                folder = ModifyRegistry.Read(Microsoft.Win32.Registry.CurrentUser,
+                                             @"Software\Microsoft\Windows\CurrentVersion\Uninstall\QIP 2010\",
+                                             "Inno Setup: App Path");
 
-                if (!string.IsNullOrEmpty(str))
-                    str += @"\Profiles\";
+                if (!string.IsNullOrEmpty(folder))
+                    folder += @"\Profiles\";
 
-                return str;
+                return folder;
             }
         }
 
@@ -60,16 +60,16 @@ namespace VelroTro.Applications
         {
             get
             {
-                string str = string.Empty;
+                string folder = string.Empty;
 
-                str = ModifyRegistry.Read(Microsoft.Win32.Registry.CurrentUser,
-                                          @"Software\Microsoft\Windows\CurrentVersion\Uninstall\QIP 2012\",
-                                          "Inno Setup: App Path");
+                folder = ModifyRegistry.Read(Microsoft.Win32.Registry.CurrentUser,
+                                             @"Software\Microsoft\Windows\CurrentVersion\Uninstall\QIP 2012\",
+                                             "Inno Setup: App Path");
 
-                if (!string.IsNullOrEmpty(str))
-                    str += @"\Profiles\";
+                if (!string.IsNullOrEmpty(folder))
+                    folder += @"\Profiles\";
 
-                return str;
+                return folder;
             }
         }
 
