@@ -19,9 +19,9 @@ namespace VelroTro.Applications.Browsers
     {
         private readonly ChromiumBrowserInfo browserInfo;
 
-        public Chromium(ChromiumBrowserInfo bi)
+        public Chromium(ChromiumBrowserInfo browserInfo)
         {
-            browserInfo = bi;
+            this.browserInfo = browserInfo;
         }
 
         /// <summary>
