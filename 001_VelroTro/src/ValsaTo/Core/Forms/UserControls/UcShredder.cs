@@ -131,7 +131,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
         #region DELEGATES
 
-        private delegate void DelegateShredItems(ShredderItem[] shredderItemse);
+        private delegate void DelegateShredItems(ShredderItem[] shredderItems);
 
         #endregion DELEGATES
 
@@ -227,7 +227,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <summary>
         /// Shrinks the folder tree by the given number of pixels.
         /// </summary>
-        public void DecreaseHeigthToTree(int value)
+        public void DecreaseHeightToTree(int value)
         {
             myExpTree.Height = myExpTree.Height - value;
         }
@@ -246,7 +246,7 @@ namespace ValsaTo.Core.Forms.UserControls
             _formMain.progressBarMain.Value = _formMain.progressBarMain.Value + 1;
         }
 
-        public void IncreaseHeigthToTree(int value)
+        public void IncreaseHeightToTree(int value)
         {
             myExpTree.Height = myExpTree.Height + value;
         }
