@@ -359,11 +359,11 @@ namespace ValsaTo.Core.Forms.UserControls
         /// Every new row goes through the shared bound list. Size keeps only the whole kilobytes
         /// and is used for sorting.
         /// </summary>
-        private void AddRowToGridView(DataGridView dvg, Icon iconName, string fileName, string filePath, string fileType, FileSize fileSize)
+        private void AddRowToGridView(DataGridView dgv, Icon icon, string fileName, string filePath, string fileType, FileSize fileSize)
         {
             list.Add(new ShredderItem()
                              {
-                                 Icon = iconName,
+                                 Icon = icon,
                                  Name = fileName,
                                  Path = filePath,
                                  TypeUI = fileType,
@@ -372,7 +372,7 @@ namespace ValsaTo.Core.Forms.UserControls
                                  Type = fileType == "Folder" ? TypeShredderItem.Folder : TypeShredderItem.File
                              });
             // Rebinding after each add makes the grid show the new row.
-            dvg.DataSource = list;
+            dgv.DataSource = list;
         }
 
         /// <summary>
@@ -750,13 +750,13 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             try
             {
-                var dlgt = new Action<int>(DgvRemoveItem);
+                var dlgtRemoveItem = new Action<int>(DgvRemoveItem);
                 var dlgtShredFin = new DelegateShredderResultParam(ShredFinished);
                 var dlgtPbTooltip = new DelegateStringParam(DgvAddProgressBarTooltip);
 
                 // Keeps the result of the last failed item. Success stays only if every item
                 // succeeded.
-                ShredderResult resultString = ShredderResult.Success;
+                ShredderResult result = ShredderResult.Success;
                 for (int i = 0; i < shredderItems.Length; i++)
                 {
                     string name = shredderItems[i].Name;
@@ -791,16 +791,16 @@ namespace ValsaTo.Core.Forms.UserControls
                     {
                         // call from gui thread; the index is passed now, because a later failure
                         // steps it on before the UI thread runs the removal
-                        BeginInvoke(dlgt, _indexItemToRemove);
+                        BeginInvoke(dlgtRemoveItem, _indexItemToRemove);
                     }
                     else
                     {
                         _indexItemToRemove++;
-                        resultString = shredResult;
+                        result = shredResult;
                     }
                 }
                 // call from gui thread
-                BeginInvoke(dlgtShredFin, resultString);
+                BeginInvoke(dlgtShredFin, result);
             }
             catch (Exception ex)
             {
@@ -1077,7 +1077,7 @@ namespace ValsaTo.Core.Forms.UserControls
                             #region --------------- FIS -------------------
 
                             // Собираем список файлов, отправляемых на шредер. Если файла нет, то удаляем из списка.
-                            var list = new List<ShredderItem>();
+                            var itemsToShred = new List<ShredderItem>();
                             // Missing items are removed from the grid, so the rows left line up
                             // one-to-one with the array sent to the shred thread.
                             for (int i = 0; i < itemsCount; i++)
@@ -1121,23 +1121,23 @@ namespace ValsaTo.Core.Forms.UserControls
                                 {
                                     fileSize += shredderItem.Size;
 
-                                    list.Add(shredderItem);
+                                    itemsToShred.Add(shredderItem);
                                 }
                                 else
                                 {
                                     // After removing a row, the index and the count step back so
                                     // the next row, which moved into this slot, is not skipped.
-                                    this.list.RemoveAt(i);
+                                    list.RemoveAt(i);
                                     i--;
                                     itemsCount--;
                                 }
                             }
 
-                            var shredItems = list.ToArray();
+                            var shredItems = itemsToShred.ToArray();
 
                             // A single file cannot be cancelled in the middle, so the button is
                             // disabled instead of being turned into Cancel.
-                            if (list.Count == 1 && list[0].Type == TypeShredderItem.File)
+                            if (itemsToShred.Count == 1 && itemsToShred[0].Type == TypeShredderItem.File)
                             {
                                 btnShredNow.Enabled = false;
                             }
