@@ -142,7 +142,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// </summary>
         private readonly DateTime _emptyTimeValue = new DateTime(1, 1, 1, 0, 0, 0);
 
-        private CDragWrapper DW;
+        private CDragWrapper DragWrap;
         private DateTime _dtShredStarted;
         /// <summary>
         /// Starts signalled. It is reset while the background list loader runs and set again when
@@ -216,8 +216,8 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             InitializeComponent();
             if (DesignMode) return;
-            lvFiles.HandleCreated += lv1_HandleCreated;
-            VisibleChanged += frmThread_VisibleChanged;
+            lvFiles.HandleCreated += lvFiles_HandleCreated;
+            VisibleChanged += UcShredder_VisibleChanged;
         }
 
         #endregion CONSTRUCTION
@@ -268,7 +268,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 "Clears list of files and folders, selected for shredding.\r\nAll files and folders will NOT be deleted from disk and will be in safe.");
 
 
-            DW = new CDragWrapper(lvFiles);
+            DragWrap = new CDragWrapper(lvFiles);
             DropWrap = new ClvDropWrapper(lvFiles);
         }
 
@@ -571,7 +571,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// Starts the background fill for the deferred list items. A worker still filling the folder
         /// shown before is cancelled. The counter and the event are reset before the worker starts.
         /// </summary>
-        private void LoadLv1(List<ListViewItem> listToDo)
+        private void LoadLvFiles(List<ListViewItem> listToDo)
         {
             if (Bgw2 != null)
                 Bgw2.CancelAsync();
@@ -1209,13 +1209,13 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <summary>
         /// Assigns both the small and the large system image lists to the list view again.
         /// </summary>
-        private void frmThread_VisibleChanged(object sender, EventArgs e)
+        private void UcShredder_VisibleChanged(object sender, EventArgs e)
         {
             SystemImageListManager.SetListViewImageList(lvFiles, false, false);
             SystemImageListManager.SetListViewImageList(lvFiles, true, false);
         }
 
-        private void lv1_HandleCreated(object sender, EventArgs e)
+        private void lvFiles_HandleCreated(object sender, EventArgs e)
         {
             SystemImageListManager.SetListViewImageList(lvFiles, false, false);
             SystemImageListManager.SetListViewImageList(lvFiles, true, false);
@@ -1296,7 +1296,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
                 if (itemList.Count > 32)
                 {
-                    LoadLv1(rmngList);
+                    LoadLvFiles(rmngList);
                 }
 
             }
