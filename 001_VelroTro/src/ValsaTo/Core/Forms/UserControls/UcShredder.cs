@@ -148,7 +148,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// Starts signalled. It is reset while the background list loader runs and set again when
         /// the loader ends.
         /// </summary>
-        private readonly ManualResetEvent _event2 = new ManualResetEvent(true);
+        private readonly ManualResetEvent _lvFilesLoaded = new ManualResetEvent(true);
 
         /// <summary>
         /// The grid's rows are added and removed through this list: removing a bound row from the
@@ -169,7 +169,7 @@ namespace ValsaTo.Core.Forms.UserControls
         private int _indexItemToRemove;
         private Dictionary<string, ShellAPI.W32Find_Data> _itemInfo;
         private CShItem _lastSelectedCsi;
-        private BackgroundWorker _withEventsFieldBgw2;
+        private BackgroundWorker _lvFilesLoader;
 
         private IContainer components;
         private KryptonDataGridView dgvShredderList;
@@ -187,23 +187,23 @@ namespace ValsaTo.Core.Forms.UserControls
         /// Assigning this property moves the three worker handlers to the new worker. Assigning
         /// null unhooks them from the old one.
         /// </summary>
-        private BackgroundWorker Bgw2
+        private BackgroundWorker LvFilesLoader
         {
-            get { return _withEventsFieldBgw2; }
+            get { return _lvFilesLoader; }
             set
             {
-                if (_withEventsFieldBgw2 != null)
+                if (_lvFilesLoader != null)
                 {
-                    _withEventsFieldBgw2.DoWork -= BGW2_DoWork;
-                    _withEventsFieldBgw2.ProgressChanged -= BGW2_ProgressChanged;
-                    _withEventsFieldBgw2.RunWorkerCompleted -= BGW2_RunWorkerCompleted;
+                    _lvFilesLoader.DoWork -= LvFilesLoader_DoWork;
+                    _lvFilesLoader.ProgressChanged -= LvFilesLoader_ProgressChanged;
+                    _lvFilesLoader.RunWorkerCompleted -= LvFilesLoader_RunWorkerCompleted;
                 }
-                _withEventsFieldBgw2 = value;
-                if (_withEventsFieldBgw2 != null)
+                _lvFilesLoader = value;
+                if (_lvFilesLoader != null)
                 {
-                    _withEventsFieldBgw2.DoWork += BGW2_DoWork;
-                    _withEventsFieldBgw2.ProgressChanged += BGW2_ProgressChanged;
-                    _withEventsFieldBgw2.RunWorkerCompleted += BGW2_RunWorkerCompleted;
+                    _lvFilesLoader.DoWork += LvFilesLoader_DoWork;
+                    _lvFilesLoader.ProgressChanged += LvFilesLoader_ProgressChanged;
+                    _lvFilesLoader.RunWorkerCompleted += LvFilesLoader_RunWorkerCompleted;
                 }
             }
         }
@@ -379,7 +379,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// Runs off the UI thread. It fills in the list items that were deferred when a folder was
         /// opened.
         /// </summary>
-        private void BGW2_DoWork(object sender, DoWorkEventArgs e)
+        private void LvFilesLoader_DoWork(object sender, DoWorkEventArgs e)
         {
             var bgw = (BackgroundWorker)sender;
             List<ListViewItem> itemList = (List<ListViewItem>)e.Argument;
@@ -426,14 +426,14 @@ namespace ValsaTo.Core.Forms.UserControls
                     toDoList = new List<ListViewItem>(100);
                 }
             }
-            _event2.Set();
+            _lvFilesLoaded.Set();
             e.Result = toDoList;
         }
 
         /// <summary>
         /// Runs on the UI thread. Each reported item gets its icon index and its text refreshed.
         /// </summary>
-        private void BGW2_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        private void LvFilesLoader_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             foreach (ListViewItem lvi in (List<ListViewItem>)(e.UserState))
             {
@@ -442,7 +442,7 @@ namespace ValsaTo.Core.Forms.UserControls
             }
         }
 
-        private void BGW2_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void LvFilesLoader_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // The leftover batch (fewer than 100 items) is applied only when the worker ran to
             // completion.
@@ -454,10 +454,10 @@ namespace ValsaTo.Core.Forms.UserControls
                     _inBkground += 1;
                 }
             }
-            _event2.Set();
+            _lvFilesLoaded.Set();
             // Unhooks the handlers so the finished worker can be collected. A later folder
             // selection creates a new worker.
-            Bgw2 = null;
+            LvFilesLoader = null;
         }
 
         private void DgvAddProgressBarTooltip(string caption)
@@ -573,14 +573,14 @@ namespace ValsaTo.Core.Forms.UserControls
         /// </summary>
         private void LoadLvFiles(List<ListViewItem> listToDo)
         {
-            if (Bgw2 != null)
-                Bgw2.CancelAsync();
-            Bgw2 = new BackgroundWorker();
-            _event2.Reset();
-            Bgw2.WorkerReportsProgress = true;
-            Bgw2.WorkerSupportsCancellation = true;
+            if (LvFilesLoader != null)
+                LvFilesLoader.CancelAsync();
+            LvFilesLoader = new BackgroundWorker();
+            _lvFilesLoaded.Reset();
+            LvFilesLoader.WorkerReportsProgress = true;
+            LvFilesLoader.WorkerSupportsCancellation = true;
             _inBkground = 0;
-            Bgw2.RunWorkerAsync(listToDo);
+            LvFilesLoader.RunWorkerAsync(listToDo);
         }
 
         /// <summary>
