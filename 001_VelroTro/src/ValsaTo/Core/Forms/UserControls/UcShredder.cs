@@ -494,8 +494,7 @@ namespace ValsaTo.Core.Forms.UserControls
             bool keepFinding = true;
             while (keepFinding)
             {
-                // 16 is the directory attribute bit.
-                if ((findFileCookie.dwFileAttributes & 16) != 0)
+                if ((findFileCookie.dwFileAttributes & (int)FileAttributes.Directory) != 0)
                 {
                     // Skips the "." and ".." entries, and any other folder name that starts with a
                     // dot.
