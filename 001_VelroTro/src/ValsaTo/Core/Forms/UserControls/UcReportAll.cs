@@ -206,10 +206,10 @@ namespace ValsaTo.Core.Forms.UserControls
 
             try
             {
-                // The state is set before ParseUserChoise and before the delegate runs, so a
+                // The state is set before ParseUserChoice and before the delegate runs, so a
                 // LoadData that follows will not rebuild the list.
                 VelroTro.Modify.CleanState = CleaningState.Clean;
-                ParseUserChoise();
+                ParseUserChoice();
                 ExpertMode = false;
 
                 btnClean.Text = "Cleaning...";
@@ -227,7 +227,7 @@ namespace ValsaTo.Core.Forms.UserControls
             }
         }
 
-        void ParseUserChoise()
+        void ParseUserChoice()
         {
             try
             {

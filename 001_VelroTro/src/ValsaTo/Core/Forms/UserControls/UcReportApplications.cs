@@ -180,7 +180,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 // The user's choices are read before the cleaning starts, so that items left
                 // unchecked are kept.
                 VelroTro.Modify.CleanState = CleaningState.Clean;
-                ParseUserChoise();
+                ParseUserChoice();
                 ExpertMode = false;
                 btnClean.Text = @"Cleaning...";
                 btnClean.Enabled =btnClose.Enabled = false;
@@ -195,7 +195,7 @@ namespace ValsaTo.Core.Forms.UserControls
             }
         }
 
-        private void ParseUserChoise()
+        private void ParseUserChoice()
         {
             try
             {

@@ -190,7 +190,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
         // The checks are read here, before the delegate runs, because the cleaning uses the
         // kept-item sets filled from them.
-        ParseUserChoise();
+        ParseUserChoice();
 
         // The list is hidden so the user cannot change checks once cleaning has started.
         ExpertMode = false;
@@ -211,7 +211,7 @@ namespace ValsaTo.Core.Forms.UserControls
       }
     }
 
-    void ParseUserChoise()
+    void ParseUserChoice()
     {
       try
       {

@@ -124,7 +124,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
         /// <summary>
         /// Fills the checklist in a fixed order: files, registry entries, database queries, then
-        /// custom works. ParseUserChoise maps checklist indexes back to these collections by that
+        /// custom works. ParseUserChoice maps checklist indexes back to these collections by that
         /// same order, so the two methods must change together.
         /// </summary>
         private void LoadData()
@@ -198,7 +198,7 @@ namespace ValsaTo.Core.Forms.UserControls
         }
 
         /// <summary>
-        /// ParseUserChoise must run before DelegateButton starts the clean, because the clean reads
+        /// ParseUserChoice must run before DelegateButton starts the clean, because the clean reads
         /// the "keep" lists it fills. Clean and Close stay disabled until FinishAction turns them
         /// back on.
         /// </summary>
@@ -208,7 +208,7 @@ namespace ValsaTo.Core.Forms.UserControls
             try
             {
                 Modify.CleanState = CleaningState.Clean;
-                ParseUserChoise();
+                ParseUserChoice();
                 ExpertMode = false;
                 btnClean.Text = "Cleaning...";
                 btnClean.Enabled = false;
@@ -231,7 +231,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// (k 0-1) and 5 is the query. The counts must not change between LoadData and this call,
         /// or the indexes point at the wrong entries.
         /// </summary>
-        private void ParseUserChoise()
+        private void ParseUserChoice()
         {
             try
             {
