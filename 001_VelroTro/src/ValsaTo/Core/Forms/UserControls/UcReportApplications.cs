@@ -116,16 +116,16 @@ namespace ValsaTo.Core.Forms.UserControls
                         count++;
                     }
                     // заполнения журнала сообщениями об пунктах конкретного браузера
-                    foreach (var way in Stats.DatabaseWork.PathsForQueries)
+                    foreach (var path in Stats.DatabaseWork.PathsForQueries)
                     {
-                        chlbReport.Items.Add(@"Query to be сompleted to: " + way);
+                        chlbReport.Items.Add(@"Query to be сompleted to: " + path);
                         chlbReport.SetItemChecked(count, true);
                         count++;
                     }
                     // заполнения журнала сообщениями об пользовательских работах
-                    foreach (var way in Stats.CustomWork.Works)
+                    foreach (var work in Stats.CustomWork.Works)
                     {
-                        chlbReport.Items.Add(way);
+                        chlbReport.Items.Add(work);
                         chlbReport.SetItemChecked(count, true);
                         count++;
                     }
@@ -210,41 +210,41 @@ namespace ValsaTo.Core.Forms.UserControls
                         Stats.FilesWork.FilesUserChoosesToSave.Add(Stats.FilesWork.InfoDeletedFiles[i].Path);
                 }
                 // ключи реестра
-                var countKeys = Stats.FilesWork.InfoDeletedFiles.Count;
+                var registryBegin = Stats.FilesWork.InfoDeletedFiles.Count;
                 // Registry rows start right after the file rows. With 3 files and 2 registry
                 // entries, rows 3 and 4 are the registry items, and row i maps to Deleted[i - 3].
-                var countAll = countKeys + Stats.RegistryWork.Deleted.Count;
-                for (var i = countKeys; i < countAll; i++)
+                var registryEnd = registryBegin + Stats.RegistryWork.Deleted.Count;
+                for (var i = registryBegin; i < registryEnd; i++)
                 {
                     if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
                         Stats.RegistryWork.RegistryUserChoosesToSave.Add(
-                            Stats.RegistryWork.Deleted[i - countKeys]);
+                            Stats.RegistryWork.Deleted[i - registryBegin]);
                 }
                 // запросы к бд
-                var countDb =
+                var dbBegin =
                     Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count;
-                var countDbAll = countDb + Stats.DatabaseWork.PathsForQueries.Count;
+                var dbEnd = dbBegin + Stats.DatabaseWork.PathsForQueries.Count;
                 // The paths are copied to an array so they can be read by position. The offset is
                 // files plus registry. With 3 files, 2 keys and 1 query, the query sits at row 5.
-                var quieries = Stats.DatabaseWork.PathsForQueries.ToArray();
-                for (var i = countDb; i < countDbAll; i++)
+                var queries = Stats.DatabaseWork.PathsForQueries.ToArray();
+                for (var i = dbBegin; i < dbEnd; i++)
                 {
                     if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
-                        Stats.DatabaseWork.DbItemsUserChoosesToSave.Add(quieries[i - countDb]);
+                        Stats.DatabaseWork.DbItemsUserChoosesToSave.Add(queries[i - dbBegin]);
                 }
 
                 // пользовательские работы
-                var countDbPath = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count +
+                var customBegin = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count +
                                   Stats.DatabaseWork.PathsForQueries.Count;
                 // Custom tasks come last. In the same example, 2 tasks fill rows 6 and 7 and map
                 // to works[i - 6]. If the order in LoadData changes, every offset here has to
                 // change with it.
-                var countDbPathAll = countDbPath + Stats.CustomWork.Works.Count;
+                var customEnd = customBegin + Stats.CustomWork.Works.Count;
                 var works = Stats.CustomWork.Works.ToArray();
-                for (var i = countDbPath; i < countDbPathAll; i++)
+                for (var i = customBegin; i < customEnd; i++)
                 {
                     if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
-                        Stats.CustomWork.WorksUserChoosesToSave.Add(works[i - countDbPath]);
+                        Stats.CustomWork.WorksUserChoosesToSave.Add(works[i - customBegin]);
                 }
             }
             catch (Exception e)
@@ -340,9 +340,9 @@ namespace ValsaTo.Core.Forms.UserControls
             try
             {
                 // The one checkbox applies its state to every row, across all four item kinds.
-                var ch = chbSelectReportItems.Checked;
+                var isChecked = chbSelectReportItems.Checked;
                 for (var i = 0; i < chlbReport.Items.Count; i++)
-                    chlbReport.SetItemChecked(i, ch);
+                    chlbReport.SetItemChecked(i, isChecked);
             }
             catch (Exception ev)
             {
