@@ -243,9 +243,9 @@ namespace ValsaTo.Core.Forms.UserControls
 
                 // k restarts at 0 for each range, so it indexes into the current collection while
                 // i indexes into the checklist.
-                int end = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count;
+                int registryEnd = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count;
                 int k = 0;
-                for (int i = Stats.FilesWork.InfoDeletedFiles.Count; i < end; i++)
+                for (int i = Stats.FilesWork.InfoDeletedFiles.Count; i < registryEnd; i++)
                 {
                     if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
                         Stats.RegistryWork.RegistryUserChoosesToSave.Add(Stats.RegistryWork.Deleted[k]);
@@ -253,12 +253,12 @@ namespace ValsaTo.Core.Forms.UserControls
                     k++;
                 }
 
-                int newEnd = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count +
+                int dbEnd = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count +
                              Stats.DatabaseWork.PathsForQueries.Count;
                 // Copied to arrays so that the position k can be read by index.
                 string[] databaseItems = Stats.DatabaseWork.PathsForQueries.ToArray();
                 k = 0;
-                for (int i = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count; i < newEnd; i++)
+                for (int i = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count; i < dbEnd; i++)
                 {
                     if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
                         Stats.DatabaseWork.DbItemsUserChoosesToSave.Add(databaseItems[k]);
@@ -266,10 +266,10 @@ namespace ValsaTo.Core.Forms.UserControls
                     k++;
                 }
 
-                int newEnd2 = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count + Stats.DatabaseWork.PathsForQueries.Count + Stats.CustomWork.Works.Count;
+                int customEnd = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count + Stats.DatabaseWork.PathsForQueries.Count + Stats.CustomWork.Works.Count;
                 string[] customWorks = Stats.CustomWork.Works.ToArray();
                 k = 0;
-                for (int i = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count + Stats.DatabaseWork.PathsForQueries.Count; i < newEnd2; i++)
+                for (int i = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count + Stats.DatabaseWork.PathsForQueries.Count; i < customEnd; i++)
                 {
                     if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
                         Stats.CustomWork.WorksUserChoosesToSave.Add(customWorks[k]);
@@ -380,11 +380,11 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             try
             {
-                bool flag = chbSelectReportItems.Checked;
+                bool isChecked = chbSelectReportItems.Checked;
 
                 for (int i = 0; i < chlbReport.Items.Count; i++)
                 {
-                    chlbReport.SetItemChecked(i, flag);
+                    chlbReport.SetItemChecked(i, isChecked);
                 }
             }
             catch (Exception ex)
