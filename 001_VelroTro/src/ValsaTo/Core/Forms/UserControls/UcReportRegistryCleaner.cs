@@ -53,7 +53,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
             RelocateCheckboxSelectItems();
 
-            chbSelectItems.CheckedChanged += ckBox_CheckedChanged;
+            chbSelectItems.CheckedChanged += chbSelectItems_CheckedChanged;
             // Hosting the box inside the grid lets it sit over the column header.
             dgvRegistryCleaner.Controls.Add(chbSelectItems);
 
@@ -164,7 +164,7 @@ namespace ValsaTo.Core.Forms.UserControls
             }
         }
 
-        private void ckBox_CheckedChanged(object sender, EventArgs e)
+        private void chbSelectItems_CheckedChanged(object sender, EventArgs e)
         {
             CheckAllItemsAsMainCheckbox();
         }
