@@ -50,7 +50,7 @@ namespace VelroTro.Tests
 			var read = new UcSettings();
 			read.Initialize();
 			Assert.Equal(ReadSettingsXMLFileResult.Success, Settings.ReadSettingsXMLFile(read.Controls));
-			read.SetShredderModeNullIfEmpry();
+			read.SetShredderModeDefaultIfEmpty();
 
 			Assert.False(read.StartOnStartup);
 			Assert.True(read.CleanOnStartup);

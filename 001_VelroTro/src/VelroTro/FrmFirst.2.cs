@@ -348,7 +348,7 @@ namespace VelroTro
                 dvhApplications.Init();
                 dvhWindows.Init();
 
-                ucSettings.SetShredderModeNullIfEmpry();
+                ucSettings.SetShredderModeDefaultIfEmpty();
 
                 // The first analysis runs during load unless the trial has expired. The same
                 // condition gates the delayed startup timer below.

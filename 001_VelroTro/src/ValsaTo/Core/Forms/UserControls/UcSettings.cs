@@ -45,7 +45,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
 		/// <summary>
 		/// Runs before the settings are read. The shredder mode stays unselected, so that
-		/// SetShredderModeNullIfEmpry can tell whether settings.xml held one.
+		/// SetShredderModeDefaultIfEmpty can tell whether settings.xml held one.
 		/// </summary>
 		public void Initialize()
 		{
@@ -66,7 +66,7 @@ namespace ValsaTo.Core.Forms.UserControls
 		}
 
 		/// <summary>Picks the default shredder mode when the settings named none.</summary>
-		public void SetShredderModeNullIfEmpry()
+		public void SetShredderModeDefaultIfEmpty()
 		{
 			if (cmbShredderMode.SelectedIndex < 0)
 				cmbShredderMode.SelectedIndex = (int)ShredderMode.ZeroFill;
