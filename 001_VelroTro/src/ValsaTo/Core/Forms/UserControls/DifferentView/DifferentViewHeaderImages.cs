@@ -13,7 +13,7 @@ namespace ValsaTo.Core.Forms.UserControls.DifferentView
         private int _minCurrentNum;
         private int _maxCurrentNum;
         /// <summary>
-        /// ViewImages.SetImages caps a page with its own literal 50, so keep the two values equal.
+        /// The most images on one page; ViewImages.SetImages shows no more than this either.
         /// </summary>
         public const int MaxCountImagesOnPage = 50;
         private const string CountText = "Showing {0}-{1} of {2} images";

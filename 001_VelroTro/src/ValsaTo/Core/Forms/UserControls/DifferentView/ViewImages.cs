@@ -43,7 +43,7 @@ namespace ValsaTo.Core.Forms.UserControls.DifferentView
                     return;
                 }
 
-                var size = images.Count >= 50 ? 50 : images.Count;
+                var size = images.Count >= DifferentViewHeaderImages.MaxCountImagesOnPage ? DifferentViewHeaderImages.MaxCountImagesOnPage : images.Count;
                 for (int i = 0; i < size; i++)
                 {
                     AddImage(images[i].Path);
