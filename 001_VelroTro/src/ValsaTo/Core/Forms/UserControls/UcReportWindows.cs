@@ -124,7 +124,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
         /// <summary>
         /// Fills the checklist in a fixed order: files, registry entries, database queries, then
-        /// custom works. ParseUserChoise maps checklist indexes back to these collections by that
+        /// custom works. ParseUserChoice maps checklist indexes back to these collections by that
         /// same order, so the two methods must change together.
         /// </summary>
         private void LoadData()
@@ -198,7 +198,7 @@ namespace ValsaTo.Core.Forms.UserControls
         }
 
         /// <summary>
-        /// ParseUserChoise must run before DelegateButton starts the clean, because the clean reads
+        /// ParseUserChoice must run before DelegateButton starts the clean, because the clean reads
         /// the "keep" lists it fills. Clean and Close stay disabled until FinishAction turns them
         /// back on.
         /// </summary>
@@ -208,7 +208,7 @@ namespace ValsaTo.Core.Forms.UserControls
             try
             {
                 Modify.CleanState = CleaningState.Clean;
-                ParseUserChoise();
+                ParseUserChoice();
                 ExpertMode = false;
                 btnClean.Text = "Cleaning...";
                 btnClean.Enabled = false;
@@ -231,7 +231,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// (k 0-1) and 5 is the query. The counts must not change between LoadData and this call,
         /// or the indexes point at the wrong entries.
         /// </summary>
-        private void ParseUserChoise()
+        private void ParseUserChoice()
         {
             try
             {
@@ -243,9 +243,9 @@ namespace ValsaTo.Core.Forms.UserControls
 
                 // k restarts at 0 for each range, so it indexes into the current collection while
                 // i indexes into the checklist.
-                int end = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count;
+                int registryEnd = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count;
                 int k = 0;
-                for (int i = Stats.FilesWork.InfoDeletedFiles.Count; i < end; i++)
+                for (int i = Stats.FilesWork.InfoDeletedFiles.Count; i < registryEnd; i++)
                 {
                     if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
                         Stats.RegistryWork.RegistryUserChoosesToSave.Add(Stats.RegistryWork.Deleted[k]);
@@ -253,12 +253,12 @@ namespace ValsaTo.Core.Forms.UserControls
                     k++;
                 }
 
-                int newEnd = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count +
+                int dbEnd = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count +
                              Stats.DatabaseWork.PathsForQueries.Count;
                 // Copied to arrays so that the position k can be read by index.
                 string[] databaseItems = Stats.DatabaseWork.PathsForQueries.ToArray();
                 k = 0;
-                for (int i = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count; i < newEnd; i++)
+                for (int i = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count; i < dbEnd; i++)
                 {
                     if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
                         Stats.DatabaseWork.DbItemsUserChoosesToSave.Add(databaseItems[k]);
@@ -266,10 +266,10 @@ namespace ValsaTo.Core.Forms.UserControls
                     k++;
                 }
 
-                int newEnd2 = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count + Stats.DatabaseWork.PathsForQueries.Count + Stats.CustomWork.Works.Count;
+                int customEnd = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count + Stats.DatabaseWork.PathsForQueries.Count + Stats.CustomWork.Works.Count;
                 string[] customWorks = Stats.CustomWork.Works.ToArray();
                 k = 0;
-                for (int i = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count + Stats.DatabaseWork.PathsForQueries.Count; i < newEnd2; i++)
+                for (int i = Stats.FilesWork.InfoDeletedFiles.Count + Stats.RegistryWork.Deleted.Count + Stats.DatabaseWork.PathsForQueries.Count; i < customEnd; i++)
                 {
                     if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
                         Stats.CustomWork.WorksUserChoosesToSave.Add(customWorks[k]);
@@ -380,11 +380,11 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             try
             {
-                bool flag = chbSelectReportItems.Checked;
+                bool isChecked = chbSelectReportItems.Checked;
 
                 for (int i = 0; i < chlbReport.Items.Count; i++)
                 {
-                    chlbReport.SetItemChecked(i, flag);
+                    chlbReport.SetItemChecked(i, isChecked);
                 }
             }
             catch (Exception ex)

@@ -131,7 +131,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
         #region DELEGATES
 
-        private delegate void DelegateShredItems(ShredderItem[] shredderItemse);
+        private delegate void DelegateShredItems(ShredderItem[] shredderItems);
 
         #endregion DELEGATES
 
@@ -142,13 +142,13 @@ namespace ValsaTo.Core.Forms.UserControls
         /// </summary>
         private readonly DateTime _emptyTimeValue = new DateTime(1, 1, 1, 0, 0, 0);
 
-        private CDragWrapper DW;
+        private CDragWrapper DragWrap;
         private DateTime _dtShredStarted;
         /// <summary>
         /// Starts signalled. It is reset while the background list loader runs and set again when
         /// the loader ends.
         /// </summary>
-        private readonly ManualResetEvent _event2 = new ManualResetEvent(true);
+        private readonly ManualResetEvent _lvFilesLoaded = new ManualResetEvent(true);
 
         /// <summary>
         /// The grid's rows are added and removed through this list: removing a bound row from the
@@ -169,7 +169,7 @@ namespace ValsaTo.Core.Forms.UserControls
         private int _indexItemToRemove;
         private Dictionary<string, ShellAPI.W32Find_Data> _itemInfo;
         private CShItem _lastSelectedCsi;
-        private BackgroundWorker _withEventsFieldBgw2;
+        private BackgroundWorker _lvFilesLoader;
 
         private IContainer components;
         private KryptonDataGridView dgvShredderList;
@@ -187,23 +187,23 @@ namespace ValsaTo.Core.Forms.UserControls
         /// Assigning this property moves the three worker handlers to the new worker. Assigning
         /// null unhooks them from the old one.
         /// </summary>
-        private BackgroundWorker Bgw2
+        private BackgroundWorker LvFilesLoader
         {
-            get { return _withEventsFieldBgw2; }
+            get { return _lvFilesLoader; }
             set
             {
-                if (_withEventsFieldBgw2 != null)
+                if (_lvFilesLoader != null)
                 {
-                    _withEventsFieldBgw2.DoWork -= BGW2_DoWork;
-                    _withEventsFieldBgw2.ProgressChanged -= BGW2_ProgressChanged;
-                    _withEventsFieldBgw2.RunWorkerCompleted -= BGW2_RunWorkerCompleted;
+                    _lvFilesLoader.DoWork -= LvFilesLoader_DoWork;
+                    _lvFilesLoader.ProgressChanged -= LvFilesLoader_ProgressChanged;
+                    _lvFilesLoader.RunWorkerCompleted -= LvFilesLoader_RunWorkerCompleted;
                 }
-                _withEventsFieldBgw2 = value;
-                if (_withEventsFieldBgw2 != null)
+                _lvFilesLoader = value;
+                if (_lvFilesLoader != null)
                 {
-                    _withEventsFieldBgw2.DoWork += BGW2_DoWork;
-                    _withEventsFieldBgw2.ProgressChanged += BGW2_ProgressChanged;
-                    _withEventsFieldBgw2.RunWorkerCompleted += BGW2_RunWorkerCompleted;
+                    _lvFilesLoader.DoWork += LvFilesLoader_DoWork;
+                    _lvFilesLoader.ProgressChanged += LvFilesLoader_ProgressChanged;
+                    _lvFilesLoader.RunWorkerCompleted += LvFilesLoader_RunWorkerCompleted;
                 }
             }
         }
@@ -216,8 +216,8 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             InitializeComponent();
             if (DesignMode) return;
-            lvFiles.HandleCreated += lv1_HandleCreated;
-            VisibleChanged += frmThread_VisibleChanged;
+            lvFiles.HandleCreated += lvFiles_HandleCreated;
+            VisibleChanged += UcShredder_VisibleChanged;
         }
 
         #endregion CONSTRUCTION
@@ -227,7 +227,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <summary>
         /// Shrinks the folder tree by the given number of pixels.
         /// </summary>
-        public void DecreaseHeigthToTree(int value)
+        public void DecreaseHeightToTree(int value)
         {
             myExpTree.Height = myExpTree.Height - value;
         }
@@ -246,7 +246,7 @@ namespace ValsaTo.Core.Forms.UserControls
             _formMain.progressBarMain.Value = _formMain.progressBarMain.Value + 1;
         }
 
-        public void IncreaseHeigthToTree(int value)
+        public void IncreaseHeightToTree(int value)
         {
             myExpTree.Height = myExpTree.Height + value;
         }
@@ -268,7 +268,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 "Clears list of files and folders, selected for shredding.\r\nAll files and folders will NOT be deleted from disk and will be in safe.");
 
 
-            DW = new CDragWrapper(lvFiles);
+            DragWrap = new CDragWrapper(lvFiles);
             DropWrap = new ClvDropWrapper(lvFiles);
         }
 
@@ -359,11 +359,11 @@ namespace ValsaTo.Core.Forms.UserControls
         /// Every new row goes through the shared bound list. Size keeps only the whole kilobytes
         /// and is used for sorting.
         /// </summary>
-        private void AddRowToGridView(DataGridView dvg, Icon iconName, string fileName, string filePath, string fileType, FileSize fileSize)
+        private void AddRowToGridView(DataGridView dgv, Icon icon, string fileName, string filePath, string fileType, FileSize fileSize)
         {
             list.Add(new ShredderItem()
                              {
-                                 Icon = iconName,
+                                 Icon = icon,
                                  Name = fileName,
                                  Path = filePath,
                                  TypeUI = fileType,
@@ -372,14 +372,14 @@ namespace ValsaTo.Core.Forms.UserControls
                                  Type = fileType == "Folder" ? TypeShredderItem.Folder : TypeShredderItem.File
                              });
             // Rebinding after each add makes the grid show the new row.
-            dvg.DataSource = list;
+            dgv.DataSource = list;
         }
 
         /// <summary>
         /// Runs off the UI thread. It fills in the list items that were deferred when a folder was
         /// opened.
         /// </summary>
-        private void BGW2_DoWork(object sender, DoWorkEventArgs e)
+        private void LvFilesLoader_DoWork(object sender, DoWorkEventArgs e)
         {
             var bgw = (BackgroundWorker)sender;
             List<ListViewItem> itemList = (List<ListViewItem>)e.Argument;
@@ -426,14 +426,14 @@ namespace ValsaTo.Core.Forms.UserControls
                     toDoList = new List<ListViewItem>(100);
                 }
             }
-            _event2.Set();
+            _lvFilesLoaded.Set();
             e.Result = toDoList;
         }
 
         /// <summary>
         /// Runs on the UI thread. Each reported item gets its icon index and its text refreshed.
         /// </summary>
-        private void BGW2_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        private void LvFilesLoader_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             foreach (ListViewItem lvi in (List<ListViewItem>)(e.UserState))
             {
@@ -442,7 +442,7 @@ namespace ValsaTo.Core.Forms.UserControls
             }
         }
 
-        private void BGW2_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void LvFilesLoader_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // The leftover batch (fewer than 100 items) is applied only when the worker ran to
             // completion.
@@ -454,10 +454,10 @@ namespace ValsaTo.Core.Forms.UserControls
                     _inBkground += 1;
                 }
             }
-            _event2.Set();
+            _lvFilesLoaded.Set();
             // Unhooks the handlers so the finished worker can be collected. A later folder
             // selection creates a new worker.
-            Bgw2 = null;
+            LvFilesLoader = null;
         }
 
         private void DgvAddProgressBarTooltip(string caption)
@@ -494,8 +494,7 @@ namespace ValsaTo.Core.Forms.UserControls
             bool keepFinding = true;
             while (keepFinding)
             {
-                // 16 is the directory attribute bit.
-                if ((findFileCookie.dwFileAttributes & 16) != 0)
+                if ((findFileCookie.dwFileAttributes & (int)FileAttributes.Directory) != 0)
                 {
                     // Skips the "." and ".." entries, and any other folder name that starts with a
                     // dot.
@@ -571,16 +570,16 @@ namespace ValsaTo.Core.Forms.UserControls
         /// Starts the background fill for the deferred list items. A worker still filling the folder
         /// shown before is cancelled. The counter and the event are reset before the worker starts.
         /// </summary>
-        private void LoadLv1(List<ListViewItem> listToDo)
+        private void LoadLvFiles(List<ListViewItem> listToDo)
         {
-            if (Bgw2 != null)
-                Bgw2.CancelAsync();
-            Bgw2 = new BackgroundWorker();
-            _event2.Reset();
-            Bgw2.WorkerReportsProgress = true;
-            Bgw2.WorkerSupportsCancellation = true;
+            if (LvFilesLoader != null)
+                LvFilesLoader.CancelAsync();
+            LvFilesLoader = new BackgroundWorker();
+            _lvFilesLoaded.Reset();
+            LvFilesLoader.WorkerReportsProgress = true;
+            LvFilesLoader.WorkerSupportsCancellation = true;
             _inBkground = 0;
-            Bgw2.RunWorkerAsync(listToDo);
+            LvFilesLoader.RunWorkerAsync(listToDo);
         }
 
         /// <summary>
@@ -750,13 +749,13 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             try
             {
-                var dlgt = new Action<int>(DgvRemoveItem);
+                var dlgtRemoveItem = new Action<int>(DgvRemoveItem);
                 var dlgtShredFin = new DelegateShredderResultParam(ShredFinished);
                 var dlgtPbTooltip = new DelegateStringParam(DgvAddProgressBarTooltip);
 
                 // Keeps the result of the last failed item. Success stays only if every item
                 // succeeded.
-                ShredderResult resultString = ShredderResult.Success;
+                ShredderResult result = ShredderResult.Success;
                 for (int i = 0; i < shredderItems.Length; i++)
                 {
                     string name = shredderItems[i].Name;
@@ -791,16 +790,16 @@ namespace ValsaTo.Core.Forms.UserControls
                     {
                         // call from gui thread; the index is passed now, because a later failure
                         // steps it on before the UI thread runs the removal
-                        BeginInvoke(dlgt, _indexItemToRemove);
+                        BeginInvoke(dlgtRemoveItem, _indexItemToRemove);
                     }
                     else
                     {
                         _indexItemToRemove++;
-                        resultString = shredResult;
+                        result = shredResult;
                     }
                 }
                 // call from gui thread
-                BeginInvoke(dlgtShredFin, resultString);
+                BeginInvoke(dlgtShredFin, result);
             }
             catch (Exception ex)
             {
@@ -1077,7 +1076,7 @@ namespace ValsaTo.Core.Forms.UserControls
                             #region --------------- FIS -------------------
 
                             // Собираем список файлов, отправляемых на шредер. Если файла нет, то удаляем из списка.
-                            var list = new List<ShredderItem>();
+                            var itemsToShred = new List<ShredderItem>();
                             // Missing items are removed from the grid, so the rows left line up
                             // one-to-one with the array sent to the shred thread.
                             for (int i = 0; i < itemsCount; i++)
@@ -1121,23 +1120,23 @@ namespace ValsaTo.Core.Forms.UserControls
                                 {
                                     fileSize += shredderItem.Size;
 
-                                    list.Add(shredderItem);
+                                    itemsToShred.Add(shredderItem);
                                 }
                                 else
                                 {
                                     // After removing a row, the index and the count step back so
                                     // the next row, which moved into this slot, is not skipped.
-                                    this.list.RemoveAt(i);
+                                    list.RemoveAt(i);
                                     i--;
                                     itemsCount--;
                                 }
                             }
 
-                            var shredItems = list.ToArray();
+                            var shredItems = itemsToShred.ToArray();
 
                             // A single file cannot be cancelled in the middle, so the button is
                             // disabled instead of being turned into Cancel.
-                            if (list.Count == 1 && list[0].Type == TypeShredderItem.File)
+                            if (itemsToShred.Count == 1 && itemsToShred[0].Type == TypeShredderItem.File)
                             {
                                 btnShredNow.Enabled = false;
                             }
@@ -1209,13 +1208,13 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <summary>
         /// Assigns both the small and the large system image lists to the list view again.
         /// </summary>
-        private void frmThread_VisibleChanged(object sender, EventArgs e)
+        private void UcShredder_VisibleChanged(object sender, EventArgs e)
         {
             SystemImageListManager.SetListViewImageList(lvFiles, false, false);
             SystemImageListManager.SetListViewImageList(lvFiles, true, false);
         }
 
-        private void lv1_HandleCreated(object sender, EventArgs e)
+        private void lvFiles_HandleCreated(object sender, EventArgs e)
         {
             SystemImageListManager.SetListViewImageList(lvFiles, false, false);
             SystemImageListManager.SetListViewImageList(lvFiles, true, false);
@@ -1296,7 +1295,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
                 if (itemList.Count > 32)
                 {
-                    LoadLv1(rmngList);
+                    LoadLvFiles(rmngList);
                 }
 
             }
