@@ -24,7 +24,7 @@ namespace ValsaTo.Core.Forms.UserControls
 		public CleaningTools Tool { get; set; } = CleaningTools.Toolbars;
 
 		/// <summary>
-		/// The hosting FrmFirst (dynamic until FrmFirst is in the build).
+		/// The hosting FrmFirst, late-bound.
 		/// </summary>
 		private dynamic FormMain => ParentForm;
 
