@@ -121,16 +121,16 @@ namespace VelroTro
                 _nodeRealTimeCleaner = treeCleaningTools.Nodes[3];
                 _nodeRegistryCleaner = treeCleaningTools.Nodes[4];
 
-                _nodesDictonary.Add(CleaningTools.Browsers, _nodeBrowsers);
-                _nodesDictonary.Add(CleaningTools.Applications, _nodeApplications);
-                _nodesDictonary.Add(CleaningTools.Windows, _nodeWindows);
-                _nodesDictonary.Add(CleaningTools.RealTimeCleaner, _nodeRealTimeCleaner);
-                _nodesDictonary.Add(CleaningTools.RegistryCleaner, _nodeRegistryCleaner);
+                _nodesDictionary.Add(CleaningTools.Browsers, _nodeBrowsers);
+                _nodesDictionary.Add(CleaningTools.Applications, _nodeApplications);
+                _nodesDictionary.Add(CleaningTools.Windows, _nodeWindows);
+                _nodesDictionary.Add(CleaningTools.RealTimeCleaner, _nodeRealTimeCleaner);
+                _nodesDictionary.Add(CleaningTools.RegistryCleaner, _nodeRegistryCleaner);
 
                 NodesTools = new[] { _nodeBrowsers, _nodeApplications, _nodeWindows, _nodeRealTimeCleaner, _nodeRegistryCleaner };
                 // Fills _nodes with every node that has a Tag, keyed by the Tag text, so it must
                 // run before the GetNode lookups below.
-                FillTagDictonaryNodes(NodesTools);
+                FillTagDictionaryNodes(NodesTools);
 
                 FilterInstalledSoftware();
 
@@ -571,7 +571,7 @@ namespace VelroTro
         /// skipped but their children are still visited. A duplicate Tag makes Dictionary.Add
         /// throw, which ends the whole load in the catch block.
         /// </summary>
-        private void FillTagDictonaryNodes(System.Collections.IList treeNodeCollection)
+        private void FillTagDictionaryNodes(System.Collections.IList treeNodeCollection)
         {
             foreach (TreeNode node in treeNodeCollection)
             {
@@ -579,7 +579,7 @@ namespace VelroTro
                     _nodes.Add(node.Tag.ToString(), node);
 
                 if (node.Nodes.Count > 0)
-                    FillTagDictonaryNodes(node.Nodes);
+                    FillTagDictionaryNodes(node.Nodes);
             }
         }
     }

@@ -527,9 +527,9 @@ namespace VelroTro
         private int GetCountOfCheckedCheckboxes(CleaningTools tool)
         {
             // A tool with no tree node registered counts as zero checked boxes.
-            if (_nodesDictonary.ContainsKey(tool))
+            if (_nodesDictionary.ContainsKey(tool))
             {
-                return GetCountOfCheckedCheckboxes(_nodesDictonary[tool]);
+                return GetCountOfCheckedCheckboxes(_nodesDictionary[tool]);
             }
             return 0;
         }

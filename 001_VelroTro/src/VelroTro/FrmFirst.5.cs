@@ -326,8 +326,8 @@ namespace VelroTro {
 		/// empty.
 		/// </summary>
 		private void CheckAndAddNode(CleaningTools node) {
-			if (_nodesDictonary.ContainsKey(node)) {
-				treeCleaningTools.Nodes.Add(_nodesDictonary[node]);
+			if (_nodesDictionary.ContainsKey(node)) {
+				treeCleaningTools.Nodes.Add(_nodesDictionary[node]);
 			}
 		}
 
@@ -362,7 +362,7 @@ namespace VelroTro {
 		/// A tool with no tree counts as having nothing checked.
 		/// </summary>
 		private bool IsAnyNodeChecked(CleaningTools tool) {
-			return _nodesDictonary.ContainsKey(tool) && CheckNode(_nodesDictonary[tool]);
+			return _nodesDictionary.ContainsKey(tool) && CheckNode(_nodesDictionary[tool]);
 		}
 
 		protected void AnalizeAll() {
@@ -416,8 +416,8 @@ namespace VelroTro {
                         // named child is missing, the clean goes ahead anyway. The early return
                         // skips the outer break.
                         case BrowserType.Chrome:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     // Matched by the node's Name, which is case-sensitive.
                                     // Renaming the node in the tree would disable this check
                                     // without any error.
@@ -434,8 +434,8 @@ namespace VelroTro {
                             CleanChromeClick();
                             break;
                         case BrowserType.Brave:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Brave") continue;
                                     if (!CheckNode(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
@@ -449,8 +449,8 @@ namespace VelroTro {
                             CleanBraveClick();
                             break;
                         case BrowserType.Firefox:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Mozilla Firefox") continue;
                                     if (!CheckNode(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
@@ -464,8 +464,8 @@ namespace VelroTro {
                             CleanFirefoxClick();
                             break;
                         case BrowserType.IE:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Internet Explorer") continue;
                                     if (!CheckNode(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
@@ -479,8 +479,8 @@ namespace VelroTro {
                             CleanIEClick();
                             break;
                         case BrowserType.Opera:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Opera") continue;
                                     if (!CheckNode(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
@@ -494,8 +494,8 @@ namespace VelroTro {
                             CleanOperaClick();
                             break;
                         case BrowserType.Safari:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Safari") continue;
                                     if (!CheckNode(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
@@ -509,8 +509,8 @@ namespace VelroTro {
                             CleanSafariClick();
                             break;
                         case BrowserType.MsEdge:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Microsoft Edge") continue;
                                     if (!CheckNode(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");

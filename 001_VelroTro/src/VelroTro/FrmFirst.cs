@@ -39,7 +39,7 @@ namespace VelroTro
         private readonly List<KryptonCheckButton> _buttonsTools = new List<KryptonCheckButton>();
         private FrmAboutBox formAbout;
         public FormUpgrade formUpgrade;
-        private readonly Dictionary<CleaningTools, TreeNode> _nodesDictonary = new Dictionary<CleaningTools, TreeNode>();
+        private readonly Dictionary<CleaningTools, TreeNode> _nodesDictionary = new Dictionary<CleaningTools, TreeNode>();
 
         private TreeNode[] _alarmNodes;
         private TreeNode[] _alarmNodesPassword;
