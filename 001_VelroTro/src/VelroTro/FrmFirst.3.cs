@@ -963,7 +963,7 @@ namespace VelroTro
             // All known DoWork handlers are detached so that the next RunWorkerAsync runs only the
             // handler attached for it. Removing a handler that is not attached has no effect.
             bgWorker.DoWork -= WorkerCleanAllTools;
-            RemoveWorkerCleanWindowsHanlder();
+            RemoveWorkerCleanWindowsHandler();
             RemoveCleanApplicationsHandler();
             RemoveBrowsersCleaningHandler();
             RemoveWorkerHandler();

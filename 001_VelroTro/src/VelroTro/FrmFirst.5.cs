@@ -711,7 +711,7 @@ namespace VelroTro {
         /// A new delegate still removes the handler that was added, because delegates compare equal
         /// by target and method. If the handler was never added, the removal has no effect.
         /// </summary>
-        private void RemoveWorkerCleanWindowsHanlder() {
+        private void RemoveWorkerCleanWindowsHandler() {
             bgWorker.DoWork -= new DoWorkEventHandler(WorkerCleanWindows);
         }
         #endregion
