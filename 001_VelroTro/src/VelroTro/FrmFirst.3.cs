@@ -966,7 +966,7 @@ namespace VelroTro
             RemoveWorkerCleanWindowsHandler();
             RemoveCleanApplicationsHandler();
             RemoveBrowsersCleaningHandler();
-            RemoveWorkerHandler();
+            RemoveWorkerAnalyzeRegistryHandler();
             bgWorker.DoWork -= WorkerDeleteBrowsersExtensions;
             bgWorker.DoWork -= WorkerGetBrowsersExtensions;
         }

@@ -143,7 +143,7 @@ namespace VelroTro
         /// Detaches the registry analysis handler from the shared bgWorker so a later job does not
         /// also run the analysis.
         /// </summary>
-        private void RemoveWorkerHandler()
+        private void RemoveWorkerAnalyzeRegistryHandler()
         {
             bgWorker.DoWork -= WorkerAnalyzeRegistry;
         }
