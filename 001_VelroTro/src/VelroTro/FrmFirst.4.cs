@@ -267,7 +267,7 @@ namespace VelroTro
       // on the first launch.
       if ((sender != null && e != null) || IsFirstLaunch())
       {
-        Analize(CleaningTools.All);
+        Analyze(CleaningTools.All);
       }
     }
 

@@ -337,7 +337,7 @@ namespace VelroTro {
 			// exception.
 			treeCleaningTools.Nodes.Clear();
 			// The combined view lists browsers, applications, Windows and the registry cleaner.
-			// The real-time cleaner is not among them, although Analize still counts its checked
+			// The real-time cleaner is not among them, although Analyze still counts its checked
 			// items for All.
 			if (node == CleaningTools.All) {
 				CheckAndAddNode(CleaningTools.Browsers);
@@ -365,11 +365,11 @@ namespace VelroTro {
 			return _nodesDictionary.ContainsKey(tool) && CheckNode(_nodesDictionary[tool]);
 		}
 
-		protected void AnalizeAll() {
-			Analize(CleaningTools.All);
+		protected void AnalyzeAll() {
+			Analyze(CleaningTools.All);
         }
 
-        public void Analize(CleaningTools tool, BrowserType browserType = default(BrowserType)) {
+        public void Analyze(CleaningTools tool, BrowserType browserType = default(BrowserType)) {
             // Does nothing, and shows no message, while the program uninstaller's worker is busy.
             if (ucProgramUninstaller.currentWorker != null && ucProgramUninstaller.currentWorker.IsBusy) return;
 

@@ -433,7 +433,7 @@ namespace ValsaTo.Core.Forms.UserControls
         {
             if (VelroTro.FormUpgrade.IsNeedUpgrade(false)) return;
 
-            _formMain.Analize(CleaningTools.All, default(BrowsersExtensions.BrowserType));
+            _formMain.Analyze(CleaningTools.All, default(BrowsersExtensions.BrowserType));
         }
 
         public void HideAnalyzeButtons()

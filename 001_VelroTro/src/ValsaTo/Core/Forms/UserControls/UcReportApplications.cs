@@ -372,7 +372,7 @@ namespace ValsaTo.Core.Forms.UserControls
             if (VelroTro.FormUpgrade.IsNeedUpgrade(false)) return;
             // The default BrowserType is passed because this analysis covers applications, not a
             // browser.
-            _formMain.Analize(CleaningTools.Applications, default(BrowserType));
+            _formMain.Analyze(CleaningTools.Applications, default(BrowserType));
         }
 
         public void HideAnalyzeButtons()

@@ -412,56 +412,56 @@ namespace ValsaTo.Core.Forms.UserControls
       ViewState = DifferentViewState.Processing;
 
       // Analysis covers all browsers; the per-browser handlers below pass a single BrowserType.
-      _formMain.Analize(CleaningTools.Browsers, BrowserType.AllBrowsers);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.AllBrowsers);
     }
 
     private void btnCleanSafari_Click(object sender, EventArgs e)
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analize(CleaningTools.Browsers, BrowserType.Safari);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.Safari);
     }
 
     private void btnCleanMSEdge_Click(object sender, EventArgs e)
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analize(CleaningTools.Browsers, BrowserType.MSEdge);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.MSEdge);
     }
 
     private void btnCleanOpera_Click(object sender, EventArgs e)
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analize(CleaningTools.Browsers, BrowserType.Opera);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.Opera);
     }
 
     private void btnCleanGoogleChrome_Click(object sender, EventArgs e)
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analize(CleaningTools.Browsers, BrowserType.GoogleChrome);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.GoogleChrome);
     }
 
     private void btnCleanBrave_Click(object sender, EventArgs e)
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analize(CleaningTools.Browsers, BrowserType.Brave);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.Brave);
     }
 
     private void btnCleanFireFox_Click(object sender, EventArgs e)
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analize(CleaningTools.Browsers, BrowserType.Firefox);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.Firefox);
     }
 
     private void btnCleanIE_Click(object sender, EventArgs e)
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analize(CleaningTools.Browsers, BrowserType.InternetExplorer);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.InternetExplorer);
     }
 
     public void HideAnalyzeButtons()

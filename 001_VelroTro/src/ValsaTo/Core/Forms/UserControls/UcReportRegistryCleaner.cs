@@ -376,7 +376,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 return;
             }
 
-            _formMain.Analize(CleaningTools.RegistryCleaner, BrowsersExtensions.BrowserType.Ie);
+            _formMain.Analyze(CleaningTools.RegistryCleaner, BrowsersExtensions.BrowserType.Ie);
         }
 
         private void dgvRegistryCleaner_Scroll(object sender, ScrollEventArgs e)

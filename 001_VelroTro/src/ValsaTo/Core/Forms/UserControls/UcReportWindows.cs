@@ -415,7 +415,7 @@ namespace ValsaTo.Core.Forms.UserControls
         private void btnCleanWindows_Click(object sender, EventArgs e)
         {
             if (FormUpgrade.IsNeedUpgrade(false)) return;
-            _formMain.Analize(CleaningTools.Windows, BrowserType.None);
+            _formMain.Analyze(CleaningTools.Windows, BrowserType.None);
         }
 
         /// <summary>
