@@ -42,7 +42,7 @@ namespace VelroTro
       this.RemoveAllWorkerHandlers();
       // Read the flag before it is reset on the next line. A cleaning run leaves it true, so its
       // negation tells the report views whether this run was an analysis.
-      var isAnyAnaliseElement = !Modify.IsCleaningCall;
+      var isAnalysis = !Modify.IsCleaningCall;
       Modify.IsCleaningCall = false;
       Modify.IsBgWorker = false;
       Stats.End();
@@ -60,7 +60,7 @@ namespace VelroTro
       {
         ucReportBrowsers.FinishAction();
         ucReportBrowsers.PresentData();
-        ucReportBrowsers.ChangeState(isAnyAnaliseElement);
+        ucReportBrowsers.ChangeState(isAnalysis);
         ucReportBrowsers.btnClose.Enabled = true;
         ucReportBrowsers.btnClose.Visible = true;
         ucReportBrowsers.SetSaveReportButtonState(true);
@@ -70,7 +70,7 @@ namespace VelroTro
       {
         ucReportApplications.FinishAction();
         ucReportApplications.PresentData();
-        ucReportApplications.ChangeState(isAnyAnaliseElement);
+        ucReportApplications.ChangeState(isAnalysis);
 
         ucReportApplications.btnClose.Enabled = true;
         ucReportApplications.btnClose.Visible = true;
@@ -81,7 +81,7 @@ namespace VelroTro
       {
         ucReportWindows.FinishAction();
         ucReportWindows.PresentData();
-        ucReportWindows.ChangeState(isAnyAnaliseElement);
+        ucReportWindows.ChangeState(isAnalysis);
 
         ucReportWindows.btnClose.Enabled = true;
         ucReportWindows.btnClose.Visible = true;
@@ -92,7 +92,7 @@ namespace VelroTro
       {
         ucReportAll.FinishAction();
         ucReportAll.PresentData();
-        ucReportAll.ChangeState(isAnyAnaliseElement);
+        ucReportAll.ChangeState(isAnalysis);
         // The combined report is updated through the thread-safe setter and Invoke, unlike the
         // other report views, which are set directly.
         ControlPropertyThreadSafe.SetPropertyThreadSafe(this, () => ucReportAll.Enabled, true);
