@@ -364,7 +364,7 @@ namespace VelroTro
         /// than computed from checked items. Which list is loaded is decided in the worker from
         /// Modify.Tool. That value is presumably set by bgWorkerPrepare(tool).
         /// </summary>
-        public void GetBrowsersExtentions(CleaningTools tool)
+        public void GetBrowsersExtensions(CleaningTools tool)
         {
             if (!bgWorker.IsBusy)
             { bgWorkerPrepare(tool);
@@ -388,7 +388,7 @@ namespace VelroTro
                     ucReportPlugins.Init();
                 }           
         }
-        public void DeleteBrowsersExtentions(CleaningTools tool)
+        public void DeleteBrowsersExtensions(CleaningTools tool)
         {
             if (bgWorker.IsBusy)
                 return;

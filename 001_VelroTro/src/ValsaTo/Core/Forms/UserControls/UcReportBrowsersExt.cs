@@ -69,7 +69,7 @@ namespace ValsaTo.Core.Forms.UserControls
 		{
 			if (FormMain.IsNeedUpgradeWithoutUiActions()) return;
 
-			FormMain.GetBrowsersExtentions(Tool);
+			FormMain.GetBrowsersExtensions(Tool);
 		}
 
 		private void btnRemove_Click(object sender, EventArgs e)
@@ -78,7 +78,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
 			Modify.CleanState = CleaningState.Clean;
 			Modify.IsCleaningCall = true;
-			FormMain.DeleteBrowsersExtentions(Tool);
+			FormMain.DeleteBrowsersExtensions(Tool);
 		}
 
 		private void chbSelectExtensions_CheckedChanged(object sender, EventArgs e)
