@@ -204,7 +204,7 @@ namespace VelroTro
 			this.notifyIconMain = new System.Windows.Forms.NotifyIcon(this.components);
 			this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
-			this.ttDesctiption = new System.Windows.Forms.ToolTip(this.components);
+			this.ttDescription = new System.Windows.Forms.ToolTip(this.components);
 			this.addFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.addFolderDialog = new System.Windows.Forms.FolderBrowserDialog();
 			this.bgWorker = new System.ComponentModel.BackgroundWorker();

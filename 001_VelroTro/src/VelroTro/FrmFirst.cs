@@ -81,7 +81,7 @@ namespace VelroTro
         private KryptonRichTextBox kryptonRichTextBox1;
         public OpenFileDialog addFileDialog;
         public FolderBrowserDialog addFolderDialog;
-        public ToolTip ttDesctiption;
+        public ToolTip ttDescription;
         private ToolStripMenuItem applicationsToolStripMenuItem;
         private ToolStripMenuItem fileShredderToolStripMenuItem;
         private ToolStripMenuItem browsersToolStripMenuItem;

@@ -261,10 +261,10 @@ namespace ValsaTo.Core.Forms.UserControls
 
             _formMain = (FrmFirst)ParentForm;
 
-            _formMain.ttDesctiption.SetToolTip(btnShredderDeleteItem,
+            _formMain.ttDescription.SetToolTip(btnShredderDeleteItem,
                 "Clears selected items from list of files and folders.\r\nItems will NOT be deleted from disk and will be in safe.");
 
-            _formMain.ttDesctiption.SetToolTip(btnShredderClearList,
+            _formMain.ttDescription.SetToolTip(btnShredderClearList,
                 "Clears list of files and folders, selected for shredding.\r\nAll files and folders will NOT be deleted from disk and will be in safe.");
 
 
@@ -462,7 +462,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
         private void DgvAddProgressBarTooltip(string caption)
         {
-            _formMain.ttDesctiption.SetToolTip(_formMain.progressBarMain, caption);
+            _formMain.ttDescription.SetToolTip(_formMain.progressBarMain, caption);
         }
 
         /// <summary>
