@@ -172,11 +172,11 @@ namespace VelroTro
 
                             if (!remove)
                             {
-                                string GoogleEarthVersionFound = Applications.GoogleEarth.GetVersion();
+                                string googleEarthVersion = Applications.GoogleEarth.GetVersion();
 
-                                if (!string.IsNullOrEmpty(GoogleEarthVersionFound))
+                                if (!string.IsNullOrEmpty(googleEarthVersion))
                                 {
-                                    node.ToolTipText = GetToolTip(GoogleEarthVersionFound, node.ToolTipText);
+                                    node.ToolTipText = GetToolTip(googleEarthVersion, node.ToolTipText);
                                 }
                             }
                             break;
@@ -356,21 +356,21 @@ namespace VelroTro
                 applicationName = node.Name;
             }
 
-            InstalledApplication finded = TryFindApplicationInInstalled(installedApplications, applicationName);
+            InstalledApplication found = TryFindApplicationInInstalled(installedApplications, applicationName);
 
-            if (finded != null)
+            if (found != null)
             {
                 applicationExists = true;
                 string version = "";
                 bool setToolTip = false;
-                if (!string.IsNullOrEmpty(finded.Version))
+                if (!string.IsNullOrEmpty(found.Version))
                 {
-                    version = finded.Version;
+                    version = found.Version;
                     setToolTip = true;
                 }
                 else if (node.Tag != null && "chbUltraISO" == node.Tag.ToString())
                 {
-                    version = finded.DisplayName;
+                    version = found.DisplayName;
                     setToolTip = true;
                 }
 
