@@ -569,8 +569,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbWinamp") && !bgWorker.CancellationPending)
       {
-        var win = new Winamp();
-        win.Clean();
+        var winamp = new Winamp();
+        winamp.Clean();
       }
 
       if (this.IsChecked("chbKMPlayer") && !bgWorker.CancellationPending)
@@ -647,8 +647,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbWInAce") && !bgWorker.CancellationPending)
       {
-        var inAce = new WinAce();
-        inAce.Clean();
+        var winAce = new WinAce();
+        winAce.Clean();
       }
 
       if (this.IsChecked("chbPKZip") && !bgWorker.CancellationPending)
@@ -665,8 +665,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbBitComet") && !bgWorker.CancellationPending)
       {
-        var cometbit = new BitComet();
-        cometbit.Clean();
+        var bitComet = new BitComet();
+        bitComet.Clean();
       }
 
       if (this.IsChecked("chbBitSpirit") && !bgWorker.CancellationPending)
@@ -698,8 +698,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbGoogleTalk") && !bgWorker.CancellationPending)
       {
-        var GoogleTalk = new GoogleTalk();
-        GoogleTalk.Clean();
+        var googleTalk = new GoogleTalk();
+        googleTalk.Clean();
       }
 
       if (this.IsChecked("chbICQ") && !bgWorker.CancellationPending)

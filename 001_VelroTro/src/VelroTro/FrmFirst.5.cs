@@ -552,8 +552,8 @@ namespace VelroTro {
         /// flags. The strings are the names of checkboxes read by IsChecked.
         /// </summary>
         private void CleanSafari() {
-			var sb = new Safari();
-			sb.Clean(IsChecked("SBhistory"),
+			var safari = new Safari();
+			safari.Clean(IsChecked("SBhistory"),
 					IsChecked("SBcache"),
 					IsChecked("SBcookies"),
 					IsChecked("SBformInfo"),
@@ -627,8 +627,8 @@ namespace VelroTro {
 		}
 
 		private void CleanMSEdge() {
-			var rs = new MicrosoftEdge();
-			rs.Clean(IsChecked("MScache"),
+			var edge = new MicrosoftEdge();
+			edge.Clean(IsChecked("MScache"),
 					IsChecked("MScookies"),
 					IsChecked("MSdatabases"),
 					IsChecked("MSformInfo"),
@@ -692,16 +692,16 @@ namespace VelroTro {
             }
 
             if (IsChecked("chbMSManagmentConsole") && !bgWorker.CancellationPending) {
-                var wd = new MSManagmentConsole();
-                wd.Clean();
+                var managementConsole = new MSManagmentConsole();
+                managementConsole.Clean();
             }
             if (IsChecked("chbRegedit") && !bgWorker.CancellationPending) {
-                var wd = new Regedit();
-                wd.Clean();
+                var regedit = new Regedit();
+                regedit.Clean();
             }
             if (IsChecked("chbWindowsGameExplorer") && !bgWorker.CancellationPending) {
-                var wd = new GameExplorer();
-                wd.Clean();
+                var gameExplorer = new GameExplorer();
+                gameExplorer.Clean();
             }
         }
         private void WorkerCleanWindows(object obj, DoWorkEventArgs args) {
