@@ -390,8 +390,8 @@ namespace VelroTro
     {
       // The gap since the last press decides the guard. For example, presses 300 ms apart with a
       // 500 ms double-click time set _preventExpand to true, and presses 800 ms apart clear it.
-      var timeSpan = (int)DateTime.Now.Subtract(_lastMouseDown).TotalMilliseconds;
-      _preventExpand = timeSpan < SystemInformation.DoubleClickTime;
+      var millisecondsSinceLastPress = (int)DateTime.Now.Subtract(_lastMouseDown).TotalMilliseconds;
+      _preventExpand = millisecondsSinceLastPress < SystemInformation.DoubleClickTime;
       _lastMouseDown = DateTime.Now;
     }
 

@@ -314,8 +314,8 @@ namespace VelroTro {
 			}
 			// Builds the full path from the system folder, for example
 			// C:\Windows\system32\dfrgui.exe. Process.Start throws if that file does not exist.
-			var sysdir = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\dfrgui.exe";
-			Process.Start(new ProcessStartInfo { FileName = sysdir, UseShellExecute = true });
+			var defragPath = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\dfrgui.exe";
+			Process.Start(new ProcessStartInfo { FileName = defragPath, UseShellExecute = true });
 			// Checked again after the launch so the button state matches the other tools.
 			btnToolsDefrag.Checked = true;
 		}
@@ -325,13 +325,13 @@ namespace VelroTro {
 		/// A tool with no entry in the dictionary is skipped without notice, so its tree stays
 		/// empty.
 		/// </summary>
-		private void CheckAndAddNode(CleaningTools node) {
-			if (_nodesDictionary.ContainsKey(node)) {
-				treeCleaningTools.Nodes.Add(_nodesDictionary[node]);
+		private void CheckAndAddNode(CleaningTools tool) {
+			if (_nodesDictionary.ContainsKey(tool)) {
+				treeCleaningTools.Nodes.Add(_nodesDictionary[tool]);
 			}
 		}
 
-		private void ShowNode(CleaningTools node) {
+		private void ShowNode(CleaningTools tool) {
 			// The dictionary keeps the same TreeNode objects, and a TreeNode can belong to only
 			// one collection. Clearing first detaches them so they can be added again without an
 			// exception.
@@ -339,13 +339,13 @@ namespace VelroTro {
 			// The combined view lists browsers, applications, Windows and the registry cleaner.
 			// The real-time cleaner is not among them, although Analyze still counts its checked
 			// items for All.
-			if (node == CleaningTools.All) {
+			if (tool == CleaningTools.All) {
 				CheckAndAddNode(CleaningTools.Browsers);
 				CheckAndAddNode(CleaningTools.Applications);
 				CheckAndAddNode(CleaningTools.Windows);
                 CheckAndAddNode(CleaningTools.RegistryCleaner);
 			} else {
-				CheckAndAddNode(node);
+				CheckAndAddNode(tool);
 			}
 			treeCleaningTools.ExpandAll();
 		}
