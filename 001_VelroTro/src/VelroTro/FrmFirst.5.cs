@@ -354,15 +354,15 @@ namespace VelroTro {
 		/// Depth-first search. Returns true if this node or any descendant is checked, and stops at
 		/// the first hit.
 		/// </summary>
-		private bool CheckNode(TreeNode node) {
-			return node.Checked || node.Nodes.Cast<TreeNode>().Any(CheckNode);
+		private bool IsNodeOrDescendantChecked(TreeNode node) {
+			return node.Checked || node.Nodes.Cast<TreeNode>().Any(IsNodeOrDescendantChecked);
 		}
 
 		/// <summary>
 		/// A tool with no tree counts as having nothing checked.
 		/// </summary>
 		private bool IsAnyNodeChecked(CleaningTools tool) {
-			return _nodesDictionary.ContainsKey(tool) && CheckNode(_nodesDictionary[tool]);
+			return _nodesDictionary.ContainsKey(tool) && IsNodeOrDescendantChecked(_nodesDictionary[tool]);
 		}
 
 		protected void AnalyzeAll() {
@@ -422,7 +422,7 @@ namespace VelroTro {
                                     // Renaming the node in the tree would disable this check
                                     // without any error.
                                     if (child.Name != @"Google Chrome") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -437,7 +437,7 @@ namespace VelroTro {
                             if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
                                 foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Brave") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -452,7 +452,7 @@ namespace VelroTro {
                             if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
                                 foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Mozilla Firefox") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -467,7 +467,7 @@ namespace VelroTro {
                             if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
                                 foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Internet Explorer") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -482,7 +482,7 @@ namespace VelroTro {
                             if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
                                 foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Opera") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -497,7 +497,7 @@ namespace VelroTro {
                             if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
                                 foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Safari") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -512,7 +512,7 @@ namespace VelroTro {
                             if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
                                 foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Microsoft Edge") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
