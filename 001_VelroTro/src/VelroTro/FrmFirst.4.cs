@@ -131,7 +131,7 @@ namespace VelroTro
     /// </summary>
     private RegistryCleanerSettings GetRegistryCleanerSettings()
     {
-      var res = new RegistryCleanerSettings
+      return new RegistryCleanerSettings
       {
         ActiveXAndClassIssues = IsChecked("chbActiveXAndClassIssues"),
         ApplicationPaths = IsChecked("chbApplicationPaths"),
@@ -150,7 +150,6 @@ namespace VelroTro
         WindowsServices = IsChecked("chbWindowsServices"),
         EmptyRegistryKeys = IsChecked("chbEmptyRegistryKeys")
       };
-      return res;
     }
 
     private void btnUpdate_Click(object sender, EventArgs e)
