@@ -167,26 +167,26 @@ namespace VelroTro
         {
             try
             {
-                string json = client.DownloadString(_versionFileUrl);
+                string versionsText = client.DownloadString(_versionFileUrl);
       
                 // Format of versions.txt file in server
                 // Version: 4.8.0.140
                 // Url:<download url>
 
                 //Get version info from file on server
-                int startVersion = json.IndexOf("Version:") + 8;
-                int versionLength = json.IndexOf("\n", startVersion);
+                int startVersion = versionsText.IndexOf("Version:") + 8;
+                int versionEnd = versionsText.IndexOf("\n", startVersion);
 
-                int startUrl = json.IndexOf("Url:") + 4;
-                int urlLength = json.IndexOf("\n", startUrl);
+                int startUrl = versionsText.IndexOf("Url:") + 4;
+                int urlEnd = versionsText.IndexOf("\n", startUrl);
                 // The Url line is the last one and may have no newline after it.
-                if (urlLength < 0)
+                if (urlEnd < 0)
                 {
-                    urlLength = json.Length;
+                    urlEnd = versionsText.Length;
                 }
             
-                _currentServerVersion = json.Substring(startVersion, versionLength - startVersion).Trim();
-                _currentDownloadUrl = json.Substring(startUrl, urlLength - startUrl).Trim();
+                _currentServerVersion = versionsText.Substring(startVersion, versionEnd - startVersion).Trim();
+                _currentDownloadUrl = versionsText.Substring(startUrl, urlEnd - startUrl).Trim();
             }
             catch (Exception e)
             {
