@@ -66,7 +66,7 @@ namespace VelroTro
             this.btnUpdateNow.TabIndex = 13;
             this.btnUpdateNow.Values.Text = "Update Now";
             this.btnUpdateNow.Visible = false;
-            this.btnUpdateNow.Click += new System.EventHandler(this.btnUpgradeNow_Click);
+            this.btnUpdateNow.Click += new System.EventHandler(this.btnUpdateNow_Click);
             // 
             // lblCurrentVersion
             // 

@@ -48,7 +48,7 @@ namespace VelroTro
 
         #region Methods
 
-        private void btnUpgradeNow_Click(object sender, EventArgs e)
+        private void btnUpdateNow_Click(object sender, EventArgs e)
         {
             if (btnUpdateNow.Text == _Close)
             {
