@@ -89,14 +89,14 @@ namespace VelroTro
 
         private void client_DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
         {
-            double bytesIn = double.Parse(e.BytesReceived.ToString());
-            double totalBytes = double.Parse(e.TotalBytesToReceive.ToString());
+            double bytesIn = e.BytesReceived;
+            double totalBytes = e.TotalBytesToReceive;
             if (totalBytes <= 0)
             {
                 return;
             }
             double percentage = bytesIn / totalBytes * 100;
-            pbDownloadFile.Value = int.Parse(Math.Truncate(percentage).ToString());
+            pbDownloadFile.Value = (int)Math.Truncate(percentage);
         }
 
         private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
