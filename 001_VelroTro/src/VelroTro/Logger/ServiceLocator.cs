@@ -17,7 +17,7 @@ namespace VelroTro.Logger
             return Services[typeof(T)];
         }
 
-        public static void RegistryLogger(Type type, ILogger logger)
+        public static void RegisterLogger(Type type, ILogger logger)
         {
             // The first registration for a type wins; later ones are ignored rather than throwing.
             if (!Services.ContainsKey(type))
