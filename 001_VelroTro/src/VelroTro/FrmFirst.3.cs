@@ -172,11 +172,11 @@ namespace VelroTro
 
                             if (!remove)
                             {
-                                string GoogleEarthVersionFound = Applications.GoogleEarth.GetVersion();
+                                string googleEarthVersion = Applications.GoogleEarth.GetVersion();
 
-                                if (!string.IsNullOrEmpty(GoogleEarthVersionFound))
+                                if (!string.IsNullOrEmpty(googleEarthVersion))
                                 {
-                                    node.ToolTipText = GetToolTip(GoogleEarthVersionFound, node.ToolTipText);
+                                    node.ToolTipText = GetToolTip(googleEarthVersion, node.ToolTipText);
                                 }
                             }
                             break;
@@ -356,21 +356,21 @@ namespace VelroTro
                 applicationName = node.Name;
             }
 
-            InstalledApplication finded = TryFindApplicationInInstalled(installedApplications, applicationName);
+            InstalledApplication found = TryFindApplicationInInstalled(installedApplications, applicationName);
 
-            if (finded != null)
+            if (found != null)
             {
                 applicationExists = true;
                 string version = "";
                 bool setToolTip = false;
-                if (!string.IsNullOrEmpty(finded.Version))
+                if (!string.IsNullOrEmpty(found.Version))
                 {
-                    version = finded.Version;
+                    version = found.Version;
                     setToolTip = true;
                 }
                 else if (node.Tag != null && "chbUltraISO" == node.Tag.ToString())
                 {
-                    version = finded.DisplayName;
+                    version = found.DisplayName;
                     setToolTip = true;
                 }
 
@@ -527,9 +527,9 @@ namespace VelroTro
         private int GetCountOfCheckedCheckboxes(CleaningTools tool)
         {
             // A tool with no tree node registered counts as zero checked boxes.
-            if (_nodesDictonary.ContainsKey(tool))
+            if (_nodesDictionary.ContainsKey(tool))
             {
-                return GetCountOfCheckedCheckboxes(_nodesDictonary[tool]);
+                return GetCountOfCheckedCheckboxes(_nodesDictionary[tool]);
             }
             return 0;
         }
@@ -963,10 +963,10 @@ namespace VelroTro
             // All known DoWork handlers are detached so that the next RunWorkerAsync runs only the
             // handler attached for it. Removing a handler that is not attached has no effect.
             bgWorker.DoWork -= WorkerCleanAllTools;
-            RemoveWorkerCleanWindowsHanlder();
+            RemoveWorkerCleanWindowsHandler();
             RemoveCleanApplicationsHandler();
             RemoveBrowsersCleaningHandler();
-            RemoveWorkerHandler();
+            RemoveWorkerAnalyzeRegistryHandler();
             bgWorker.DoWork -= WorkerDeleteBrowsersExtensions;
             bgWorker.DoWork -= WorkerGetBrowsersExtensions;
         }

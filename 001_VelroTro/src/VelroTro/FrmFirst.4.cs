@@ -42,7 +42,7 @@ namespace VelroTro
       this.RemoveAllWorkerHandlers();
       // Read the flag before it is reset on the next line. A cleaning run leaves it true, so its
       // negation tells the report views whether this run was an analysis.
-      var isAnyAnaliseElement = !Modify.IsCleaningCall;
+      var isAnalysis = !Modify.IsCleaningCall;
       Modify.IsCleaningCall = false;
       Modify.IsBgWorker = false;
       Stats.End();
@@ -60,7 +60,7 @@ namespace VelroTro
       {
         ucReportBrowsers.FinishAction();
         ucReportBrowsers.PresentData();
-        ucReportBrowsers.ChangeState(isAnyAnaliseElement);
+        ucReportBrowsers.ChangeState(isAnalysis);
         ucReportBrowsers.btnClose.Enabled = true;
         ucReportBrowsers.btnClose.Visible = true;
         ucReportBrowsers.SetSaveReportButtonState(true);
@@ -70,7 +70,7 @@ namespace VelroTro
       {
         ucReportApplications.FinishAction();
         ucReportApplications.PresentData();
-        ucReportApplications.ChangeState(isAnyAnaliseElement);
+        ucReportApplications.ChangeState(isAnalysis);
 
         ucReportApplications.btnClose.Enabled = true;
         ucReportApplications.btnClose.Visible = true;
@@ -81,7 +81,7 @@ namespace VelroTro
       {
         ucReportWindows.FinishAction();
         ucReportWindows.PresentData();
-        ucReportWindows.ChangeState(isAnyAnaliseElement);
+        ucReportWindows.ChangeState(isAnalysis);
 
         ucReportWindows.btnClose.Enabled = true;
         ucReportWindows.btnClose.Visible = true;
@@ -92,7 +92,7 @@ namespace VelroTro
       {
         ucReportAll.FinishAction();
         ucReportAll.PresentData();
-        ucReportAll.ChangeState(isAnyAnaliseElement);
+        ucReportAll.ChangeState(isAnalysis);
         // The combined report is updated through the thread-safe setter and Invoke, unlike the
         // other report views, which are set directly.
         ControlPropertyThreadSafe.SetPropertyThreadSafe(this, () => ucReportAll.Enabled, true);
@@ -131,7 +131,7 @@ namespace VelroTro
     /// </summary>
     private RegistryCleanerSettings GetRegistryCleanerSettings()
     {
-      var res = new RegistryCleanerSettings
+      return new RegistryCleanerSettings
       {
         ActiveXAndClassIssues = IsChecked("chbActiveXAndClassIssues"),
         ApplicationPaths = IsChecked("chbApplicationPaths"),
@@ -150,7 +150,6 @@ namespace VelroTro
         WindowsServices = IsChecked("chbWindowsServices"),
         EmptyRegistryKeys = IsChecked("chbEmptyRegistryKeys")
       };
-      return res;
     }
 
     private void btnUpdate_Click(object sender, EventArgs e)
@@ -267,7 +266,7 @@ namespace VelroTro
       // on the first launch.
       if ((sender != null && e != null) || IsFirstLaunch())
       {
-        Analize(CleaningTools.All);
+        Analyze(CleaningTools.All);
       }
     }
 
@@ -390,8 +389,8 @@ namespace VelroTro
     {
       // The gap since the last press decides the guard. For example, presses 300 ms apart with a
       // 500 ms double-click time set _preventExpand to true, and presses 800 ms apart clear it.
-      var timeSpan = (int)DateTime.Now.Subtract(_lastMouseDown).TotalMilliseconds;
-      _preventExpand = timeSpan < SystemInformation.DoubleClickTime;
+      var millisecondsSinceLastPress = (int)DateTime.Now.Subtract(_lastMouseDown).TotalMilliseconds;
+      _preventExpand = millisecondsSinceLastPress < SystemInformation.DoubleClickTime;
       _lastMouseDown = DateTime.Now;
     }
 
@@ -569,8 +568,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbWinamp") && !bgWorker.CancellationPending)
       {
-        var win = new Winamp();
-        win.Clean();
+        var winamp = new Winamp();
+        winamp.Clean();
       }
 
       if (this.IsChecked("chbKMPlayer") && !bgWorker.CancellationPending)
@@ -647,8 +646,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbWInAce") && !bgWorker.CancellationPending)
       {
-        var inAce = new WinAce();
-        inAce.Clean();
+        var winAce = new WinAce();
+        winAce.Clean();
       }
 
       if (this.IsChecked("chbPKZip") && !bgWorker.CancellationPending)
@@ -665,8 +664,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbBitComet") && !bgWorker.CancellationPending)
       {
-        var cometbit = new BitComet();
-        cometbit.Clean();
+        var bitComet = new BitComet();
+        bitComet.Clean();
       }
 
       if (this.IsChecked("chbBitSpirit") && !bgWorker.CancellationPending)
@@ -698,8 +697,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbGoogleTalk") && !bgWorker.CancellationPending)
       {
-        var GoogleTalk = new GoogleTalk();
-        GoogleTalk.Clean();
+        var googleTalk = new GoogleTalk();
+        googleTalk.Clean();
       }
 
       if (this.IsChecked("chbICQ") && !bgWorker.CancellationPending)

@@ -314,8 +314,8 @@ namespace VelroTro {
 			}
 			// Builds the full path from the system folder, for example
 			// C:\Windows\system32\dfrgui.exe. Process.Start throws if that file does not exist.
-			var sysdir = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\dfrgui.exe";
-			Process.Start(new ProcessStartInfo { FileName = sysdir, UseShellExecute = true });
+			var defragPath = Environment.GetFolderPath(Environment.SpecialFolder.System) + @"\dfrgui.exe";
+			Process.Start(new ProcessStartInfo { FileName = defragPath, UseShellExecute = true });
 			// Checked again after the launch so the button state matches the other tools.
 			btnToolsDefrag.Checked = true;
 		}
@@ -325,27 +325,27 @@ namespace VelroTro {
 		/// A tool with no entry in the dictionary is skipped without notice, so its tree stays
 		/// empty.
 		/// </summary>
-		private void CheckAndAddNode(CleaningTools node) {
-			if (_nodesDictonary.ContainsKey(node)) {
-				treeCleaningTools.Nodes.Add(_nodesDictonary[node]);
+		private void CheckAndAddNode(CleaningTools tool) {
+			if (_nodesDictionary.ContainsKey(tool)) {
+				treeCleaningTools.Nodes.Add(_nodesDictionary[tool]);
 			}
 		}
 
-		private void ShowNode(CleaningTools node) {
+		private void ShowNode(CleaningTools tool) {
 			// The dictionary keeps the same TreeNode objects, and a TreeNode can belong to only
 			// one collection. Clearing first detaches them so they can be added again without an
 			// exception.
 			treeCleaningTools.Nodes.Clear();
 			// The combined view lists browsers, applications, Windows and the registry cleaner.
-			// The real-time cleaner is not among them, although Analize still counts its checked
+			// The real-time cleaner is not among them, although Analyze still counts its checked
 			// items for All.
-			if (node == CleaningTools.All) {
+			if (tool == CleaningTools.All) {
 				CheckAndAddNode(CleaningTools.Browsers);
 				CheckAndAddNode(CleaningTools.Applications);
 				CheckAndAddNode(CleaningTools.Windows);
                 CheckAndAddNode(CleaningTools.RegistryCleaner);
 			} else {
-				CheckAndAddNode(node);
+				CheckAndAddNode(tool);
 			}
 			treeCleaningTools.ExpandAll();
 		}
@@ -354,22 +354,22 @@ namespace VelroTro {
 		/// Depth-first search. Returns true if this node or any descendant is checked, and stops at
 		/// the first hit.
 		/// </summary>
-		private bool CheckNode(TreeNode node) {
-			return node.Checked || node.Nodes.Cast<TreeNode>().Any(CheckNode);
+		private bool IsNodeOrDescendantChecked(TreeNode node) {
+			return node.Checked || node.Nodes.Cast<TreeNode>().Any(IsNodeOrDescendantChecked);
 		}
 
 		/// <summary>
 		/// A tool with no tree counts as having nothing checked.
 		/// </summary>
 		private bool IsAnyNodeChecked(CleaningTools tool) {
-			return _nodesDictonary.ContainsKey(tool) && CheckNode(_nodesDictonary[tool]);
+			return _nodesDictionary.ContainsKey(tool) && IsNodeOrDescendantChecked(_nodesDictionary[tool]);
 		}
 
-		protected void AnalizeAll() {
-			Analize(CleaningTools.All);
+		protected void AnalyzeAll() {
+			Analyze(CleaningTools.All);
         }
 
-        public void Analize(CleaningTools tool, BrowserType browserType = default(BrowserType)) {
+        public void Analyze(CleaningTools tool, BrowserType browserType = default(BrowserType)) {
             // Does nothing, and shows no message, while the program uninstaller's worker is busy.
             if (ucProgramUninstaller.currentWorker != null && ucProgramUninstaller.currentWorker.IsBusy) return;
 
@@ -416,13 +416,13 @@ namespace VelroTro {
                         // named child is missing, the clean goes ahead anyway. The early return
                         // skips the outer break.
                         case BrowserType.Chrome:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     // Matched by the node's Name, which is case-sensitive.
                                     // Renaming the node in the tree would disable this check
                                     // without any error.
                                     if (child.Name != @"Google Chrome") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -434,10 +434,10 @@ namespace VelroTro {
                             CleanChromeClick();
                             break;
                         case BrowserType.Brave:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Brave") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -449,10 +449,10 @@ namespace VelroTro {
                             CleanBraveClick();
                             break;
                         case BrowserType.Firefox:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Mozilla Firefox") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -464,10 +464,10 @@ namespace VelroTro {
                             CleanFirefoxClick();
                             break;
                         case BrowserType.IE:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Internet Explorer") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -479,10 +479,10 @@ namespace VelroTro {
                             CleanIEClick();
                             break;
                         case BrowserType.Opera:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Opera") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -494,10 +494,10 @@ namespace VelroTro {
                             CleanOperaClick();
                             break;
                         case BrowserType.Safari:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Safari") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -509,10 +509,10 @@ namespace VelroTro {
                             CleanSafariClick();
                             break;
                         case BrowserType.MsEdge:
-                            if (_nodesDictonary.ContainsKey(CleaningTools.Browsers)) {
-                                foreach (TreeNode child in _nodesDictonary[CleaningTools.Browsers].Nodes) {
+                            if (_nodesDictionary.ContainsKey(CleaningTools.Browsers)) {
+                                foreach (TreeNode child in _nodesDictionary[CleaningTools.Browsers].Nodes) {
                                     if (child.Name != @"Microsoft Edge") continue;
-                                    if (!CheckNode(child)) {
+                                    if (!IsNodeOrDescendantChecked(child)) {
                                         FormMessage.Show("Please check any item in the list to analyze", @"ValsaTo", MessageBoxButtons.OK, @"Cancel");
                                         return;
                                     }
@@ -552,8 +552,8 @@ namespace VelroTro {
         /// flags. The strings are the names of checkboxes read by IsChecked.
         /// </summary>
         private void CleanSafari() {
-			var sb = new Safari();
-			sb.Clean(IsChecked("SBhistory"),
+			var safari = new Safari();
+			safari.Clean(IsChecked("SBhistory"),
 					IsChecked("SBcache"),
 					IsChecked("SBcookies"),
 					IsChecked("SBformInfo"),
@@ -627,8 +627,8 @@ namespace VelroTro {
 		}
 
 		private void CleanMSEdge() {
-			var rs = new MicrosoftEdge();
-			rs.Clean(IsChecked("MScache"),
+			var edge = new MicrosoftEdge();
+			edge.Clean(IsChecked("MScache"),
 					IsChecked("MScookies"),
 					IsChecked("MSdatabases"),
 					IsChecked("MSformInfo"),
@@ -692,16 +692,16 @@ namespace VelroTro {
             }
 
             if (IsChecked("chbMSManagmentConsole") && !bgWorker.CancellationPending) {
-                var wd = new MSManagmentConsole();
-                wd.Clean();
+                var managementConsole = new MSManagmentConsole();
+                managementConsole.Clean();
             }
             if (IsChecked("chbRegedit") && !bgWorker.CancellationPending) {
-                var wd = new Regedit();
-                wd.Clean();
+                var regedit = new Regedit();
+                regedit.Clean();
             }
             if (IsChecked("chbWindowsGameExplorer") && !bgWorker.CancellationPending) {
-                var wd = new GameExplorer();
-                wd.Clean();
+                var gameExplorer = new GameExplorer();
+                gameExplorer.Clean();
             }
         }
         private void WorkerCleanWindows(object obj, DoWorkEventArgs args) {
@@ -711,7 +711,7 @@ namespace VelroTro {
         /// A new delegate still removes the handler that was added, because delegates compare equal
         /// by target and method. If the handler was never added, the removal has no effect.
         /// </summary>
-        private void RemoveWorkerCleanWindowsHanlder() {
+        private void RemoveWorkerCleanWindowsHandler() {
             bgWorker.DoWork -= new DoWorkEventHandler(WorkerCleanWindows);
         }
         #endregion

@@ -143,7 +143,7 @@ namespace VelroTro
         /// Detaches the registry analysis handler from the shared bgWorker so a later job does not
         /// also run the analysis.
         /// </summary>
-        private void RemoveWorkerHandler()
+        private void RemoveWorkerAnalyzeRegistryHandler()
         {
             bgWorker.DoWork -= WorkerAnalyzeRegistry;
         }
@@ -364,7 +364,7 @@ namespace VelroTro
         /// than computed from checked items. Which list is loaded is decided in the worker from
         /// Modify.Tool. That value is presumably set by bgWorkerPrepare(tool).
         /// </summary>
-        public void GetBrowsersExtentions(CleaningTools tool)
+        public void GetBrowsersExtensions(CleaningTools tool)
         {
             if (!bgWorker.IsBusy)
             { bgWorkerPrepare(tool);
@@ -388,7 +388,7 @@ namespace VelroTro
                     ucReportPlugins.Init();
                 }           
         }
-        public void DeleteBrowsersExtentions(CleaningTools tool)
+        public void DeleteBrowsersExtensions(CleaningTools tool)
         {
             if (bgWorker.IsBusy)
                 return;

@@ -39,7 +39,7 @@ namespace VelroTro
         private readonly List<KryptonCheckButton> _buttonsTools = new List<KryptonCheckButton>();
         private FrmAboutBox formAbout;
         public FormUpgrade formUpgrade;
-        private readonly Dictionary<CleaningTools, TreeNode> _nodesDictonary = new Dictionary<CleaningTools, TreeNode>();
+        private readonly Dictionary<CleaningTools, TreeNode> _nodesDictionary = new Dictionary<CleaningTools, TreeNode>();
 
         private TreeNode[] _alarmNodes;
         private TreeNode[] _alarmNodesPassword;
@@ -81,7 +81,7 @@ namespace VelroTro
         private KryptonRichTextBox kryptonRichTextBox1;
         public OpenFileDialog addFileDialog;
         public FolderBrowserDialog addFolderDialog;
-        public ToolTip ttDesctiption;
+        public ToolTip ttDescription;
         private ToolStripMenuItem applicationsToolStripMenuItem;
         private ToolStripMenuItem fileShredderToolStripMenuItem;
         private ToolStripMenuItem browsersToolStripMenuItem;
