@@ -65,15 +65,15 @@ namespace ValsaTo.Core
         public static string GetAppPath(string AppExe)
         {
             string keyName = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\" + AppExe;
-            object rezult = null;
+            object result = null;
             // The machine-wide App Paths entry is tried first, and the per-user entry is used only
             // when HKLM gives no default value.
             RegistryKey key = Registry.LocalMachine.OpenSubKey(keyName);
             if (key != null)
             {
-                rezult = key.GetValue("");
+                result = key.GetValue("");
             }
-            if (rezult == null)
+            if (result == null)
             {
                 if (key != null)
                 {
@@ -82,7 +82,7 @@ namespace ValsaTo.Core
                 key = Registry.CurrentUser.OpenSubKey(keyName);
                 if (key != null)
                 {
-                    rezult = key.GetValue("");
+                    result = key.GetValue("");
                 }
             }
             // An HKLM key without a default value was closed above before the HKCU lookup, so only
@@ -92,25 +92,25 @@ namespace ValsaTo.Core
                 key.Close();
             }
 
-            if (rezult != null)
+            if (result != null)
             {
-                return Dequote(rezult.ToString());
+                return Dequote(result.ToString());
             }
             return null;
         }
 
         public static string GetAppVersion(string AppExe)
         {
-            string str = GetAppPath(AppExe);
+            string path = GetAppPath(AppExe);
             string result = null;
             // When there is no App Paths entry, or the file it names no longer exists, the result
             // is null rather than an empty string.
-            if ((str != null) && File.Exists((String)str))
+            if ((path != null) && File.Exists((String)path))
             {
-                FileVersionInfo str1 = System.Diagnostics.FileVersionInfo.GetVersionInfo(str);
-                if (str1 != null)
+                FileVersionInfo versionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(path);
+                if (versionInfo != null)
                 {
-                    result = str1.FileVersion;
+                    result = versionInfo.FileVersion;
                 }
             }
             return result;
@@ -128,11 +128,11 @@ namespace ValsaTo.Core
         {
             List<InstalledApplication> applicationCollection = new List<InstalledApplication>();
             string subkey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
-            string subkey1 = @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall";
+            string wowSubkey = @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall";
             // The three uninstall locations are the native HKLM list, the 32-bit list kept under
             // Wow6432Node on 64-bit Windows, and the per-user list. Any that is missing opens as
             // null and is skipped below.
-            RegistryKey[] registryKeys = { Registry.LocalMachine.OpenSubKey(subkey), Registry.LocalMachine.OpenSubKey(subkey1), Registry.CurrentUser.OpenSubKey(subkey) };
+            RegistryKey[] registryKeys = { Registry.LocalMachine.OpenSubKey(subkey), Registry.LocalMachine.OpenSubKey(wowSubkey), Registry.CurrentUser.OpenSubKey(subkey) };
 
             foreach (RegistryKey rk in registryKeys)
             {
@@ -176,10 +176,10 @@ namespace ValsaTo.Core
         /// <returns></returns>
         public static bool CheckApplicationInSoftwareNode(string application)
         {
-            // The variable is named hklm but it holds HKEY_CURRENT_USER. The name test below is an
+            // The variable is named hkcu and holds HKEY_CURRENT_USER. The name test below is an
             // exact, case-sensitive match against the subkey names.
-            var hklm = Registry.CurrentUser;
-            var software = hklm.OpenSubKey(@"SOFTWARE\");
+            var hkcu = Registry.CurrentUser;
+            var software = hkcu.OpenSubKey(@"SOFTWARE\");
             return software != null && software.GetSubKeyNames().Contains(application);
         }
 
@@ -235,10 +235,10 @@ namespace ValsaTo.Core
                 var subkeyOpened = rk.OpenSubKey(subkey);
                 if (subkeyOpened != null)
                 {
-                    var reval = subkeyOpened.GetValue(keyName);
-                    if (reval != null)
+                    var rawValue = subkeyOpened.GetValue(keyName);
+                    if (rawValue != null)
                     {
-                        value = reval.ToString();
+                        value = rawValue.ToString();
                     }
                     subkeyOpened.Close();
                 }
@@ -473,16 +473,16 @@ namespace ValsaTo.Core
                             {
                                 try
                                 {
-                                    using (var openSubKey1 = baseRegistryKey.OpenSubKey(subKeyPath, true))
+                                    using (var writableSubKey = baseRegistryKey.OpenSubKey(subKeyPath, true))
                                     {
                                         // When deleteSubkeysBeforeTree is set, the direct children
                                         // are removed one by one before the parent is deleted.
-                                        if (openSubKey1 != null && deleteSubkeysBeforeTree)
+                                        if (writableSubKey != null && deleteSubkeysBeforeTree)
                                         {
-                                            var subKeyNames = openSubKey1.GetSubKeyNames();
+                                            var subKeyNames = writableSubKey.GetSubKeyNames();
                                             foreach (var subKeyName in subKeyNames)
                                             {
-                                                DeleteRegistry.DeleteKey(openSubKey1, subKeyName, keySource);
+                                                DeleteRegistry.DeleteKey(writableSubKey, subKeyName, keySource);
                                             }
                                         }
                                     }
@@ -725,7 +725,7 @@ namespace ValsaTo.Core
             // The key counts as modifiable when any rule, explicit or inherited, grants Delete to
             // an account whose name does not contain TrustedInstaller. Allow and Deny rules are
             // not told apart.
-            var modifey = false;
+            var canModify = false;
 
             AuthorizationRuleCollection rules;
             try
@@ -743,12 +743,12 @@ namespace ValsaTo.Core
                 if (rule.RegistryRights.HasFlag(RegistryRights.Delete) &&
                     !rule.IdentityReference.Value.Contains(@"TrustedInstaller"))
                 {
-                    modifey = true;
+                    canModify = true;
                     break;
                 }
             }
 
-            return modifey;
+            return canModify;
         }
         #endregion
     }
