@@ -105,7 +105,7 @@ namespace ValsaTo.Core
             string result = null;
             // When there is no App Paths entry, or the file it names no longer exists, the result
             // is null rather than an empty string.
-            if ((path != null) && File.Exists((String)path))
+            if ((path != null) && File.Exists(path))
             {
                 FileVersionInfo versionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(path);
                 if (versionInfo != null)
