@@ -103,8 +103,8 @@ namespace ValsaTo.Core.RegistryBackup
             {
                 if (key.ValueCount > 0)
                 {
-                    var valuesNames = key.GetValueNames();
-                    foreach (var valueName in valuesNames)
+                    var valueNames = key.GetValueNames();
+                    foreach (var valueName in valueNames)
                     {
                         var originValue = key.GetValue(valueName);
                         if (originValue != null)

@@ -213,9 +213,9 @@ namespace ValsaTo.Core.RegistryBackup
         /// Every source other than None must be listed here; an unlisted value throws, and
         /// SaveBackup then logs it and writes no file.
         /// </summary>
-        private SourceType GetSourceType(RegistryKeySource itemType)
+        private SourceType GetSourceType(RegistryKeySource keySource)
         {
-            switch (itemType)
+            switch (keySource)
             {
                 case RegistryKeySource.ActiveXAndClass:
                     return SourceType.RegistryCleaner;

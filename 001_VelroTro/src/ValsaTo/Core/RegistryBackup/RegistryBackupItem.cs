@@ -93,9 +93,9 @@ namespace ValsaTo.Core.RegistryBackup
                         // out of the list.
                         if (file.Extension == ".reg")
                         {
-                            var bakcupInfo = new RegistryBackupItem(file.Name, file.CreationTime,
+                            var backupInfo = new RegistryBackupItem(file.Name, file.CreationTime,
                                 Helper.SizeConverter(file.Length), GetSource(file));
-                            res.Add(bakcupInfo);
+                            res.Add(backupInfo);
                         }
                     }
                 }
@@ -111,7 +111,7 @@ namespace ValsaTo.Core.RegistryBackup
 
             // Sorting happens after the try, so a partial list gathered before an exception is
             // still returned in order.
-            return res.OrderBy(res2 => res2._date);
+            return res.OrderBy(item => item._date);
         }
 
         /// <summary>
