@@ -307,15 +307,14 @@ namespace ValsaTo.Core.RegistryBackup
             var result = new List<BackupKeyValues>();
             foreach (var key in _keys)
             {
-                var keyTmp = key;
-                if (result.Where(k => k.Key == keyTmp.Key).Any())
+                if (result.Where(k => k.Key == key.Key).Any())
                 {
                     continue;
                 }
 
                 // Named values become "name"="value" with backslashes in the name escaped; "@" is
                 // left unquoted as @="value". Value is already escaped by RegistryBackupKey.
-                var values = _keys.Where(k => k.Key == keyTmp.Key).Select(registryBackupKey => !string.IsNullOrEmpty(registryBackupKey.ValueName) ? (registryBackupKey.ValueName != "@" ? "\"" + registryBackupKey.ValueName.Replace("\\", "\\\\") + "\"=\"" + registryBackupKey.Value + "\"" : registryBackupKey.ValueName + "=\"" + registryBackupKey.Value + "\"") : registryBackupKey.ValueName).ToList();
+                var values = _keys.Where(k => k.Key == key.Key).Select(registryBackupKey => !string.IsNullOrEmpty(registryBackupKey.ValueName) ? (registryBackupKey.ValueName != "@" ? "\"" + registryBackupKey.ValueName.Replace("\\", "\\\\") + "\"=\"" + registryBackupKey.Value + "\"" : registryBackupKey.ValueName + "=\"" + registryBackupKey.Value + "\"") : registryBackupKey.ValueName).ToList();
                 result.Add(new BackupKeyValues(key.Key, values));
             }
 
