@@ -83,7 +83,7 @@ namespace ValsaTo.Core.RegistryBackup
             try
             {
 
-                string backupsPath = Helper.ApplicationFolderPath + "\\Backups\\";
+                string backupsPath = Helper.ApplicationFolderPath + RegistryBackup.FolderName;
                 if (Directory.Exists(backupsPath))
                 {
                     foreach (var fileName in Directory.GetFiles(backupsPath))
@@ -91,7 +91,7 @@ namespace ValsaTo.Core.RegistryBackup
                         var file = new FileInfo(fileName);
                         // The extension test is case-sensitive, so a file ending in ".REG" is left
                         // out of the list.
-                        if (file.Extension == ".reg")
+                        if (file.Extension == RegistryBackup.FileExt)
                         {
                             var backupInfo = new RegistryBackupItem(file.Name, file.CreationTime,
                                 Helper.SizeConverter(file.Length), GetSource(file));
@@ -122,7 +122,7 @@ namespace ValsaTo.Core.RegistryBackup
         {
             try
             {
-                string backupsPath = Helper.ApplicationFolderPath + "\\Backups\\";
+                string backupsPath = Helper.ApplicationFolderPath + RegistryBackup.FolderName;
                 if (Directory.Exists(backupsPath))
                 {
                     foreach (var fileName in Directory.GetFiles(backupsPath))
@@ -177,7 +177,7 @@ namespace ValsaTo.Core.RegistryBackup
         {
             try
             {
-                string backupsPath = Helper.ApplicationFolderPath + "\\Backups\\";
+                string backupsPath = Helper.ApplicationFolderPath + RegistryBackup.FolderName;
                 if (Directory.Exists(backupsPath))
                 {
                     foreach (var fileName in Directory.GetFiles(backupsPath))
@@ -209,13 +209,13 @@ namespace ValsaTo.Core.RegistryBackup
         {
             try
             {
-                string backupsPath = Helper.ApplicationFolderPath + "\\Backups\\";
+                string backupsPath = Helper.ApplicationFolderPath + RegistryBackup.FolderName;
                 if (Directory.Exists(backupsPath))
                 {
                     foreach (var fileName in Directory.GetFiles(backupsPath))
                     {
                         var file = new FileInfo(fileName);
-                        if (file.Extension == ".reg")
+                        if (file.Extension == RegistryBackup.FileExt)
                         {
                             file.Delete();
                         }
