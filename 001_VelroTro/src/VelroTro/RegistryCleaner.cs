@@ -588,7 +588,7 @@ namespace VelroTro
         /// </summary>
         private static string[] GetUsersApplications()
         {
-            var resultArray = new List<string>();
+            var resultList = new List<string>();
             var usersRegistry = Registry.Users;
             var users = usersRegistry.GetSubKeyNames();
             foreach (var user in users)
@@ -597,11 +597,11 @@ namespace VelroTro
                 if (regkeyApplicationsUser != null)
                 {
                     var userApplications = regkeyApplicationsUser.GetSubKeyNames();
-                    resultArray.AddRange(userApplications);
+                    resultList.AddRange(userApplications);
                 }
             }
 
-            return resultArray.ToArray();
+            return resultList.ToArray();
         }
 
         /// <summary>
@@ -872,9 +872,9 @@ namespace VelroTro
                 {
                     bool retValue = false;
 
-                    using (var regRoot = _registryRoot.OpenSubKey(keyPath))
+                    using (var regKey = _registryRoot.OpenSubKey(keyPath))
                     {
-                        retValue = regRoot != null;    
+                        retValue = regKey != null;    
                     }
                     return retValue;
                 }
@@ -898,10 +898,10 @@ namespace VelroTro
                 {
                     if (!string.IsNullOrEmpty(value))
                     {
-                        var regDefault =
+                        var exePathRegex =
                             new Regex(@".*?([a-z]:\\(?:[-\w\.\d\s+\(\)\~\\\&]+\\)*(?:[-\w\.\d\s+\(\)\~\\\&]+)?\.exe)",
                                       RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                        var match = regDefault.Match(value);
+                        var match = exePathRegex.Match(value);
                         if (match.Success)
                         {
                             return match.Groups[1].ToString();
@@ -928,10 +928,10 @@ namespace VelroTro
                 {
                     if (!string.IsNullOrEmpty(value))
                     {
-                        var regDefault =
+                        var bracesRegex =
                             new Regex(@"[{]+[\w\-]*[}]$",
                                       RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                        var match = regDefault.Match(value);
+                        var match = bracesRegex.Match(value);
                         return match.Success;
                     }
                     return false;
@@ -1209,9 +1209,9 @@ namespace VelroTro
                 }
                 else
                 {
-                    var regHKCR = Registry.Users;
+                    var regUsers = Registry.Users;
 
-                    foreach (var firstSubKey in regHKCR.GetSubKeyNames())
+                    foreach (var firstSubKey in regUsers.GetSubKeyNames())
                     {
                         // The .DEFAULT profile is skipped; every other loaded user hive is walked.
                         if (firstSubKey != Default)
@@ -1220,7 +1220,7 @@ namespace VelroTro
                             {
                                 // Keys are opened writable so an access failure shows up here and
                                 // the key is skipped rather than listed as removable.
-                                using (var mainKey = regHKCR.OpenSubKey(firstSubKey, true))
+                                using (var mainKey = regUsers.OpenSubKey(firstSubKey, true))
                                 {
                                     if (mainKey != null)
                                     {
@@ -1286,12 +1286,12 @@ namespace VelroTro
                     // excluded or unreadable subkey makes it non-empty.
                     if (registryKey.SubKeyCount > 0)
                     {
-                        bool isValidNotEmptyKey = true;
+                        bool allSubKeysEmpty = true;
                         foreach (var subKeyName in registryKey.GetSubKeyNames())
                         {
                             if (IsExcept(registryKey.Name + @"\" + subKeyName))
                             {
-                                isValidNotEmptyKey = false;
+                                allSubKeysEmpty = false;
                                 break;
                             }
                             try
@@ -1302,7 +1302,7 @@ namespace VelroTro
                                     {
                                         if (!IsEmptyKey(subKey))
                                         {
-                                            isValidNotEmptyKey = false;
+                                            allSubKeysEmpty = false;
                                             break;
                                         }
                                     }
@@ -1310,16 +1310,16 @@ namespace VelroTro
                             }
                             catch (SecurityException)
                             {
-                                isValidNotEmptyKey = false;
+                                allSubKeysEmpty = false;
                                 break;
                             }
                             catch (UnauthorizedAccessException)
                             {
-                                isValidNotEmptyKey = false;
+                                allSubKeysEmpty = false;
                                 break;
                             }
                         }
-                        return isValidNotEmptyKey;
+                        return allSubKeysEmpty;
                     }
                     return true;
                 }
@@ -1558,8 +1558,8 @@ namespace VelroTro
 
             private static void GetEmptySoftwareSubkeys(RegistryHive hive, RegistryView view, RegistryItemBindingList result)
             {
-                var regLocalMachine = RegistryKey.OpenBaseKey(hive, view);
-                var regSoftware = regLocalMachine.OpenSubKey("Software");
+                var regBase = RegistryKey.OpenBaseKey(hive, view);
+                var regSoftware = regBase.OpenSubKey("Software");
                 if (regSoftware != null)
                 {
                     foreach (var swKeyName in regSoftware.GetSubKeyNames())
@@ -1597,9 +1597,9 @@ namespace VelroTro
                                     if (isEmptySubkey)
                                     {
                                         var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.ObsoleteSoftware);
-                                        // regLocalMachine here holds whichever hive was passed, so
+                                        // regBase here holds whichever hive was passed, so
                                         // CurrentUser keys are deleted from the current user.
-                                        registryItem.SetParamsDeleteSubKeyTree(regLocalMachine, @"Software\" + swKeyName, swKeyName, ObsoleteSoftwareIssue, regSwKey.Name);
+                                        registryItem.SetParamsDeleteSubKeyTree(regBase, @"Software\" + swKeyName, swKeyName, ObsoleteSoftwareIssue, regSwKey.Name);
                                         if(!result.Exist(registryItem))
                                         {
                                             result.Add(registryItem);
@@ -1620,7 +1620,7 @@ namespace VelroTro
                 if (regFirewallRules != null)
                 {
                     var regValues = regFirewallRules.GetValueNames();
-                    const string str = @"App=";
+                    const string appPrefix = @"App=";
                     const string separator = @"|";
                     for (int i = 0; i < regValues.Length; i++)
                     {
@@ -1628,10 +1628,10 @@ namespace VelroTro
                         var regFirewallValueKeyValue = regFirewallRules.GetValue(regFirewallValueKeyName).ToString();
                         // Extracts the text after "App=" up to the next "|" or end of string; for
                         // "v2|App=C:\a.exe|Name=x" this gives "C:\a.exe".
-                        var valueStartIndex = regFirewallValueKeyValue.IndexOf(str, StringComparison.InvariantCultureIgnoreCase);
+                        var valueStartIndex = regFirewallValueKeyValue.IndexOf(appPrefix, StringComparison.InvariantCultureIgnoreCase);
                         if (-1 != valueStartIndex)
                         {
-                            var curStartIndex = valueStartIndex + str.Length;
+                            var curStartIndex = valueStartIndex + appPrefix.Length;
                             var valueEndIndex = regFirewallValueKeyValue.IndexOf(separator, curStartIndex, StringComparison.Ordinal);
                             if (-1 == valueEndIndex)
                             {
@@ -1966,13 +1966,13 @@ namespace VelroTro
                 var result = new RegistryItemBindingList();
                 // Vista and later keep the cache in the classes Local Settings branch; major
                 // version 5 and earlier use ShellNoRoam.
-                var argency = Environment.OSVersion.Version.Major > 5 ? SubKeyPathVistaAndLater : SubKeyPathXpAndEarlier;
+                var subKeyPath = Environment.OSVersion.Version.Major > 5 ? SubKeyPathVistaAndLater : SubKeyPathXpAndEarlier;
                 var regHKCU = Registry.CurrentUser;
-                using (var regKeyArgency = regHKCU.OpenSubKey(argency))
+                using (var regKeyMuiCache = regHKCU.OpenSubKey(subKeyPath))
                 {
-                    if (regKeyArgency != null)
+                    if (regKeyMuiCache != null)
                     {
-                        foreach (var itemName in regKeyArgency.GetValueNames())
+                        foreach (var itemName in regKeyMuiCache.GetValueNames())
                         {
                             // MUI cache value names carry a leading "@" and suffixes such as
                             // "ApplicationCompany"; these are removed before extracting a drive
@@ -1986,8 +1986,8 @@ namespace VelroTro
                                 if (!Environment.Is64BitProcess || !RegistryCleaner.PrepareSystem32(ref pathFileConvert) || !File.Exists(pathFileConvert))
                                 {
                                     var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.MuiCache);
-                                    registryItem.SetParamsDeleteKey(regHKCU, argency, itemName, Error, itemName,
-                                                                    regKeyArgency.Name);
+                                    registryItem.SetParamsDeleteKey(regHKCU, subKeyPath, itemName, Error, itemName,
+                                                                    regKeyMuiCache.Name);
                                     if (!result.Exist(registryItem))
                                     {
                                         result.Add(registryItem);
@@ -2106,11 +2106,11 @@ namespace VelroTro
             private static bool IsClsidExists(RegistryKey baseRegistryKey, string clsid)
             {
                 bool isClsidExists = false;
-                using (var regExplorer = baseRegistryKey.OpenSubKey(Clsid))
+                using (var regClsid = baseRegistryKey.OpenSubKey(Clsid))
                 {
-                    if (regExplorer != null)
+                    if (regClsid != null)
                     {
-                        foreach (var subKeyName in regExplorer.GetSubKeyNames())
+                        foreach (var subKeyName in regClsid.GetSubKeyNames())
                         {
                             // Case-insensitive compare of the class name against every CLSID
                             // subkey.
@@ -2145,9 +2145,9 @@ namespace VelroTro
 
                 // Names from the 32-bit and 64-bit views are merged; a missing key adds none
                 // (SumArrays skips null).
-                var item32 = registryBaseKey32.OpenSubKey(subKeyPath)?.GetSubKeyNames();
-                var item64 = registryBaseKey64.OpenSubKey(subKeyPath)?.GetSubKeyNames();
-                return SumArrays(item32, item64);
+                var names32 = registryBaseKey32.OpenSubKey(subKeyPath)?.GetSubKeyNames();
+                var names64 = registryBaseKey64.OpenSubKey(subKeyPath)?.GetSubKeyNames();
+                return SumArrays(names32, names64);
             }
             #endregion
 
@@ -2170,18 +2170,18 @@ namespace VelroTro
                 var typeLibSubkeys = GetSubkeyNames3264(RegistryHive.LocalMachine,
                                                         @"SOFTWARE\Classes\TypeLib\");
 
-                var unitedArray = new List<string>();
+                var usersTypeLibs = new List<string>();
                 var users = Registry.Users;
                 foreach (var user in users.GetSubKeyNames())
                 {
                     var regClassesTypelib = users.OpenSubKey(user + @"\SOFTWARE\Classes\TypeLib\");
                     if (regClassesTypelib != null)
                     {
-                        unitedArray.AddRange(regClassesTypelib.GetSubKeyNames());
+                        usersTypeLibs.AddRange(regClassesTypelib.GetSubKeyNames());
                     }
                 }
 
-                var allTypeLibs = SumArrays(typeLibSubkeys, unitedArray.ToArray());
+                var allTypeLibs = SumArrays(typeLibSubkeys, usersTypeLibs.ToArray());
 
                 if (interfaceRegKey != null)
                 {
@@ -2373,9 +2373,9 @@ namespace VelroTro
                 {
                     const string regApplicationExts = @"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\";
 
-                    const string defaultProgId = @"SOFTWARE\Classes\";
-                    const string classIdProgId = @"CLSID\";
-                    const string classesProgIdTwo = @"SOFTWARE\Classes\CLSID";
+                    const string softwareClassesPath = @"SOFTWARE\Classes\";
+                    const string clsidPrefix = @"CLSID\";
+                    const string softwareClassesClsidPath = @"SOFTWARE\Classes\CLSID";
 
                     var regExtApplication = Registry.CurrentUser.OpenSubKey(regApplicationExts);
 
@@ -2395,13 +2395,13 @@ namespace VelroTro
                     // was found before is returned.
                     var allSoftwareClasses =
                             SumArrays(
-                                Registry.LocalMachine.OpenSubKey(defaultProgId).GetSubKeyNames(),
-                                Registry.CurrentUser.OpenSubKey(defaultProgId).GetSubKeyNames());
+                                Registry.LocalMachine.OpenSubKey(softwareClassesPath).GetSubKeyNames(),
+                                Registry.CurrentUser.OpenSubKey(softwareClassesPath).GetSubKeyNames());
 
                     var clsidComputer = new List<string>();
                     var clsidArray =
-                        Registry.LocalMachine.OpenSubKey(classesProgIdTwo).GetSubKeyNames();
-                    var clsidUser = Registry.CurrentUser.OpenSubKey(classesProgIdTwo);
+                        Registry.LocalMachine.OpenSubKey(softwareClassesClsidPath).GetSubKeyNames();
+                    var clsidUser = Registry.CurrentUser.OpenSubKey(softwareClassesClsidPath);
                     // All checks below run only when the user has a Classes\CLSID key.
                     if (clsidUser != null)
                     {
@@ -2411,12 +2411,12 @@ namespace VelroTro
 
                         for (int i = 0; i < arrayComputer.Length; i++)
                         {
-                            arrayComputer[i] = classIdProgId + clsidArray[i];
-                            var result =
-                                Registry.LocalMachine.OpenSubKey(classesProgIdTwo + @"\" + clsidArray[i]);
-                            if (result != null)
+                            arrayComputer[i] = clsidPrefix + clsidArray[i];
+                            var clsidKey =
+                                Registry.LocalMachine.OpenSubKey(softwareClassesClsidPath + @"\" + clsidArray[i]);
+                            if (clsidKey != null)
                             {
-                                var defaultValue = result.GetValue("");
+                                var defaultValue = clsidKey.GetValue("");
                                 if (defaultValue != null)
                                 {
                                     var value = defaultValue.ToString();
@@ -2430,7 +2430,7 @@ namespace VelroTro
 
                         for (int i = 0; i < arrayUser.Length; i++)
                         {
-                            arrayUser[i] = classIdProgId + clsidArrayUser[i];
+                            arrayUser[i] = clsidPrefix + clsidArrayUser[i];
                         }
 
                         // Known class names include plain names, bare CLSIDs and "CLSID\{...}"
@@ -2539,12 +2539,12 @@ namespace VelroTro
                             // skipped.
                             if(!"Wow6432Node".Equals(subKey))
                             {
-                                var curvalue = regKey.OpenSubKey(subKey);
-                                if (curvalue != null && curvalue.SubKeyCount == 0)
+                                var classKey = regKey.OpenSubKey(subKey);
+                                if (classKey != null && classKey.SubKeyCount == 0)
                                 {
                                     string valueStr = null;
                                     bool willBeEmpty = false;
-                                    var valueNames = curvalue.GetValueNames();
+                                    var valueNames = classKey.GetValueNames();
                                     if (valueNames.Length == 0)
                                     {
                                         willBeEmpty = true;
@@ -2552,7 +2552,7 @@ namespace VelroTro
 
                                     if (1 == valueNames.Length && valueNames[0] == "")
                                     {
-                                        valueStr = curvalue.GetValue("").ToString();
+                                        valueStr = classKey.GetValue("").ToString();
                                         // A leaf class key with only a default value is unused
                                         // when the value is empty, or for an extension when either
                                         // the extension or its target class is unknown.
@@ -2606,7 +2606,7 @@ namespace VelroTro
                                         }
 
                                         var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.UnusedFileExtensions);
-                                        registryItem.SetParamsDeleteSubKeyTree(regKey, subKey, curpath, message, curvalue.Name, true);
+                                        registryItem.SetParamsDeleteSubKeyTree(regKey, subKey, curpath, message, classKey.Name, true);
 
                                         registryItems.Add(registryItem);
                                     }
@@ -2661,14 +2661,14 @@ namespace VelroTro
                         return true;
                     }
                     // MRUList only orders the other values and is not counted.
-                    var subkeys = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
-                    int allCount = subkeys.Length;
+                    var valueNames = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
+                    int allCount = valueNames.Length;
                     int validCount = 0;
                     if (useValue)
                     {
-                        foreach (var subkey in subkeys)
+                        foreach (var valueName in valueNames)
                         {
-                            var subkeyValue = subkeyExtList.GetValue(subkey).ToString();
+                            var subkeyValue = subkeyExtList.GetValue(valueName).ToString();
                             if (!ExcludeItems.Contains(subkeyValue) && !allItems.Contains(subkeyValue, ComparerIgnoreCase))
                             {
                                 validCount++;
@@ -2677,9 +2677,9 @@ namespace VelroTro
                     }
                     else
                     {
-                        foreach (var subkey in subkeys)
+                        foreach (var valueName in valueNames)
                         {
-                            if (!ExcludeItems.Contains(subkey) && !allItems.Contains(subkey, ComparerIgnoreCase))
+                            if (!ExcludeItems.Contains(valueName) && !allItems.Contains(valueName, ComparerIgnoreCase))
                             {
                                 validCount++;
                             }
@@ -2715,17 +2715,17 @@ namespace VelroTro
                         return true;
                     }
 
-                    var subkeys = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
+                    var valueNames = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
                     bool state = false;
                     if (useValue)
                     {
-                        foreach (var subkey1 in subkeys)
+                        foreach (var valueName in valueNames)
                         {
-                            var subkeyValue = subkeyExtList.GetValue(subkey1).ToString();
+                            var subkeyValue = subkeyExtList.GetValue(valueName).ToString();
                             if (!ExcludeItems.Contains(subkeyValue) && !allAppsList.Contains(subkeyValue, ComparerIgnoreCase))
                             {
                                 var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
-                                registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, subkey1, UnusedFileExtensionInvalidFileExtension, subkeyValue, subkeyFileExts.Name + @"\" + subkey + lastExt + subkey1);
+                                registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, valueName, UnusedFileExtensionInvalidFileExtension, subkeyValue, subkeyFileExts.Name + @"\" + subkey + lastExt + valueName);
                                 registryItems.Add(registryItem);
                                 state = true;
                             }
@@ -2733,12 +2733,12 @@ namespace VelroTro
                         return state;
                     }
 
-                    foreach (var subkey2 in subkeys)
+                    foreach (var valueName in valueNames)
                     {
-                        if (!ExcludeItems.Contains(subkey2) && !allAppsList.Contains(subkey2, ComparerIgnoreCase))
+                        if (!ExcludeItems.Contains(valueName) && !allAppsList.Contains(valueName, ComparerIgnoreCase))
                         {
                             var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
-                            registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, subkey2, UnusedFileExtensionInvalidFileExtension, subkey2, subkeyFileExts.Name + @"\" + subkey + lastExt + subkey2);
+                            registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, valueName, UnusedFileExtensionInvalidFileExtension, valueName, subkeyFileExts.Name + @"\" + subkey + lastExt + valueName);
                             registryItems.Add(registryItem);
                             state = true;
                         }
@@ -2752,10 +2752,10 @@ namespace VelroTro
             {
                 if (subkeyExtUserChoice != null)
                 {
-                    var progi = subkeyExtUserChoice.GetValue(Progid);
-                    if (progi != null)
+                    var progidValue = subkeyExtUserChoice.GetValue(Progid);
+                    if (progidValue != null)
                     {
-                        var progidStr = progi.ToString();
+                        var progidStr = progidValue.ToString();
                         // UserChoice becomes empty only when Progid is its sole value and names no
                         // known class.
                         if (!ExcludeItems.Contains(progidStr, ComparerIgnoreCase) && !softwareClasses.Contains(progidStr, ComparerIgnoreCase) 
@@ -2781,10 +2781,10 @@ namespace VelroTro
                         return true;
                     }
 
-                    var progi = subkeyExtUserChoice.GetValue(Progid);
-                    if (progi != null)
+                    var progidValue = subkeyExtUserChoice.GetValue(Progid);
+                    if (progidValue != null)
                     {
-                        var progidStr = progi.ToString();
+                        var progidStr = progidValue.ToString();
                         if (!ExcludeItems.Contains(progidStr, ComparerIgnoreCase) && !softwareClasses.Contains(progidStr, ComparerIgnoreCase))
                         {
                             var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
