@@ -1224,7 +1224,7 @@ namespace VelroTro
                                 {
                                     if (mainKey != null)
                                     {
-                                        RecurciveSearchEmptyKeys(mainKey);
+                                        RecursiveSearchEmptyKeys(mainKey);
                                     }
                                 }
                             }
@@ -1241,7 +1241,7 @@ namespace VelroTro
                 return _registryItems;
             }
 
-            private static void RecurciveSearchEmptyKeys(RegistryKey registryKey)
+            private static void RecursiveSearchEmptyKeys(RegistryKey registryKey)
             {
                 foreach (var subKeyName in registryKey.GetSubKeyNames())
                 {
@@ -1261,7 +1261,7 @@ namespace VelroTro
                                     }
                                     else
                                     {
-                                        RecurciveSearchEmptyKeys(subKey);
+                                        RecursiveSearchEmptyKeys(subKey);
                                     }
                                 }
                             }
@@ -1406,7 +1406,7 @@ namespace VelroTro
                             {
                                 using (var curSubkey = startMenu2Programs.OpenSubKey(startMenuProgramsItem))
                                 {
-                                    CheckExistanceFolder(curSubkey, pathCurrentUserPrograms, pathAllUsersPrograms, startMenuProgramsItem, registryCurrentUser, result);
+                                    CheckExistenceFolder(curSubkey, pathCurrentUserPrograms, pathAllUsersPrograms, startMenuProgramsItem, registryCurrentUser, result);
                                 }
                             }
                         }
@@ -1414,7 +1414,7 @@ namespace VelroTro
                 }
             }
 
-            private static void CheckExistanceFolder(RegistryKey currentRegKey, string pathCurrentUserPrograms, string pathAllUsersPrograms, string currentProgramSubkey, RegistryKey currentUser, RegistryItemBindingList result)
+            private static void CheckExistenceFolder(RegistryKey currentRegKey, string pathCurrentUserPrograms, string pathAllUsersPrograms, string currentProgramSubkey, RegistryKey currentUser, RegistryItemBindingList result)
             {
                 string pathToCurrentUserApp = pathCurrentUserPrograms + @"\" + currentProgramSubkey;
                 string pathToAllUsersApp = pathAllUsersPrograms + @"\" + currentProgramSubkey;
@@ -1437,7 +1437,7 @@ namespace VelroTro
                     {
                         using (var regSubkey = currentRegKey.OpenSubKey(progSubkey))
                         {
-                            CheckExistanceFolder(regSubkey, pathToCurrentUserApp, pathToAllUsersApp, progSubkey, currentUser, result);
+                            CheckExistenceFolder(regSubkey, pathToCurrentUserApp, pathToAllUsersApp, progSubkey, currentUser, result);
                         }
                     }
                 }
