@@ -434,8 +434,7 @@ namespace VelroTro
             {
                 // Builds one line per item with a trailing newline; an empty list gives an empty
                 // string.
-                string itemsString = Items.Aggregate(string.Empty, (current, registryItem) => current + registryItem.RegistryPath + Environment.NewLine);
-                return itemsString;
+                return Items.Aggregate(string.Empty, (current, registryItem) => current + registryItem.RegistryPath + Environment.NewLine);
             }
         }
 
@@ -531,9 +530,8 @@ namespace VelroTro
             var listResult = new RegistryItemBindingList();
             if (source != null)
             {
-                foreach (var o in source)
+                foreach (var item in source)
                 {
-                    var item = o;
                     if (item.Checked)
                     {
                         listResult.Add(item);
@@ -1392,11 +1390,9 @@ namespace VelroTro
             {
                 using (var registryCurrentUser = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, view))
                 {
-                    const Environment.SpecialFolder commonPrograms = Environment.SpecialFolder.CommonPrograms;
-                    var pathAllUsersPrograms = Environment.GetFolderPath(commonPrograms);
+                    var pathAllUsersPrograms = Environment.GetFolderPath(Environment.SpecialFolder.CommonPrograms);
 
-                    const Environment.SpecialFolder programs = Environment.SpecialFolder.Programs;
-                    var pathCurrentUserPrograms = Environment.GetFolderPath(programs);
+                    var pathCurrentUserPrograms = Environment.GetFolderPath(Environment.SpecialFolder.Programs);
 
                     using (var startMenu2Programs = registryCurrentUser.OpenSubKey(startMenu2ProgramsSubkeyPath))
                     {
@@ -2291,8 +2287,7 @@ namespace VelroTro
                     }
                 }
 
-                var filterRegistryItemsList = FilterListFromSystemItems(registryItems);
-                return filterRegistryItemsList;
+                return FilterListFromSystemItems(registryItems);
             }
 
             /// <summary>
