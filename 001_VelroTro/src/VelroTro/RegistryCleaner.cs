@@ -2366,13 +2366,11 @@ namespace VelroTro
 
                 try
                 {
-                    const string regApplicationExts = @"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\";
-
                     const string softwareClassesPath = @"SOFTWARE\Classes\";
                     const string clsidPrefix = @"CLSID\";
                     const string softwareClassesClsidPath = @"SOFTWARE\Classes\CLSID";
 
-                    var regExtApplication = Registry.CurrentUser.OpenSubKey(regApplicationExts);
+                    var regExtApplication = Registry.CurrentUser.OpenSubKey(FileExts);
 
                     var subkeyNamesLocalMachineApps = GetArraySubkeysFromRegistry(Registry.LocalMachine, @"SOFTWARE\Classes\Applications\");
                     var appPaths = GetArraySubkeysFromRegistry(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\");
