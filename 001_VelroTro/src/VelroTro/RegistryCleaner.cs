@@ -1938,7 +1938,7 @@ namespace VelroTro
                         // Value names are sorted so items come out in path order; null is returned
                         // when the key is missing, which the caller only enumerates after the key
                         // opened.
-                        valueNames = regKey.GetValueNames().OrderBy(l => l.ToString()).ToArray();
+                        valueNames = regKey.GetValueNames().OrderBy(l => l).ToArray();
                     }
                 }
                 return valueNames;
