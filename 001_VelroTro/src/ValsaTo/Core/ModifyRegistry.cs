@@ -46,8 +46,7 @@ namespace ValsaTo.Core
         {
             // The check only tests that a key of this name exists under HKEY_CLASSES_ROOT; no
             // value under it is read.
-            var reg = Registry.ClassesRoot;
-            return reg.OpenSubKey(application) != null;
+            return Registry.ClassesRoot.OpenSubKey(application) != null;
         }
 
         public static string Dequote(string input)
@@ -229,10 +228,9 @@ namespace ValsaTo.Core
             // Every failure, including a missing subkey or value, gives an empty string, never
             // null. Non-string values come back through ToString.
             var value = string.Empty;
-            RegistryKey rk = baseRegistryKey;
             try
             {
-                var subkeyOpened = rk.OpenSubKey(subkey);
+                var subkeyOpened = baseRegistryKey.OpenSubKey(subkey);
                 if (subkeyOpened != null)
                 {
                     var rawValue = subkeyOpened.GetValue(keyName);
@@ -650,12 +648,11 @@ namespace ValsaTo.Core
         /// <param name="namesDontDelete">List names for avoid deleting in subKeyTree</param>
         private RegistryResult DeleteSubKeyTreesWithinNames(params string[] namesDontDelete)
         {
-            var key = BaseRegistryKey;
             try
             {
                 // The key is opened read-only only to list its children. Each child is then
                 // deleted through DeleteSubKeyTree.
-                var subKeyTree = key.OpenSubKey(SubKeyPath);
+                var subKeyTree = BaseRegistryKey.OpenSubKey(SubKeyPath);
                 if (subKeyTree != null)
                 {
                     var subNames = subKeyTree.GetSubKeyNames();
