@@ -1566,24 +1566,24 @@ namespace VelroTro
                             using (var regSwKey = regSoftware.OpenSubKey(swKeyName))
                             if (regSwKey != null)
                             {
-                                var regSwKeyValues = regSwKey.GetValueNames();
+                                var regSwKeyValueNames = regSwKey.GetValueNames();
                                 // Only keys without subkeys qualify: no values at all, or only a
                                 // default value that is empty or binary (binary values stringify
                                 // as "System.Byte[]").
                                 if (regSwKey.GetSubKeyNames().Count() == 0)
                                 {
                                     bool isEmptySubkey = false;
-                                    if (regSwKeyValues.Length == 0)
+                                    if (regSwKeyValueNames.Length == 0)
                                     {
                                         isEmptySubkey = true;
                                     }
-                                    else if (1 == regSwKeyValues.Length)
+                                    else if (1 == regSwKeyValueNames.Length)
                                     {
-                                        string regSwKeyOneValue = regSwKeyValues[0];
-                                        string regSwKeyOneValueValue = regSwKey.GetValue(regSwKeyOneValue).ToString();
-                                        if (regSwKeyOneValue == "")
+                                        string regSwKeyOneValueName = regSwKeyValueNames[0];
+                                        string regSwKeyOneValueData = regSwKey.GetValue(regSwKeyOneValueName).ToString();
+                                        if (regSwKeyOneValueName == "")
                                         {
-                                            if (string.IsNullOrEmpty(regSwKeyOneValueValue) || "System.Byte[]" == regSwKeyOneValueValue)
+                                            if (string.IsNullOrEmpty(regSwKeyOneValueData) || "System.Byte[]" == regSwKeyOneValueData)
                                             {
                                                 isEmptySubkey = true;
                                             }
