@@ -692,13 +692,13 @@ namespace ValsaTo.Core
         /// <summary>
         /// Мethod for delete subkeys within. Save given keys names, delete other
         /// </summary>
-        /// <param name="baseRegistrykey">Base registry entry</param>
+        /// <param name="baseRegistryKey">Base registry entry</param>
         /// <param name="subKey">Subkey where are carry out cleaning</param>
         /// <param name="namesDontDelete">List names for avoid deleting in subKeyTree</param>
-        public RegistryResult DeleteSubKeyTreesWithinNames(RegistryKey baseRegistrykey, string subKey, params string[] namesDontDelete)
+        public RegistryResult DeleteSubKeyTreesWithinNames(RegistryKey baseRegistryKey, string subKey, params string[] namesDontDelete)
         {
             // This sets the instance state that the private overload reads.
-            BaseRegistryKey = baseRegistrykey;
+            BaseRegistryKey = baseRegistryKey;
             SubKeyPath = subKey;
             return DeleteSubKeyTreesWithinNames(namesDontDelete);
         }
