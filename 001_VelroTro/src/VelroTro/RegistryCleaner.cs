@@ -434,8 +434,7 @@ namespace VelroTro
             {
                 // Builds one line per item with a trailing newline; an empty list gives an empty
                 // string.
-                string itemsString = Items.Aggregate(string.Empty, (current, registryItem) => current + registryItem.RegistryPath + Environment.NewLine);
-                return itemsString;
+                return Items.Aggregate(string.Empty, (current, registryItem) => current + registryItem.RegistryPath + Environment.NewLine);
             }
         }
 
@@ -531,9 +530,8 @@ namespace VelroTro
             var listResult = new RegistryItemBindingList();
             if (source != null)
             {
-                foreach (var o in source)
+                foreach (var item in source)
                 {
-                    var item = o;
                     if (item.Checked)
                     {
                         listResult.Add(item);
@@ -588,7 +586,7 @@ namespace VelroTro
         /// </summary>
         private static string[] GetUsersApplications()
         {
-            var resultArray = new List<string>();
+            var resultList = new List<string>();
             var usersRegistry = Registry.Users;
             var users = usersRegistry.GetSubKeyNames();
             foreach (var user in users)
@@ -597,11 +595,11 @@ namespace VelroTro
                 if (regkeyApplicationsUser != null)
                 {
                     var userApplications = regkeyApplicationsUser.GetSubKeyNames();
-                    resultArray.AddRange(userApplications);
+                    resultList.AddRange(userApplications);
                 }
             }
 
-            return resultArray.ToArray();
+            return resultList.ToArray();
         }
 
         /// <summary>
@@ -872,9 +870,9 @@ namespace VelroTro
                 {
                     bool retValue = false;
 
-                    using (var regRoot = _registryRoot.OpenSubKey(keyPath))
+                    using (var regKey = _registryRoot.OpenSubKey(keyPath))
                     {
-                        retValue = regRoot != null;    
+                        retValue = regKey != null;    
                     }
                     return retValue;
                 }
@@ -898,10 +896,10 @@ namespace VelroTro
                 {
                     if (!string.IsNullOrEmpty(value))
                     {
-                        var regDefault =
+                        var exePathRegex =
                             new Regex(@".*?([a-z]:\\(?:[-\w\.\d\s+\(\)\~\\\&]+\\)*(?:[-\w\.\d\s+\(\)\~\\\&]+)?\.exe)",
                                       RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                        var match = regDefault.Match(value);
+                        var match = exePathRegex.Match(value);
                         if (match.Success)
                         {
                             return match.Groups[1].ToString();
@@ -928,10 +926,10 @@ namespace VelroTro
                 {
                     if (!string.IsNullOrEmpty(value))
                     {
-                        var regDefault =
+                        var bracesRegex =
                             new Regex(@"[{]+[\w\-]*[}]$",
                                       RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                        var match = regDefault.Match(value);
+                        var match = bracesRegex.Match(value);
                         return match.Success;
                     }
                     return false;
@@ -1209,9 +1207,9 @@ namespace VelroTro
                 }
                 else
                 {
-                    var regHKCR = Registry.Users;
+                    var regUsers = Registry.Users;
 
-                    foreach (var firstSubKey in regHKCR.GetSubKeyNames())
+                    foreach (var firstSubKey in regUsers.GetSubKeyNames())
                     {
                         // The .DEFAULT profile is skipped; every other loaded user hive is walked.
                         if (firstSubKey != Default)
@@ -1220,11 +1218,11 @@ namespace VelroTro
                             {
                                 // Keys are opened writable so an access failure shows up here and
                                 // the key is skipped rather than listed as removable.
-                                using (var mainKey = regHKCR.OpenSubKey(firstSubKey, true))
+                                using (var mainKey = regUsers.OpenSubKey(firstSubKey, true))
                                 {
                                     if (mainKey != null)
                                     {
-                                        RecurciveSearchEmptyKeys(mainKey);
+                                        RecursiveSearchEmptyKeys(mainKey);
                                     }
                                 }
                             }
@@ -1241,7 +1239,7 @@ namespace VelroTro
                 return _registryItems;
             }
 
-            private static void RecurciveSearchEmptyKeys(RegistryKey registryKey)
+            private static void RecursiveSearchEmptyKeys(RegistryKey registryKey)
             {
                 foreach (var subKeyName in registryKey.GetSubKeyNames())
                 {
@@ -1261,7 +1259,7 @@ namespace VelroTro
                                     }
                                     else
                                     {
-                                        RecurciveSearchEmptyKeys(subKey);
+                                        RecursiveSearchEmptyKeys(subKey);
                                     }
                                 }
                             }
@@ -1286,12 +1284,12 @@ namespace VelroTro
                     // excluded or unreadable subkey makes it non-empty.
                     if (registryKey.SubKeyCount > 0)
                     {
-                        bool isValidNotEmptyKey = true;
+                        bool allSubKeysEmpty = true;
                         foreach (var subKeyName in registryKey.GetSubKeyNames())
                         {
                             if (IsExcept(registryKey.Name + @"\" + subKeyName))
                             {
-                                isValidNotEmptyKey = false;
+                                allSubKeysEmpty = false;
                                 break;
                             }
                             try
@@ -1302,7 +1300,7 @@ namespace VelroTro
                                     {
                                         if (!IsEmptyKey(subKey))
                                         {
-                                            isValidNotEmptyKey = false;
+                                            allSubKeysEmpty = false;
                                             break;
                                         }
                                     }
@@ -1310,16 +1308,16 @@ namespace VelroTro
                             }
                             catch (SecurityException)
                             {
-                                isValidNotEmptyKey = false;
+                                allSubKeysEmpty = false;
                                 break;
                             }
                             catch (UnauthorizedAccessException)
                             {
-                                isValidNotEmptyKey = false;
+                                allSubKeysEmpty = false;
                                 break;
                             }
                         }
-                        return isValidNotEmptyKey;
+                        return allSubKeysEmpty;
                     }
                     return true;
                 }
@@ -1392,11 +1390,9 @@ namespace VelroTro
             {
                 using (var registryCurrentUser = RegistryKey.OpenBaseKey(RegistryHive.CurrentUser, view))
                 {
-                    const Environment.SpecialFolder commonPrograms = Environment.SpecialFolder.CommonPrograms;
-                    var pathAllUsersPrograms = Environment.GetFolderPath(commonPrograms);
+                    var pathAllUsersPrograms = Environment.GetFolderPath(Environment.SpecialFolder.CommonPrograms);
 
-                    const Environment.SpecialFolder programs = Environment.SpecialFolder.Programs;
-                    var pathCurrentUserPrograms = Environment.GetFolderPath(programs);
+                    var pathCurrentUserPrograms = Environment.GetFolderPath(Environment.SpecialFolder.Programs);
 
                     using (var startMenu2Programs = registryCurrentUser.OpenSubKey(startMenu2ProgramsSubkeyPath))
                     {
@@ -1406,7 +1402,7 @@ namespace VelroTro
                             {
                                 using (var curSubkey = startMenu2Programs.OpenSubKey(startMenuProgramsItem))
                                 {
-                                    CheckExistanceFolder(curSubkey, pathCurrentUserPrograms, pathAllUsersPrograms, startMenuProgramsItem, registryCurrentUser, result);
+                                    CheckExistenceFolder(curSubkey, pathCurrentUserPrograms, pathAllUsersPrograms, startMenuProgramsItem, registryCurrentUser, result);
                                 }
                             }
                         }
@@ -1414,7 +1410,7 @@ namespace VelroTro
                 }
             }
 
-            private static void CheckExistanceFolder(RegistryKey currentRegKey, string pathCurrentUserPrograms, string pathAllUsersPrograms, string currentProgramSubkey, RegistryKey currentUser, RegistryItemBindingList result)
+            private static void CheckExistenceFolder(RegistryKey currentRegKey, string pathCurrentUserPrograms, string pathAllUsersPrograms, string currentProgramSubkey, RegistryKey currentUser, RegistryItemBindingList result)
             {
                 string pathToCurrentUserApp = pathCurrentUserPrograms + @"\" + currentProgramSubkey;
                 string pathToAllUsersApp = pathAllUsersPrograms + @"\" + currentProgramSubkey;
@@ -1437,7 +1433,7 @@ namespace VelroTro
                     {
                         using (var regSubkey = currentRegKey.OpenSubKey(progSubkey))
                         {
-                            CheckExistanceFolder(regSubkey, pathToCurrentUserApp, pathToAllUsersApp, progSubkey, currentUser, result);
+                            CheckExistenceFolder(regSubkey, pathToCurrentUserApp, pathToAllUsersApp, progSubkey, currentUser, result);
                         }
                     }
                 }
@@ -1558,8 +1554,8 @@ namespace VelroTro
 
             private static void GetEmptySoftwareSubkeys(RegistryHive hive, RegistryView view, RegistryItemBindingList result)
             {
-                var regLocalMachine = RegistryKey.OpenBaseKey(hive, view);
-                var regSoftware = regLocalMachine.OpenSubKey("Software");
+                var regBase = RegistryKey.OpenBaseKey(hive, view);
+                var regSoftware = regBase.OpenSubKey("Software");
                 if (regSoftware != null)
                 {
                     foreach (var swKeyName in regSoftware.GetSubKeyNames())
@@ -1570,24 +1566,24 @@ namespace VelroTro
                             using (var regSwKey = regSoftware.OpenSubKey(swKeyName))
                             if (regSwKey != null)
                             {
-                                var regSwKeyValues = regSwKey.GetValueNames();
+                                var regSwKeyValueNames = regSwKey.GetValueNames();
                                 // Only keys without subkeys qualify: no values at all, or only a
                                 // default value that is empty or binary (binary values stringify
                                 // as "System.Byte[]").
                                 if (regSwKey.GetSubKeyNames().Count() == 0)
                                 {
                                     bool isEmptySubkey = false;
-                                    if (regSwKeyValues.Length == 0)
+                                    if (regSwKeyValueNames.Length == 0)
                                     {
                                         isEmptySubkey = true;
                                     }
-                                    else if (1 == regSwKeyValues.Length)
+                                    else if (1 == regSwKeyValueNames.Length)
                                     {
-                                        string regSwKeyOneValue = regSwKeyValues[0];
-                                        string regSwKeyOneValueValue = regSwKey.GetValue(regSwKeyOneValue).ToString();
-                                        if (regSwKeyOneValue == "")
+                                        string regSwKeyOneValueName = regSwKeyValueNames[0];
+                                        string regSwKeyOneValueData = regSwKey.GetValue(regSwKeyOneValueName).ToString();
+                                        if (regSwKeyOneValueName == "")
                                         {
-                                            if (string.IsNullOrEmpty(regSwKeyOneValueValue) || "System.Byte[]" == regSwKeyOneValueValue)
+                                            if (string.IsNullOrEmpty(regSwKeyOneValueData) || "System.Byte[]" == regSwKeyOneValueData)
                                             {
                                                 isEmptySubkey = true;
                                             }
@@ -1597,9 +1593,9 @@ namespace VelroTro
                                     if (isEmptySubkey)
                                     {
                                         var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.ObsoleteSoftware);
-                                        // regLocalMachine here holds whichever hive was passed, so
+                                        // regBase here holds whichever hive was passed, so
                                         // CurrentUser keys are deleted from the current user.
-                                        registryItem.SetParamsDeleteSubKeyTree(regLocalMachine, @"Software\" + swKeyName, swKeyName, ObsoleteSoftwareIssue, regSwKey.Name);
+                                        registryItem.SetParamsDeleteSubKeyTree(regBase, @"Software\" + swKeyName, swKeyName, ObsoleteSoftwareIssue, regSwKey.Name);
                                         if(!result.Exist(registryItem))
                                         {
                                             result.Add(registryItem);
@@ -1620,7 +1616,7 @@ namespace VelroTro
                 if (regFirewallRules != null)
                 {
                     var regValues = regFirewallRules.GetValueNames();
-                    const string str = @"App=";
+                    const string appPrefix = @"App=";
                     const string separator = @"|";
                     for (int i = 0; i < regValues.Length; i++)
                     {
@@ -1628,10 +1624,10 @@ namespace VelroTro
                         var regFirewallValueKeyValue = regFirewallRules.GetValue(regFirewallValueKeyName).ToString();
                         // Extracts the text after "App=" up to the next "|" or end of string; for
                         // "v2|App=C:\a.exe|Name=x" this gives "C:\a.exe".
-                        var valueStartIndex = regFirewallValueKeyValue.IndexOf(str, StringComparison.InvariantCultureIgnoreCase);
+                        var valueStartIndex = regFirewallValueKeyValue.IndexOf(appPrefix, StringComparison.InvariantCultureIgnoreCase);
                         if (-1 != valueStartIndex)
                         {
-                            var curStartIndex = valueStartIndex + str.Length;
+                            var curStartIndex = valueStartIndex + appPrefix.Length;
                             var valueEndIndex = regFirewallValueKeyValue.IndexOf(separator, curStartIndex, StringComparison.Ordinal);
                             if (-1 == valueEndIndex)
                             {
@@ -1942,7 +1938,7 @@ namespace VelroTro
                         // Value names are sorted so items come out in path order; null is returned
                         // when the key is missing, which the caller only enumerates after the key
                         // opened.
-                        valueNames = regKey.GetValueNames().OrderBy(l => l.ToString()).ToArray();
+                        valueNames = regKey.GetValueNames().OrderBy(l => l).ToArray();
                     }
                 }
                 return valueNames;
@@ -1966,13 +1962,13 @@ namespace VelroTro
                 var result = new RegistryItemBindingList();
                 // Vista and later keep the cache in the classes Local Settings branch; major
                 // version 5 and earlier use ShellNoRoam.
-                var argency = Environment.OSVersion.Version.Major > 5 ? SubKeyPathVistaAndLater : SubKeyPathXpAndEarlier;
+                var subKeyPath = Environment.OSVersion.Version.Major > 5 ? SubKeyPathVistaAndLater : SubKeyPathXpAndEarlier;
                 var regHKCU = Registry.CurrentUser;
-                using (var regKeyArgency = regHKCU.OpenSubKey(argency))
+                using (var regKeyMuiCache = regHKCU.OpenSubKey(subKeyPath))
                 {
-                    if (regKeyArgency != null)
+                    if (regKeyMuiCache != null)
                     {
-                        foreach (var itemName in regKeyArgency.GetValueNames())
+                        foreach (var itemName in regKeyMuiCache.GetValueNames())
                         {
                             // MUI cache value names carry a leading "@" and suffixes such as
                             // "ApplicationCompany"; these are removed before extracting a drive
@@ -1986,8 +1982,8 @@ namespace VelroTro
                                 if (!Environment.Is64BitProcess || !RegistryCleaner.PrepareSystem32(ref pathFileConvert) || !File.Exists(pathFileConvert))
                                 {
                                     var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.MuiCache);
-                                    registryItem.SetParamsDeleteKey(regHKCU, argency, itemName, Error, itemName,
-                                                                    regKeyArgency.Name);
+                                    registryItem.SetParamsDeleteKey(regHKCU, subKeyPath, itemName, Error, itemName,
+                                                                    regKeyMuiCache.Name);
                                     if (!result.Exist(registryItem))
                                     {
                                         result.Add(registryItem);
@@ -2106,11 +2102,11 @@ namespace VelroTro
             private static bool IsClsidExists(RegistryKey baseRegistryKey, string clsid)
             {
                 bool isClsidExists = false;
-                using (var regExplorer = baseRegistryKey.OpenSubKey(Clsid))
+                using (var regClsid = baseRegistryKey.OpenSubKey(Clsid))
                 {
-                    if (regExplorer != null)
+                    if (regClsid != null)
                     {
-                        foreach (var subKeyName in regExplorer.GetSubKeyNames())
+                        foreach (var subKeyName in regClsid.GetSubKeyNames())
                         {
                             // Case-insensitive compare of the class name against every CLSID
                             // subkey.
@@ -2145,9 +2141,9 @@ namespace VelroTro
 
                 // Names from the 32-bit and 64-bit views are merged; a missing key adds none
                 // (SumArrays skips null).
-                var item32 = registryBaseKey32.OpenSubKey(subKeyPath)?.GetSubKeyNames();
-                var item64 = registryBaseKey64.OpenSubKey(subKeyPath)?.GetSubKeyNames();
-                return SumArrays(item32, item64);
+                var names32 = registryBaseKey32.OpenSubKey(subKeyPath)?.GetSubKeyNames();
+                var names64 = registryBaseKey64.OpenSubKey(subKeyPath)?.GetSubKeyNames();
+                return SumArrays(names32, names64);
             }
             #endregion
 
@@ -2170,18 +2166,18 @@ namespace VelroTro
                 var typeLibSubkeys = GetSubkeyNames3264(RegistryHive.LocalMachine,
                                                         @"SOFTWARE\Classes\TypeLib\");
 
-                var unitedArray = new List<string>();
+                var usersTypeLibs = new List<string>();
                 var users = Registry.Users;
                 foreach (var user in users.GetSubKeyNames())
                 {
                     var regClassesTypelib = users.OpenSubKey(user + @"\SOFTWARE\Classes\TypeLib\");
                     if (regClassesTypelib != null)
                     {
-                        unitedArray.AddRange(regClassesTypelib.GetSubKeyNames());
+                        usersTypeLibs.AddRange(regClassesTypelib.GetSubKeyNames());
                     }
                 }
 
-                var allTypeLibs = SumArrays(typeLibSubkeys, unitedArray.ToArray());
+                var allTypeLibs = SumArrays(typeLibSubkeys, usersTypeLibs.ToArray());
 
                 if (interfaceRegKey != null)
                 {
@@ -2291,8 +2287,7 @@ namespace VelroTro
                     }
                 }
 
-                var filterRegistryItemsList = FilterListFromSystemItems(registryItems);
-                return filterRegistryItemsList;
+                return FilterListFromSystemItems(registryItems);
             }
 
             /// <summary>
@@ -2371,13 +2366,11 @@ namespace VelroTro
 
                 try
                 {
-                    const string regApplicationExts = @"Software\Microsoft\Windows\CurrentVersion\Explorer\FileExts\";
+                    const string softwareClassesPath = @"SOFTWARE\Classes\";
+                    const string clsidPrefix = @"CLSID\";
+                    const string softwareClassesClsidPath = @"SOFTWARE\Classes\CLSID";
 
-                    const string defaultProgId = @"SOFTWARE\Classes\";
-                    const string classIdProgId = @"CLSID\";
-                    const string classesProgIdTwo = @"SOFTWARE\Classes\CLSID";
-
-                    var regExtApplication = Registry.CurrentUser.OpenSubKey(regApplicationExts);
+                    var regExtApplication = Registry.CurrentUser.OpenSubKey(FileExts);
 
                     var subkeyNamesLocalMachineApps = GetArraySubkeysFromRegistry(Registry.LocalMachine, @"SOFTWARE\Classes\Applications\");
                     var appPaths = GetArraySubkeysFromRegistry(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\");
@@ -2395,13 +2388,13 @@ namespace VelroTro
                     // was found before is returned.
                     var allSoftwareClasses =
                             SumArrays(
-                                Registry.LocalMachine.OpenSubKey(defaultProgId).GetSubKeyNames(),
-                                Registry.CurrentUser.OpenSubKey(defaultProgId).GetSubKeyNames());
+                                Registry.LocalMachine.OpenSubKey(softwareClassesPath).GetSubKeyNames(),
+                                Registry.CurrentUser.OpenSubKey(softwareClassesPath).GetSubKeyNames());
 
                     var clsidComputer = new List<string>();
                     var clsidArray =
-                        Registry.LocalMachine.OpenSubKey(classesProgIdTwo).GetSubKeyNames();
-                    var clsidUser = Registry.CurrentUser.OpenSubKey(classesProgIdTwo);
+                        Registry.LocalMachine.OpenSubKey(softwareClassesClsidPath).GetSubKeyNames();
+                    var clsidUser = Registry.CurrentUser.OpenSubKey(softwareClassesClsidPath);
                     // All checks below run only when the user has a Classes\CLSID key.
                     if (clsidUser != null)
                     {
@@ -2411,12 +2404,12 @@ namespace VelroTro
 
                         for (int i = 0; i < arrayComputer.Length; i++)
                         {
-                            arrayComputer[i] = classIdProgId + clsidArray[i];
-                            var result =
-                                Registry.LocalMachine.OpenSubKey(classesProgIdTwo + @"\" + clsidArray[i]);
-                            if (result != null)
+                            arrayComputer[i] = clsidPrefix + clsidArray[i];
+                            var clsidKey =
+                                Registry.LocalMachine.OpenSubKey(softwareClassesClsidPath + @"\" + clsidArray[i]);
+                            if (clsidKey != null)
                             {
-                                var defaultValue = result.GetValue("");
+                                var defaultValue = clsidKey.GetValue("");
                                 if (defaultValue != null)
                                 {
                                     var value = defaultValue.ToString();
@@ -2430,7 +2423,7 @@ namespace VelroTro
 
                         for (int i = 0; i < arrayUser.Length; i++)
                         {
-                            arrayUser[i] = classIdProgId + clsidArrayUser[i];
+                            arrayUser[i] = clsidPrefix + clsidArrayUser[i];
                         }
 
                         // Known class names include plain names, bare CLSIDs and "CLSID\{...}"
@@ -2539,12 +2532,12 @@ namespace VelroTro
                             // skipped.
                             if(!"Wow6432Node".Equals(subKey))
                             {
-                                var curvalue = regKey.OpenSubKey(subKey);
-                                if (curvalue != null && curvalue.SubKeyCount == 0)
+                                var classKey = regKey.OpenSubKey(subKey);
+                                if (classKey != null && classKey.SubKeyCount == 0)
                                 {
                                     string valueStr = null;
                                     bool willBeEmpty = false;
-                                    var valueNames = curvalue.GetValueNames();
+                                    var valueNames = classKey.GetValueNames();
                                     if (valueNames.Length == 0)
                                     {
                                         willBeEmpty = true;
@@ -2552,7 +2545,7 @@ namespace VelroTro
 
                                     if (1 == valueNames.Length && valueNames[0] == "")
                                     {
-                                        valueStr = curvalue.GetValue("").ToString();
+                                        valueStr = classKey.GetValue("").ToString();
                                         // A leaf class key with only a default value is unused
                                         // when the value is empty, or for an extension when either
                                         // the extension or its target class is unknown.
@@ -2606,7 +2599,7 @@ namespace VelroTro
                                         }
 
                                         var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.UnusedFileExtensions);
-                                        registryItem.SetParamsDeleteSubKeyTree(regKey, subKey, curpath, message, curvalue.Name, true);
+                                        registryItem.SetParamsDeleteSubKeyTree(regKey, subKey, curpath, message, classKey.Name, true);
 
                                         registryItems.Add(registryItem);
                                     }
@@ -2661,14 +2654,14 @@ namespace VelroTro
                         return true;
                     }
                     // MRUList only orders the other values and is not counted.
-                    var subkeys = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
-                    int allCount = subkeys.Length;
+                    var valueNames = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
+                    int allCount = valueNames.Length;
                     int validCount = 0;
                     if (useValue)
                     {
-                        foreach (var subkey in subkeys)
+                        foreach (var valueName in valueNames)
                         {
-                            var subkeyValue = subkeyExtList.GetValue(subkey).ToString();
+                            var subkeyValue = subkeyExtList.GetValue(valueName).ToString();
                             if (!ExcludeItems.Contains(subkeyValue) && !allItems.Contains(subkeyValue, ComparerIgnoreCase))
                             {
                                 validCount++;
@@ -2677,9 +2670,9 @@ namespace VelroTro
                     }
                     else
                     {
-                        foreach (var subkey in subkeys)
+                        foreach (var valueName in valueNames)
                         {
-                            if (!ExcludeItems.Contains(subkey) && !allItems.Contains(subkey, ComparerIgnoreCase))
+                            if (!ExcludeItems.Contains(valueName) && !allItems.Contains(valueName, ComparerIgnoreCase))
                             {
                                 validCount++;
                             }
@@ -2715,17 +2708,17 @@ namespace VelroTro
                         return true;
                     }
 
-                    var subkeys = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
+                    var valueNames = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
                     bool state = false;
                     if (useValue)
                     {
-                        foreach (var subkey1 in subkeys)
+                        foreach (var valueName in valueNames)
                         {
-                            var subkeyValue = subkeyExtList.GetValue(subkey1).ToString();
+                            var subkeyValue = subkeyExtList.GetValue(valueName).ToString();
                             if (!ExcludeItems.Contains(subkeyValue) && !allAppsList.Contains(subkeyValue, ComparerIgnoreCase))
                             {
                                 var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
-                                registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, subkey1, UnusedFileExtensionInvalidFileExtension, subkeyValue, subkeyFileExts.Name + @"\" + subkey + lastExt + subkey1);
+                                registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, valueName, UnusedFileExtensionInvalidFileExtension, subkeyValue, subkeyFileExts.Name + @"\" + subkey + lastExt + valueName);
                                 registryItems.Add(registryItem);
                                 state = true;
                             }
@@ -2733,12 +2726,12 @@ namespace VelroTro
                         return state;
                     }
 
-                    foreach (var subkey2 in subkeys)
+                    foreach (var valueName in valueNames)
                     {
-                        if (!ExcludeItems.Contains(subkey2) && !allAppsList.Contains(subkey2, ComparerIgnoreCase))
+                        if (!ExcludeItems.Contains(valueName) && !allAppsList.Contains(valueName, ComparerIgnoreCase))
                         {
                             var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
-                            registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, subkey2, UnusedFileExtensionInvalidFileExtension, subkey2, subkeyFileExts.Name + @"\" + subkey + lastExt + subkey2);
+                            registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, valueName, UnusedFileExtensionInvalidFileExtension, valueName, subkeyFileExts.Name + @"\" + subkey + lastExt + valueName);
                             registryItems.Add(registryItem);
                             state = true;
                         }
@@ -2752,10 +2745,10 @@ namespace VelroTro
             {
                 if (subkeyExtUserChoice != null)
                 {
-                    var progi = subkeyExtUserChoice.GetValue(Progid);
-                    if (progi != null)
+                    var progidValue = subkeyExtUserChoice.GetValue(Progid);
+                    if (progidValue != null)
                     {
-                        var progidStr = progi.ToString();
+                        var progidStr = progidValue.ToString();
                         // UserChoice becomes empty only when Progid is its sole value and names no
                         // known class.
                         if (!ExcludeItems.Contains(progidStr, ComparerIgnoreCase) && !softwareClasses.Contains(progidStr, ComparerIgnoreCase) 
@@ -2781,10 +2774,10 @@ namespace VelroTro
                         return true;
                     }
 
-                    var progi = subkeyExtUserChoice.GetValue(Progid);
-                    if (progi != null)
+                    var progidValue = subkeyExtUserChoice.GetValue(Progid);
+                    if (progidValue != null)
                     {
-                        var progidStr = progi.ToString();
+                        var progidStr = progidValue.ToString();
                         if (!ExcludeItems.Contains(progidStr, ComparerIgnoreCase) && !softwareClasses.Contains(progidStr, ComparerIgnoreCase))
                         {
                             var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);

@@ -46,8 +46,7 @@ namespace ValsaTo.Core
         {
             // The check only tests that a key of this name exists under HKEY_CLASSES_ROOT; no
             // value under it is read.
-            var reg = Registry.ClassesRoot;
-            return reg.OpenSubKey(application) != null;
+            return Registry.ClassesRoot.OpenSubKey(application) != null;
         }
 
         public static string Dequote(string input)
@@ -65,15 +64,15 @@ namespace ValsaTo.Core
         public static string GetAppPath(string AppExe)
         {
             string keyName = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\" + AppExe;
-            object rezult = null;
+            object result = null;
             // The machine-wide App Paths entry is tried first, and the per-user entry is used only
             // when HKLM gives no default value.
             RegistryKey key = Registry.LocalMachine.OpenSubKey(keyName);
             if (key != null)
             {
-                rezult = key.GetValue("");
+                result = key.GetValue("");
             }
-            if (rezult == null)
+            if (result == null)
             {
                 if (key != null)
                 {
@@ -82,7 +81,7 @@ namespace ValsaTo.Core
                 key = Registry.CurrentUser.OpenSubKey(keyName);
                 if (key != null)
                 {
-                    rezult = key.GetValue("");
+                    result = key.GetValue("");
                 }
             }
             // An HKLM key without a default value was closed above before the HKCU lookup, so only
@@ -92,25 +91,25 @@ namespace ValsaTo.Core
                 key.Close();
             }
 
-            if (rezult != null)
+            if (result != null)
             {
-                return Dequote(rezult.ToString());
+                return Dequote(result.ToString());
             }
             return null;
         }
 
         public static string GetAppVersion(string AppExe)
         {
-            string str = GetAppPath(AppExe);
+            string path = GetAppPath(AppExe);
             string result = null;
             // When there is no App Paths entry, or the file it names no longer exists, the result
             // is null rather than an empty string.
-            if ((str != null) && File.Exists((String)str))
+            if ((path != null) && File.Exists(path))
             {
-                FileVersionInfo str1 = System.Diagnostics.FileVersionInfo.GetVersionInfo(str);
-                if (str1 != null)
+                FileVersionInfo versionInfo = System.Diagnostics.FileVersionInfo.GetVersionInfo(path);
+                if (versionInfo != null)
                 {
-                    result = str1.FileVersion;
+                    result = versionInfo.FileVersion;
                 }
             }
             return result;
@@ -128,11 +127,11 @@ namespace ValsaTo.Core
         {
             List<InstalledApplication> applicationCollection = new List<InstalledApplication>();
             string subkey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
-            string subkey1 = @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall";
+            string wowSubkey = @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall";
             // The three uninstall locations are the native HKLM list, the 32-bit list kept under
             // Wow6432Node on 64-bit Windows, and the per-user list. Any that is missing opens as
             // null and is skipped below.
-            RegistryKey[] registryKeys = { Registry.LocalMachine.OpenSubKey(subkey), Registry.LocalMachine.OpenSubKey(subkey1), Registry.CurrentUser.OpenSubKey(subkey) };
+            RegistryKey[] registryKeys = { Registry.LocalMachine.OpenSubKey(subkey), Registry.LocalMachine.OpenSubKey(wowSubkey), Registry.CurrentUser.OpenSubKey(subkey) };
 
             foreach (RegistryKey rk in registryKeys)
             {
@@ -176,10 +175,10 @@ namespace ValsaTo.Core
         /// <returns></returns>
         public static bool CheckApplicationInSoftwareNode(string application)
         {
-            // The variable is named hklm but it holds HKEY_CURRENT_USER. The name test below is an
+            // The variable is named hkcu and holds HKEY_CURRENT_USER. The name test below is an
             // exact, case-sensitive match against the subkey names.
-            var hklm = Registry.CurrentUser;
-            var software = hklm.OpenSubKey(@"SOFTWARE\");
+            var hkcu = Registry.CurrentUser;
+            var software = hkcu.OpenSubKey(@"SOFTWARE\");
             return software != null && software.GetSubKeyNames().Contains(application);
         }
 
@@ -229,16 +228,15 @@ namespace ValsaTo.Core
             // Every failure, including a missing subkey or value, gives an empty string, never
             // null. Non-string values come back through ToString.
             var value = string.Empty;
-            RegistryKey rk = baseRegistryKey;
             try
             {
-                var subkeyOpened = rk.OpenSubKey(subkey);
+                var subkeyOpened = baseRegistryKey.OpenSubKey(subkey);
                 if (subkeyOpened != null)
                 {
-                    var reval = subkeyOpened.GetValue(keyName);
-                    if (reval != null)
+                    var rawValue = subkeyOpened.GetValue(keyName);
+                    if (rawValue != null)
                     {
-                        value = reval.ToString();
+                        value = rawValue.ToString();
                     }
                     subkeyOpened.Close();
                 }
@@ -473,16 +471,16 @@ namespace ValsaTo.Core
                             {
                                 try
                                 {
-                                    using (var openSubKey1 = baseRegistryKey.OpenSubKey(subKeyPath, true))
+                                    using (var writableSubKey = baseRegistryKey.OpenSubKey(subKeyPath, true))
                                     {
                                         // When deleteSubkeysBeforeTree is set, the direct children
                                         // are removed one by one before the parent is deleted.
-                                        if (openSubKey1 != null && deleteSubkeysBeforeTree)
+                                        if (writableSubKey != null && deleteSubkeysBeforeTree)
                                         {
-                                            var subKeyNames = openSubKey1.GetSubKeyNames();
+                                            var subKeyNames = writableSubKey.GetSubKeyNames();
                                             foreach (var subKeyName in subKeyNames)
                                             {
-                                                DeleteRegistry.DeleteKey(openSubKey1, subKeyName, keySource);
+                                                DeleteRegistry.DeleteKey(writableSubKey, subKeyName, keySource);
                                             }
                                         }
                                     }
@@ -650,12 +648,11 @@ namespace ValsaTo.Core
         /// <param name="namesDontDelete">List names for avoid deleting in subKeyTree</param>
         private RegistryResult DeleteSubKeyTreesWithinNames(params string[] namesDontDelete)
         {
-            var key = BaseRegistryKey;
             try
             {
                 // The key is opened read-only only to list its children. Each child is then
                 // deleted through DeleteSubKeyTree.
-                var subKeyTree = key.OpenSubKey(SubKeyPath);
+                var subKeyTree = BaseRegistryKey.OpenSubKey(SubKeyPath);
                 if (subKeyTree != null)
                 {
                     var subNames = subKeyTree.GetSubKeyNames();
@@ -695,13 +692,13 @@ namespace ValsaTo.Core
         /// <summary>
         /// Мethod for delete subkeys within. Save given keys names, delete other
         /// </summary>
-        /// <param name="baseRegistrykey">Base registry entry</param>
+        /// <param name="baseRegistryKey">Base registry entry</param>
         /// <param name="subKey">Subkey where are carry out cleaning</param>
         /// <param name="namesDontDelete">List names for avoid deleting in subKeyTree</param>
-        public RegistryResult DeleteSubKeyTreesWithinNames(RegistryKey baseRegistrykey, string subKey, params string[] namesDontDelete)
+        public RegistryResult DeleteSubKeyTreesWithinNames(RegistryKey baseRegistryKey, string subKey, params string[] namesDontDelete)
         {
             // This sets the instance state that the private overload reads.
-            BaseRegistryKey = baseRegistrykey;
+            BaseRegistryKey = baseRegistryKey;
             SubKeyPath = subKey;
             return DeleteSubKeyTreesWithinNames(namesDontDelete);
         }
@@ -725,7 +722,7 @@ namespace ValsaTo.Core
             // The key counts as modifiable when any rule, explicit or inherited, grants Delete to
             // an account whose name does not contain TrustedInstaller. Allow and Deny rules are
             // not told apart.
-            var modifey = false;
+            var canModify = false;
 
             AuthorizationRuleCollection rules;
             try
@@ -743,12 +740,12 @@ namespace ValsaTo.Core
                 if (rule.RegistryRights.HasFlag(RegistryRights.Delete) &&
                     !rule.IdentityReference.Value.Contains(@"TrustedInstaller"))
                 {
-                    modifey = true;
+                    canModify = true;
                     break;
                 }
             }
 
-            return modifey;
+            return canModify;
         }
         #endregion
     }

@@ -213,9 +213,9 @@ namespace ValsaTo.Core.RegistryBackup
         /// Every source other than None must be listed here; an unlisted value throws, and
         /// SaveBackup then logs it and writes no file.
         /// </summary>
-        private SourceType GetSourceType(RegistryKeySource itemType)
+        private SourceType GetSourceType(RegistryKeySource keySource)
         {
-            switch (itemType)
+            switch (keySource)
             {
                 case RegistryKeySource.ActiveXAndClass:
                     return SourceType.RegistryCleaner;
@@ -307,15 +307,14 @@ namespace ValsaTo.Core.RegistryBackup
             var result = new List<BackupKeyValues>();
             foreach (var key in _keys)
             {
-                var keyTmp = key;
-                if (result.Where(k => k.Key == keyTmp.Key).Any())
+                if (result.Where(k => k.Key == key.Key).Any())
                 {
                     continue;
                 }
 
                 // Named values become "name"="value" with backslashes in the name escaped; "@" is
                 // left unquoted as @="value". Value is already escaped by RegistryBackupKey.
-                var values = _keys.Where(k => k.Key == keyTmp.Key).Select(registryBackupKey => !string.IsNullOrEmpty(registryBackupKey.ValueName) ? (registryBackupKey.ValueName != "@" ? "\"" + registryBackupKey.ValueName.Replace("\\", "\\\\") + "\"=\"" + registryBackupKey.Value + "\"" : registryBackupKey.ValueName + "=\"" + registryBackupKey.Value + "\"") : registryBackupKey.ValueName).ToList();
+                var values = _keys.Where(k => k.Key == key.Key).Select(registryBackupKey => !string.IsNullOrEmpty(registryBackupKey.ValueName) ? (registryBackupKey.ValueName != "@" ? "\"" + registryBackupKey.ValueName.Replace("\\", "\\\\") + "\"=\"" + registryBackupKey.Value + "\"" : registryBackupKey.ValueName + "=\"" + registryBackupKey.Value + "\"") : registryBackupKey.ValueName).ToList();
                 result.Add(new BackupKeyValues(key.Key, values));
             }
 
