@@ -429,7 +429,7 @@ namespace VelroTro
                     break;
                 case CleaningTools.RealTimeCleaner:
                 case CleaningTools.Shredder:
-                case CleaningTools.LareFiles:
+                case CleaningTools.LargeFiles:
                 case CleaningTools.Settings:
                 case CleaningTools.RegistryBackup:
                 case CleaningTools.Plugins:

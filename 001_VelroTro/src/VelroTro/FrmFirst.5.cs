@@ -203,8 +203,7 @@ namespace VelroTro {
 
 		private void btnToolsLargeFiles_Click(object sender, EventArgs e) {
 			if (btnToolsLargeFiles.Checked) {
-				// The enum member is spelled LareFiles.
-				_currentTool = CleaningTools.LareFiles;
+				_currentTool = CleaningTools.LargeFiles;
 				_buttonsTools.ForEach(b => b.Checked = false);
 				splitter1.Visible = panelTreeCleaningTools.Visible = false;
 				panelLargeFiles.BringToFront();

@@ -23,7 +23,7 @@ namespace ValsaTo.Core
         RealTimeCleaner,
         RegistryCleaner,
         Shredder,
-        LareFiles,
+        LargeFiles,
         Settings,
         All,
         RegistryBackup,

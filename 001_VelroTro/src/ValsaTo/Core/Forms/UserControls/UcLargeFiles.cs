@@ -127,7 +127,7 @@ namespace ValsaTo.Core.Forms.UserControls
 			var worker = BackgroundWorker;
 			if (worker == null || worker.IsBusy) return;
 			// The main window's completion handler then updates no report view.
-			Modify.Tool = CleaningTools.LareFiles;
+			Modify.Tool = CleaningTools.LargeFiles;
 			panelButtons.Enabled = panelFolder.Enabled = false;
 			worker.StartTask(() =>
 			{
