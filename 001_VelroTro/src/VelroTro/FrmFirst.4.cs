@@ -168,7 +168,7 @@ namespace VelroTro
         RegistryCleaner.Clear();
         RegistryCleaner.SetComputedProblems(this.GetRegistryCleanerSettings());
       }
-      else if (Modify.CleanState == CleaningState.Fix)
+      else if (Modify.CleanState == CleaningState.Clean)
       {
         // Settings are read again at fix time. If no category is checked, the computed problems
         // are left as they are.

@@ -9,7 +9,7 @@ namespace VelroTro
 		/// Shared process-wide state; set by whatever code runs the cleaning or analysis, with no
 		/// locking.
 		/// </summary>
-		public static CleaningState CleanState = CleaningState.Analysing;
+		public static CleaningState CleanState = CleaningState.Analyze;
 		public static BackgroundWorker BackgroundWorker { get; set; }
 		public static CleaningTools Tool { get; set; }
 		public static bool SecureDelete;

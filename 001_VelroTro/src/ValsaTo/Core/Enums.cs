@@ -1,5 +1,4 @@
 global using CleanState = ValsaTo.Core.CleaningState;
-global using CleanActions = ValsaTo.Core.CleaningState;
 global using RegistryBackup = ValsaTo.Core.RegistryBackup;
 
 namespace ValsaTo.Core
@@ -12,7 +11,7 @@ namespace ValsaTo.Core
     {
         Clean,
         Analyze,
-        Fix = Clean, realClean = Clean, Analysing = Analyze
+        realClean = Clean
     }
     
     public enum CleaningTools
@@ -111,8 +110,7 @@ namespace ValsaTo.Core.Enums
     {
         True,
         False,
-        AbortByUser,
-        Ok = True, NoError = True
+        AbortByUser
     }
 
     /// <summary>

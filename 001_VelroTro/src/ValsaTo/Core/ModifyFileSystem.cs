@@ -377,7 +377,7 @@ namespace ValsaTo.Core
 					#pragma warning restore ERP022
 					FilesWork.SaveNameAndSize(filePath);
 
-					if (VelroTro.Modify.CleanState == CleanActions.Clean)
+					if (VelroTro.Modify.CleanState == CleaningState.Clean)
 					{
 						#pragma warning disable ERP022
 						File.Delete(filePath);
@@ -420,7 +420,7 @@ namespace ValsaTo.Core
 			{
 				#pragma warning disable ERP020
 				// An analysis only lists the file: DeleteOrMarkFile deletes nothing then.
-				if (VelroTro.Modify.CleanState == CleanActions.Clean && hardDelete.Shred(filePath) == Enums.ShredderResult.Success)
+				if (VelroTro.Modify.CleanState == CleaningState.Clean && hardDelete.Shred(filePath) == Enums.ShredderResult.Success)
 				{
 					#pragma warning restore ERP020
 					FilesWork.AddDeletedIfNew();
