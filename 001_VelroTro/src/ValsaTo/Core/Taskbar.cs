@@ -93,8 +93,8 @@ namespace ValsaTo.Core
             result = Shell32.SHAppBarMessage(ABM.GetState, ref data);
             int state = result.ToInt32();
             // Bit 2 means always on top and bit 1 means auto-hide; both can be set at once.
-            AlwaysOnTop = (state & 2) == 2;
-            AutoHide = (state & 1) == 1;
+            AlwaysOnTop = (state & ABS.AlwaysOnTop) == ABS.AlwaysOnTop;
+            AutoHide = (state & ABS.Autohide) == ABS.Autohide;
         }
 
         #endregion
