@@ -18,7 +18,7 @@ namespace ValsaTo.Core
         /// <summary>
         /// With URL_UNESCAPE, the %XX escapes of the URL are decoded.
         /// </summary>
-        public static string CannonializeURL(string pszUrl, shlwapi_URL dwFlags) =>
+        public static string CanonicalizeURL(string pszUrl, shlwapi_URL dwFlags) =>
             (dwFlags & shlwapi_URL.URL_UNESCAPE) != 0 ? Uri.UnescapeDataString(pszUrl) : pszUrl;
 
         /// <summary>

@@ -575,7 +575,7 @@ namespace VelroTro.Applications.Browsers
                 get
                 {
                     if (pwcsUrl.StartsWith("file:"))
-                        return Win32api.CannonializeURL(pwcsUrl, Win32api.shlwapi_URL.URL_UNESCAPE).Substring(8).Replace('/', '\\');
+                        return Win32api.CanonicalizeURL(pwcsUrl, Win32api.shlwapi_URL.URL_UNESCAPE).Substring(8).Replace('/', '\\');
                     else
                         return pwcsTitle;
                 }
