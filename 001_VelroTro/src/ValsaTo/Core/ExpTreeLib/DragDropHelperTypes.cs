@@ -70,7 +70,7 @@ namespace ValsaTo.Core.ExpTreeLib.Interop
         /// <summary>
         /// Unicode string
         /// </summary>
-        eeRRET_WSTR,
+        STRRET_WSTR,
         /// <summary>
         /// Offset into the pidl
         /// </summary>
