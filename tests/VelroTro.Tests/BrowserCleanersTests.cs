@@ -69,7 +69,7 @@ namespace VelroTro.Tests
 			}
 			finally
 			{
-				Stats.ClearUserChoise();
+				Stats.ClearUserChoice();
 				Directory.Delete(profile, true);
 			}
 		}

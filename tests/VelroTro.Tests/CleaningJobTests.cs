@@ -95,7 +95,7 @@ namespace VelroTro.Tests
 				Modify.BackgroundWorker = worker;
 				ShredderAlgorithm.FrmFirst = null;
 				FrmFirst.MainForm = null;
-				Stats.ClearUserChoise();
+				Stats.ClearUserChoice();
 				marks.Dispose();
 				foreach (var exe in new[] { "chrome.exe", "opera.exe" }) Registry.CurrentUser.DeleteSubKeyTree(AppPaths + exe);
 				foreach (var name in new[] { "Google Chrome", "Notepad++" }) Registry.CurrentUser.DeleteSubKeyTree(Uninstall + name);

@@ -11,7 +11,7 @@ namespace ValsaTo.Core
     /// <summary>
     /// All run state lives in static fields shared across the process. Start clears the per-run
     /// results before each run, while the "UserChoosesToSave" collections survive until
-    /// ClearUserChoise.
+    /// ClearUserChoice.
     /// </summary>
     public static class Stats
     {
@@ -247,7 +247,7 @@ namespace ValsaTo.Core
             }
 
             /// <summary>
-            /// Leaves RegistryUserChoosesToSave intact; ClearUserChoise clears it.
+            /// Leaves RegistryUserChoosesToSave intact; ClearUserChoice clears it.
             /// </summary>
             public static void Clear()
             {
@@ -351,7 +351,7 @@ namespace ValsaTo.Core
         /// <summary>
         /// The only place the user's keep-lists are reset; Start leaves them alone.
         /// </summary>
-        public static void ClearUserChoise()
+        public static void ClearUserChoice()
         {
             FilesWork.FilesUserChoosesToSave.Clear();
             RegistryWork.RegistryUserChoosesToSave.Clear();

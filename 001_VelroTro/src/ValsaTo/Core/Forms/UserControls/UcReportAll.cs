@@ -315,7 +315,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 chlbReport.Items.Clear();
                 // The user's keep choices and the RegistryCleaner results are discarded, so the
                 // next analysis starts unfiltered.
-                Stats.ClearUserChoise();
+                Stats.ClearUserChoice();
                 VelroTro.RegistryCleaner.Clear();
 
                 rtbReport.Clear();

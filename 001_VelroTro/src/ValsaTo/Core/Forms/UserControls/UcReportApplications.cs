@@ -269,7 +269,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 ChangeState(false);
                 FinishAction();
                 chlbReport.Items.Clear();
-                Stats.ClearUserChoise();
+                Stats.ClearUserChoice();
                 rtbReport.Clear();
                 chlbReport.Items.Clear();
                 ViewState = DifferentViewState.BeforeAnalyze;

@@ -287,7 +287,7 @@ namespace ValsaTo.Core.Forms.UserControls
         FinishAction();
 
         chlbReport.Items.Clear();
-        Stats.ClearUserChoise();
+        Stats.ClearUserChoice();
 
         rtbReport.Clear();
         chlbReport.Items.Clear();
