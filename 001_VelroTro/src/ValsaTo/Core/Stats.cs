@@ -340,11 +340,11 @@ namespace ValsaTo.Core
                 if (!(obj is Item))
                     return false;
 
-                var otherImage = (Item)obj;
+                var other = (Item)obj;
 
                 // Dates are compared through their display text. Two nulls are equal, and times
                 // that differ below the shown precision also compare equal.
-                return _type == otherImage.Type && _name == otherImage.Name && _path == otherImage.Path && LastAccessDate.Equals(otherImage.LastAccessDate);
+                return _type == other.Type && _name == other.Name && _path == other.Path && LastAccessDate.Equals(other.LastAccessDate);
             }
         }
 
@@ -401,7 +401,7 @@ namespace ValsaTo.Core
         public static string GetStatisticMessage(bool withRegistryCleaner)
         {
             string newLine = Environment.NewLine;
-            string btsBetweenItems = "-------------------";
+            string separator = "-------------------";
             StringBuilder message = new StringBuilder();
 
             if (VelroTro.Modify.CleanState == CleaningState.Clean)
@@ -416,7 +416,7 @@ namespace ValsaTo.Core
             if (InformMessages.Count > 0)
             {
                 // Distinct drops repeated messages that several steps may have added.
-                message.Append(InformMessages.Distinct().ToList().MoveListToString() + newLine + btsBetweenItems + newLine + newLine);
+                message.Append(InformMessages.Distinct().ToList().MoveListToString() + newLine + separator + newLine + newLine);
             }
 
             if (FilesWork.InfoDeletedFiles.Count > 0)
@@ -425,9 +425,9 @@ namespace ValsaTo.Core
                 {
                     message.Append
                     (
-                       "List of deleted " + "files: " + newLine + newLine + FilesWork.InfoDeletedFiles.MoveListToString() + newLine + btsBetweenItems + newLine +
+                       "List of deleted " + "files: " + newLine + newLine + FilesWork.InfoDeletedFiles.MoveListToString() + newLine + separator + newLine +
                        "Total number of deleted " + "files: " + FilesWork.InfoDeletedFiles.Count + newLine +
-                       "Total size deleted: " + FilesWork.TotalSizeOfDeletedFiles.ProperFileSize + newLine + btsBetweenItems + newLine + newLine
+                       "Total size deleted: " + FilesWork.TotalSizeOfDeletedFiles.ProperFileSize + newLine + separator + newLine + newLine
                     );
                 }
                 else if (VelroTro.Modify.CleanState == CleaningState.Analyze)
@@ -446,15 +446,15 @@ namespace ValsaTo.Core
             {
                 message.Append
                 (
-                   "List of files marked for deletion at reboot: " + newLine + newLine + Helper.MoveListToString(FilesWork.InfoMarkedFiles) + newLine + btsBetweenItems + newLine +
+                   "List of files marked for deletion at reboot: " + newLine + newLine + Helper.MoveListToString(FilesWork.InfoMarkedFiles) + newLine + separator + newLine +
                    "Total number of files marked for deletion at reboot: " + FilesWork.InfoMarkedFiles.Count + newLine +
-                   "Total size: " + FilesWork.TotalSizeMarkedFiles.ProperFileSize + newLine + btsBetweenItems + newLine + newLine
+                   "Total size: " + FilesWork.TotalSizeMarkedFiles.ProperFileSize + newLine + separator + newLine + newLine
                 );
             }
 
             if (FilesWork.InfoNotDeletedFiles.Count > 0)
             {
-                message.Append("List of files that could not be deleted:  " + newLine + newLine + FilesWork.InfoNotDeletedFiles.MoveListToString() + newLine + btsBetweenItems + newLine + newLine);
+                message.Append("List of files that could not be deleted:  " + newLine + newLine + FilesWork.InfoNotDeletedFiles.MoveListToString() + newLine + separator + newLine + newLine);
             }
 
             // The section opens if either this class's registry lists or the cleaner's problems
@@ -498,7 +498,7 @@ namespace ValsaTo.Core
                     message.Append(RegistryWork.Modified.MoveListToString() + newLine);
                 }
 
-                message.Append(btsBetweenItems + newLine);
+                message.Append(separator + newLine);
             }
             
             ProblemsMessagingRepository.Default.CashedStatistic = message.ToString();
@@ -515,14 +515,14 @@ namespace ValsaTo.Core
             
             // The overall issue count heads the text only when every tool ran.
             string message = VelroTro.Modify.Tool == CleaningTools.All ? string.Format("Your PC has {0} unresolved issues {1}", ProblemsCount, Environment.NewLine) : string.Empty;
-            string newLIne = System.Environment.NewLine;
+            string newLine = System.Environment.NewLine;
 
             // Keyed on bytes, not count. Deleting only empty files neither prints these lines nor
             // raises the tray flags. The three flags are always set or cleared together.
             if (FilesWork.TotalSizeOfDeletedFiles.Bytes > 0)
             {
-                message += string.Format("Total number of files to be deleted: {0}{1}", FilesWork.InfoDeletedFiles.Count, newLIne);
-                message += string.Format("Total files size to be deleted: {0}{1}", deletedFilesSize, newLIne);
+                message += string.Format("Total number of files to be deleted: {0}{1}", FilesWork.InfoDeletedFiles.Count, newLine);
+                message += string.Format("Total files size to be deleted: {0}{1}", deletedFilesSize, newLine);
                 ProblemsMessagingRepository.Default.Problems |= TrayMessageTypeEnum.ErrorAffectingSpeed | TrayMessageTypeEnum.FreeDiscSpace | TrayMessageTypeEnum.PrivacyAtRisk;
             }
             else
@@ -531,21 +531,21 @@ namespace ValsaTo.Core
             }
             if (FilesWork.TotalSizeMarkedFiles.Bytes > 0)
             {
-                message += string.Format("Total number of files to be marked for deletion: {0}{1}", FilesWork.InfoMarkedFiles.Count, newLIne);
-                message += string.Format("Total files size to be marked for deletion: {0}{1}", markedFilesSize, newLIne);
+                message += string.Format("Total number of files to be marked for deletion: {0}{1}", FilesWork.InfoMarkedFiles.Count, newLine);
+                message += string.Format("Total files size to be marked for deletion: {0}{1}", markedFilesSize, newLine);
             }
 
             if (deletedRegistryEntriesCount > 0)
             {
-                message += string.Format("Total number of registry items to be removed: {0}{1}", deletedRegistryEntriesCount, newLIne);
+                message += string.Format("Total number of registry items to be removed: {0}{1}", deletedRegistryEntriesCount, newLine);
             }
             if (withRegistryCleaner && deletedRegistryEntriesUsingRegCleanerCount > 0)
             {
-                message += string.Format("Total number of registry items to be removed using RegistryCleaner: {0}{1}", deletedRegistryEntriesUsingRegCleanerCount, newLIne);
+                message += string.Format("Total number of registry items to be removed using RegistryCleaner: {0}{1}", deletedRegistryEntriesUsingRegCleanerCount, newLine);
             }
             if (modifiedRegistryEntriesCount > 0)
             {
-                message += string.Format("Total number of registry items to be modified: {0}{1}", modifiedRegistryEntriesCount, newLIne);
+                message += string.Format("Total number of registry items to be modified: {0}{1}", modifiedRegistryEntriesCount, newLine);
             }
 
             // Uses ProblemsCount, which includes cleaner problems even when withRegistryCleaner is
