@@ -162,10 +162,10 @@ namespace ValsaTo.Core
         {
             try
             {
-                var a = new Dictionary<string, string>();
+                var keptValues = new Dictionary<string, string>();
                 // These are the wrapper and declaration names that must not be copied back as
                 // values.
-                var l1 = new List<string> {"r:ToClean", "ValsaTo", "xml"};
+                var wrapperNames = new List<string> {"r:ToClean", "ValsaTo", "xml"};
 
                 using (var textReader = new XmlTextReader(SettingsPath))
                 {
@@ -178,7 +178,7 @@ namespace ValsaTo.Core
                         // An element's end tag has the same name, but the earlier Read calls step
                         // past the text and end tag, so each value is captured once.
                         if (!string.IsNullOrEmpty(textReader.Name) && !ExceptControlNames.Contains(textReader.Name) &&
-                            !l1.Contains(textReader.Name))
+                            !wrapperNames.Contains(textReader.Name))
                         {
                             string key = textReader.Name;
 
@@ -191,7 +191,7 @@ namespace ValsaTo.Core
                                 // element the key gets an empty or unrelated value.
                                 textReader.Read();
 
-                                a.Add(key, textReader.Value);
+                                keptValues.Add(key, textReader.Value);
 
                                 textReader.Read();
                             }
@@ -208,10 +208,10 @@ namespace ValsaTo.Core
                     textWriter.WriteStartElement("ValsaTo");
                     textWriter.WriteStartElement("r", "ToClean", "urn:ToRecord");
 
-                    foreach (var s in a)
+                    foreach (var entry in keptValues)
                     {
-                        textWriter.WriteStartElement(s.Key);
-                        textWriter.WriteString(s.Value);
+                        textWriter.WriteStartElement(entry.Key);
+                        textWriter.WriteString(entry.Value);
                         textWriter.WriteEndElement();
                     }
 
@@ -269,60 +269,60 @@ namespace ValsaTo.Core
                     if (ExceptControlNames.Contains(ctrlItem.Name))
                         continue;
 
-                    var chb1 = ctrlItem as CheckBox;
+                    var checkBox = ctrlItem as CheckBox;
 
-                    if (chb1 != null)
+                    if (checkBox != null)
                     {
-                        textWriter.WriteStartElement(chb1.Name);
-                        textWriter.WriteString(chb1.Checked.ToString());
+                        textWriter.WriteStartElement(checkBox.Name);
+                        textWriter.WriteString(checkBox.Checked.ToString());
                         textWriter.WriteEndElement();
                     }
                     else
                     {
-                        var chb2 = ctrlItem as KryptonCheckBox;
+                        var kryptonCheckBox = ctrlItem as KryptonCheckBox;
 
-                        if (chb2 != null)
+                        if (kryptonCheckBox != null)
                         {
-                            textWriter.WriteStartElement(chb2.Name);
-                            textWriter.WriteString(chb2.Checked.ToString());
+                            textWriter.WriteStartElement(kryptonCheckBox.Name);
+                            textWriter.WriteString(kryptonCheckBox.Checked.ToString());
                             textWriter.WriteEndElement();
                         }
                         else
                         {
-                            var chb3 = ctrlItem as KryptonRadioButton;
+                            var radioButton = ctrlItem as KryptonRadioButton;
 
-                            if (chb3 != null)
+                            if (radioButton != null)
                             {
-                                textWriter.WriteStartElement(chb3.Name);
-                                textWriter.WriteString(chb3.Checked.ToString());
+                                textWriter.WriteStartElement(radioButton.Name);
+                                textWriter.WriteString(radioButton.Checked.ToString());
                                 textWriter.WriteEndElement();
                             }
                             else
                             {
-                                var chb4 = ctrlItem as KryptonComboBox;
-                                if (chb4 != null)
+                                var comboBox = ctrlItem as KryptonComboBox;
+                                if (comboBox != null)
                                 {
-                                    textWriter.WriteStartElement(chb4.Name);
-                                    if (chb4.SelectedItem != null)
-                                        textWriter.WriteString(chb4.SelectedItem.ToString());
+                                    textWriter.WriteStartElement(comboBox.Name);
+                                    if (comboBox.SelectedItem != null)
+                                        textWriter.WriteString(comboBox.SelectedItem.ToString());
                                     else textWriter.WriteString("10");
                                     textWriter.WriteEndElement();
                                 }
                                 else
                                 {
-                                    var chb5 = ctrlItem as KryptonDateTimePicker;
-                                    if (chb5 != null)
+                                    var dateTimePicker = ctrlItem as KryptonDateTimePicker;
+                                    if (dateTimePicker != null)
                                     {
-                                        textWriter.WriteStartElement(chb5.Name);
-                                        textWriter.WriteString(chb5.Value.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
+                                        textWriter.WriteStartElement(dateTimePicker.Name);
+                                        textWriter.WriteString(dateTimePicker.Value.ToString(DateTimeFormat, CultureInfo.InvariantCulture));
                                         textWriter.WriteEndElement();
                                     }
                                     else
                                     {
-                                        var gb1 = ctrlItem as KryptonGroupBox;
-                                        if (gb1 != null)
+                                        var groupBox = ctrlItem as KryptonGroupBox;
+                                        if (groupBox != null)
                                         {
-                                            SaveElements(gb1.Panel, textWriter);
+                                            SaveElements(groupBox.Panel, textWriter);
                                         }
                                         else
                                         {
@@ -345,7 +345,7 @@ namespace ValsaTo.Core
         {
             try
             {
-                var isRtmChanged = false;
+                var isRealTimeCleanerOff = false;
 
                 using (var textReader = new XmlTextReader(SettingsPath))
                 {
@@ -373,7 +373,7 @@ namespace ValsaTo.Core
 
                             if (bool.TryParse(textReader.Value, out isRealTimeCleanerEnabled))
                             {
-                                isRtmChanged = !isRealTimeCleanerEnabled;
+                                isRealTimeCleanerOff = !isRealTimeCleanerEnabled;
                             }
 
                             textReader.Read();
@@ -382,7 +382,7 @@ namespace ValsaTo.Core
                         {
                             TreeNode node = GetNode(treeCleaningTools.Nodes, name);
 
-                            if (isRtmChanged && node != null && node.Parent != null && node.Parent.Tag != null &&
+                            if (isRealTimeCleanerOff && node != null && node.Parent != null && node.Parent.Tag != null &&
                                 node.Parent.Tag.ToString() == "chkRTMCleaner")
                             {
                                 continue;
@@ -467,78 +467,78 @@ namespace ValsaTo.Core
                         if (control == null)
                             continue;
 
-                        var chb1 = control as CheckBox;
+                        var checkBox = control as CheckBox;
 
-                        if (chb1 != null)
+                        if (checkBox != null)
                         {
                             textReader.Read();
 
                             bool result;
                             if (bool.TryParse(textReader.Value, out result))
                             {
-                                chb1.Checked = result;
+                                checkBox.Checked = result;
                             }
 
                             textReader.Read();
                         }
                         else
                         {
-                            var chb2 = control as KryptonCheckBox;
+                            var kryptonCheckBox = control as KryptonCheckBox;
 
-                            if (chb2 != null)
+                            if (kryptonCheckBox != null)
                             {
                                 textReader.Read();
 
                                 bool result;
                                 if (bool.TryParse(textReader.Value, out result))
                                 {
-                                    chb2.Checked = result;
+                                    kryptonCheckBox.Checked = result;
                                 }
 
                                 textReader.Read();
                             }
                             else
                             {
-                                var chb3 = control as KryptonRadioButton;
+                                var radioButton = control as KryptonRadioButton;
 
-                                if (chb3 != null)
+                                if (radioButton != null)
                                 {
                                     textReader.Read();
 
                                     bool result;
                                     if (bool.TryParse(textReader.Value, out result))
                                     {
-                                        chb3.Checked = result;
+                                        radioButton.Checked = result;
                                     }
 
                                     textReader.Read();
                                 }
                                 else
                                 {
-                                    var chb4 = control as KryptonComboBox;
+                                    var comboBox = control as KryptonComboBox;
 
-                                    if (chb4 != null)
+                                    if (comboBox != null)
                                     {
                                         textReader.Read();
 
                                         // Assigning the string works only if it is equal to an
                                         // item in the list.
-                                        chb4.SelectedItem = textReader.Value;
+                                        comboBox.SelectedItem = textReader.Value;
 
                                         textReader.Read();
                                     }
                                     else
                                     {
-                                        var chb5 = control as KryptonDateTimePicker;
+                                        var dateTimePicker = control as KryptonDateTimePicker;
 
-                                        if (chb5 != null)
+                                        if (dateTimePicker != null)
                                         {
                                             textReader.Read();
 
                                             DateTime result;
                                             if (DateTime.TryParseExact(textReader.Value, DateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out result))
                                             {
-                                                chb5.Value = result;
+                                                dateTimePicker.Value = result;
                                             }
 
                                             textReader.Read();
@@ -572,24 +572,24 @@ namespace ValsaTo.Core
         }
 
         /// <summary>
-        /// Depth-first search by Tag string, not by FullPath, despite the parameter name. The first
-        /// match wins, and null is returned if nothing matches.
+        /// Depth-first search by Tag string, not by FullPath. The first match wins, and null is
+        /// returned if nothing matches.
         /// </summary>
-        private static TreeNode GetNode(IList treeNodeCollection, string treeNodeFullPath)
+        private static TreeNode GetNode(IList treeNodeCollection, string tag)
         {
             TreeNode node = null;
 
-            foreach (TreeNode node1 in treeNodeCollection)
+            foreach (TreeNode child in treeNodeCollection)
             {
-                if (node1.Tag != null && node1.Tag.ToString() == treeNodeFullPath)
+                if (child.Tag != null && child.Tag.ToString() == tag)
                 {
-                    node = node1;
+                    node = child;
                     break;
                 }
 
-                if (node1.Nodes.Count > 0)
+                if (child.Nodes.Count > 0)
                 {
-                    node = GetNode(node1.Nodes, treeNodeFullPath);
+                    node = GetNode(child.Nodes, tag);
 
                     if (node != null)
                     {
