@@ -54,15 +54,15 @@ namespace ValsaTo.Core
 
                 // FileShare.ReadWrite lets the file be opened while another process still has it
                 // open for writing.
-                FileStream fs1 = new FileStream(indexfile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-                byte[] bytes = new byte[fs1.Length];
+                FileStream fs = new FileStream(indexfile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                byte[] bytes = new byte[fs.Length];
                 // A single Read call is assumed to fill the whole buffer.
-                fs1.Read(bytes, 0, bytes.Length);
-                fs1.Close();
+                fs.Read(bytes, 0, bytes.Length);
+                fs.Close();
 
                 // This is the set of characters trimmed from each found string: spaces and NUL
                 // characters.
-                string crlf = " " + (char) 0;
+                string trimChars = " " + (char) 0;
                 // http
                 for (int j = 0; j < bytes.Length - 4; j++)
                 {
@@ -72,11 +72,11 @@ namespace ValsaTo.Core
                         string s = "";
                         for (int i = j; i < bytes.Length; i++)
                         {
-                            const int percentage = 37; // %
+                            const int percentSign = 37; // %
                             const int questionMark = 63; // ?
                             const int max = 127;
                             byte chr = bytes[i];
-                            if (chr != percentage && chr != questionMark && chr <= max)
+                            if (chr != percentSign && chr != questionMark && chr <= max)
                             {
                                 s = s + ((char) chr);
                             }
@@ -89,10 +89,10 @@ namespace ValsaTo.Core
                                 // dropped.
                                 if (s.Length > 4)
                                 {
-                                    string string1 = s.ToLower().Trim(crlf.ToCharArray());
-                                    if (!links.ContainsKey(string1))
+                                    string link = s.ToLower().Trim(trimChars.ToCharArray());
+                                    if (!links.ContainsKey(link))
                                     {
-                                        links.Add(string1, string1);
+                                        links.Add(link, link);
                                     }
                                 }
 
@@ -112,48 +112,48 @@ namespace ValsaTo.Core
                 bool found = false;
                 foreach (string key in links.Keys)
                 {
-                    string tmp = key.ToLower().Trim(crlf.ToCharArray());
+                    string link = key.ToLower().Trim(trimChars.ToCharArray());
                     // A NUL character inside a key cuts the key off at that point. A NUL at index
                     // 0 is left in place because the test is > 0.
-                    int ipos = tmp.IndexOf("" + ((char) 0));
-                    if (ipos > 0)
+                    int nulIndex = link.IndexOf("" + ((char) 0));
+                    if (nulIndex > 0)
                     {
-                        tmp = tmp.Substring(0, ipos);
+                        link = link.Substring(0, nulIndex);
                     }
 
                     found = false;
                     // Image URLs go only to imagelinks. They reach the host grouping only if the
                     // same image key was already present.
-                    if (tmp.EndsWith(".bmp") || tmp.EndsWith(".ico") || tmp.EndsWith(".jpg") ||
-                        tmp.EndsWith(".gif") || tmp.EndsWith(".png"))
+                    if (link.EndsWith(".bmp") || link.EndsWith(".ico") || link.EndsWith(".jpg") ||
+                        link.EndsWith(".gif") || link.EndsWith(".png"))
                     {
-                        if (!imagelinks.ContainsKey(tmp))
+                        if (!imagelinks.ContainsKey(link))
                         {
-                            imagelinks.Add(tmp, tmp);
+                            imagelinks.Add(link, link);
                             found = true;
                         }
                     }
 
                     if (!found)
                     {
-                        int ipcol = tmp.IndexOf(":");
-                        if (ipcol > 0)
+                        int colonIndex = link.IndexOf(":");
+                        if (colonIndex > 0)
                         {
-                            int ipslash = tmp.IndexOf("/", ipcol + 3);
-                            if (ipslash >= 0)
+                            int slashIndex = link.IndexOf("/", colonIndex + 3);
+                            if (slashIndex >= 0)
                             {
-                                string string1 = tmp.Substring(0, ipslash);
-                                if (!shortlinks.ContainsKey(string1))
+                                string shortLink = link.Substring(0, slashIndex);
+                                if (!shortlinks.ContainsKey(shortLink))
                                 {
-                                    shortlinks.Add(string1, string1);
+                                    shortlinks.Add(shortLink, shortLink);
                                 }
                             }
                         }
                         else
                         {
-                            if (!otherlinks.ContainsKey(tmp))
+                            if (!otherlinks.ContainsKey(link))
                             {
-                                otherlinks.Add(tmp, tmp);
+                                otherlinks.Add(link, link);
                             }
                         }
                     } // if not found in image links
@@ -185,12 +185,12 @@ namespace ValsaTo.Core
 
                 // FileShare.Read means the open fails if another process holds the file for
                 // writing. Those errors reach the catch below.
-                FileStream fs1 = new FileStream(indexfile, FileMode.Open, FileAccess.Read, FileShare.Read);
-                byte[] bytes = new byte[fs1.Length];
-                fs1.Read(bytes, 0, bytes.Length);
-                fs1.Close();
+                FileStream fs = new FileStream(indexfile, FileMode.Open, FileAccess.Read, FileShare.Read);
+                byte[] bytes = new byte[fs.Length];
+                fs.Read(bytes, 0, bytes.Length);
+                fs.Close();
 
-                string crlf = " " + (char) 0;
+                string trimChars = " " + (char) 0;
 
                 // Cookie
                 for (int j = 0; j < bytes.Length - 7; j++)
@@ -202,11 +202,11 @@ namespace ValsaTo.Core
                         string s = "";
                         for (int i = j; i < bytes.Length; i++)
                         {
-                            const int percentage = 37; // %
+                            const int percentSign = 37; // %
                             const int questionMark = 63; // ?
                             const int max = 127;
                             byte chr = bytes[i];
-                            if (chr != percentage && chr != questionMark && chr <= max)
+                            if (chr != percentSign && chr != questionMark && chr <= max)
                             {
                                 s = s + ((char) chr);
                             }
@@ -216,7 +216,7 @@ namespace ValsaTo.Core
                                 // This requires more than the bare seven-character prefix.
                                 if (s.Length > 7)
                                 {
-                                    string key = s.ToLower().Trim(crlf.ToCharArray());
+                                    string key = s.ToLower().Trim(trimChars.ToCharArray());
                                     if (!links.ContainsKey(key))
                                     {
                                         links.Add(key, key);
@@ -290,8 +290,8 @@ namespace ValsaTo.Core
             string url;
 
             // first read away all urls from urls.txt
-            ArrayList al = new ArrayList();
-            al.Clear();
+            ArrayList urls = new ArrayList();
+            urls.Clear();
 
             if (File.Exists(file))
             {
@@ -300,9 +300,9 @@ namespace ValsaTo.Core
                 while ((url = r.ReadLine()) != null)
                 {
                     url = url.Trim();
-                    if (!al.Contains(url))
+                    if (!urls.Contains(url))
                     {
-                        al.Add(url);
+                        urls.Add(url);
                     }
                 }
                 r.Close();
@@ -315,17 +315,17 @@ namespace ValsaTo.Core
                 if (lvi.Checked)
                 {
                     url = lvi.SubItems[column].Text.Trim();
-                    if (!al.Contains(url))
+                    if (!urls.Contains(url))
                     {
                         // new value - so store
-                        al.Add(url);
+                        urls.Add(url);
                         // The first column shows a 1-based sequence number taken from the current
                         // item count.
-                        int x = ListViewMyURL.Items.Count + 1;
-                        var itm = new ListViewItem(x.ToString(), 0);
-                        itm.Checked = false;
-                        itm.SubItems.Add(url);
-                        ListViewMyURL.Items.Add(itm);
+                        int number = ListViewMyURL.Items.Count + 1;
+                        var item = new ListViewItem(number.ToString(), 0);
+                        item.Checked = false;
+                        item.SubItems.Add(url);
+                        ListViewMyURL.Items.Add(item);
                     }
                 } // if item is checked
             } // for each lvi
@@ -341,10 +341,10 @@ namespace ValsaTo.Core
             // add every url to listview output
             FileStream fs2 = new FileStream(file, FileMode.Append, FileAccess.Write, FileShare.None);
             StreamWriter w = new StreamWriter(fs2, Encoding.Default);
-            for (int x = 0; x < al.Count; x++)
+            for (int i = 0; i < urls.Count; i++)
             {
-                w.WriteLine(al[x].ToString());
-            } // for each value in al
+                w.WriteLine(urls[i].ToString());
+            } // for each value in urls
             w.Close();
             fs2.Close();
         }
