@@ -43,8 +43,8 @@ namespace ValsaTo.Core
             // The name is lower-cased here because IsProcessExist lower-cases every running
             // process name and then compares exactly.
             processName = processName.ToLower();
-            var a = new ApplicationToClean(processName, application, clearFinishMessage, node, checkBoxesAdditional);
-            _applicationsToClean.Add(a);
+            var applicationToClean = new ApplicationToClean(processName, application, clearFinishMessage, node, checkBoxesAdditional);
+            _applicationsToClean.Add(applicationToClean);
         }
 
         private void timer_Elapsed(object sender, ElapsedEventArgs e)
