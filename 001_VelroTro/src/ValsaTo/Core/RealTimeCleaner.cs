@@ -127,11 +127,10 @@ namespace ValsaTo.Core
             {
                 get
                 {
-                    TreeNode[] checkBoxesAdditional = _nodeBoxesAdditional;
                     var userWantsToCleanIt = false;
-                    foreach (TreeNode c in checkBoxesAdditional)
+                    foreach (TreeNode node in _nodeBoxesAdditional)
                     {
-                        if (c.Checked)
+                        if (node.Checked)
                             userWantsToCleanIt = true;
                     }
                     if (_nodeBoxUserWantsToCleanIt.Checked)
