@@ -35,8 +35,8 @@ namespace ValsaTo.Core.ProblemsMessaging
             }
 
             // Types without a case above reach this point with an empty messageText.
-            var trialMessage = new ValsaTo.Core.Forms.UserControls.UcProblemTrayMessage(FrmFirst.MainForm, messageText, message.MessageType);
-            trialMessage.Show();
+            var problemTrayMessage = new ValsaTo.Core.Forms.UserControls.UcProblemTrayMessage(FrmFirst.MainForm, messageText, message.MessageType);
+            problemTrayMessage.Show();
         }
     }
 }
