@@ -169,7 +169,7 @@ namespace ValsaTo.Core.ProblemsMessaging
                 return;
             }
 
-            var valuesCollection = ((TrayMessageTypeEnum[])Enum.GetValues(typeof(TrayMessageTypeEnum))).Cast<TrayMessageTypeEnum>().ToArray();
+            var valuesCollection = (TrayMessageTypeEnum[])Enum.GetValues(typeof(TrayMessageTypeEnum));
             var lastProblem = ProblemsMessagingRepository.Default.LastProblem;
 
             // Walks the bit flags round-robin from the last shown one, at most once per enum

@@ -11,7 +11,7 @@ namespace ValsaTo.Core.ProblemsMessaging
         /// <summary>Возвращает перечень текущих проблем</summary>
         public IEnumerable<TrayMessageTypeEnum> GetCurrentProblems()
         {
-            return ((TrayMessageTypeEnum[])Enum.GetValues(typeof(TrayMessageTypeEnum))).Cast<TrayMessageTypeEnum>()
+            return ((TrayMessageTypeEnum[])Enum.GetValues(typeof(TrayMessageTypeEnum)))
                 .Where(w => w != TrayMessageTypeEnum.NoProblems
                             && (Problems & w) == w);
         }
