@@ -20,7 +20,7 @@ namespace ValsaTo.Core.Windows.Forms
                 return;
             }
 
-            var num = (double)value;
+            var percentage = (double)value;
             // Removes the border widths and a further 2-pixel margin so the frame sits inside the
             // grid lines.
             var borders = BorderWidths(advancedBorderStyle);
@@ -31,31 +31,31 @@ namespace ValsaTo.Core.Windows.Forms
 
             graphics.DrawRectangle(_borderPen, cellBounds);
 
-            var bounds1 = cellBounds;
-            using (var rectangleBrush = new LinearGradientBrush(bounds1, Color.FromArgb(16, 244, 150), Color.FromArgb(4, 196, 44),
+            var barBounds = cellBounds;
+            using (var rectangleBrush = new LinearGradientBrush(barBounds, Color.FromArgb(16, 244, 150), Color.FromArgb(4, 196, 44),
                 LinearGradientMode.Vertical))
             {
                 // Insets the fill by one pixel so it starts inside the frame. The width is then
                 // scaled: an inner width of 101 becomes 100, and at 37.5 that gives (int)37.5 = 37
                 // pixels.
-                bounds1.Offset(1, 1);
-                bounds1.Width -= 1;
-                bounds1.Height -= 1;
-                bounds1.Width = (int)(bounds1.Width / 100.0 * num);
+                barBounds.Offset(1, 1);
+                barBounds.Width -= 1;
+                barBounds.Height -= 1;
+                barBounds.Width = (int)(barBounds.Width / 100.0 * percentage);
 
-                string val = num + "%";
+                string text = percentage + "%";
 
                 // The text is drawn twice. First it goes in the fore colour across the whole cell,
                 // then the fill covers it inside the bar. It is then redrawn in white, clipped to
                 // the fill, so digits read white over the bar and normal elsewhere.
-                TextRenderer.DrawText(graphics, val, cellStyle.Font, cellBounds, cellStyle.ForeColor,
+                TextRenderer.DrawText(graphics, text, cellStyle.Font, cellBounds, cellStyle.ForeColor,
                   TextFormatFlags.EndEllipsis | TextFormatFlags.HorizontalCenter | TextFormatFlags.NoPrefix |
                   TextFormatFlags.VerticalCenter | TextFormatFlags.PreserveGraphicsClipping);
 
-                graphics.FillRectangle(rectangleBrush, bounds1);
-                graphics.SetClip(bounds1);
+                graphics.FillRectangle(rectangleBrush, barBounds);
+                graphics.SetClip(barBounds);
 
-                TextRenderer.DrawText(graphics, val, cellStyle.Font, cellBounds, Color.White, TextFormatFlags.EndEllipsis |
+                TextRenderer.DrawText(graphics, text, cellStyle.Font, cellBounds, Color.White, TextFormatFlags.EndEllipsis |
                                                                                     TextFormatFlags.HorizontalCenter | TextFormatFlags.NoPrefix |
                                                                                     TextFormatFlags.VerticalCenter | TextFormatFlags.PreserveGraphicsClipping);
                 // Clears the clip so it does not affect later painting with this Graphics.
