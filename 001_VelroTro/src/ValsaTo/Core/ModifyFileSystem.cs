@@ -228,9 +228,8 @@ namespace ValsaTo.Core
 					return false;
 				foreach (string filename in filenames)
 				{
-					var filenameLocal = filename;
 					#pragma warning disable ERP012
-					foreach (var filePath in Directory.GetFiles(directory).Where(p => Path.GetFileName(p).Contains(filenameLocal)))
+					foreach (var filePath in Directory.GetFiles(directory).Where(p => Path.GetFileName(p).Contains(filename)))
 					{
 						#pragma warning restore ERP012
 						DeleteOrMarkFile(filePath);
@@ -265,8 +264,7 @@ namespace ValsaTo.Core
 					return false;
 				foreach (string filename in filenames)
 				{
-					var filenameLocal = filename;
-					foreach (var filePath in Directory.GetFiles(directory).Where(p => Path.GetFileName(p).Contains(filenameLocal)))
+					foreach (var filePath in Directory.GetFiles(directory).Where(p => Path.GetFileName(p).Contains(filename)))
 					{
 						DeleteFileWithShredding(filePath);
 					}
