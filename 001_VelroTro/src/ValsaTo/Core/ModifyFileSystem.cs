@@ -24,9 +24,9 @@ namespace ValsaTo.Core
 		/// <param name="directoryRootDelete">If true root directory will delete</param>
 		public static bool ClearDirectory(string directory, bool recursive = true, bool directoryRootDelete = true)
 		{
-			bool isSafeHardDelete = VelroTro.Modify.SecureDelete;
+			bool isSecureDelete = VelroTro.Modify.SecureDelete;
 			bool result = false;
-			if (isSafeHardDelete)
+			if (isSecureDelete)
 			{
 				result = ClearDirectorySecurely(directory, recursive, directoryRootDelete);
 			}
@@ -200,9 +200,9 @@ namespace ValsaTo.Core
 		/// <param name="filenames">File names to remove from a folder</param>
 		public static bool DeleteFilesInDirectory(string directory, params string[] filenames)
 		{
-			bool isSafeHardDelete = VelroTro.Modify.SecureDelete;
+			bool isSecureDelete = VelroTro.Modify.SecureDelete;
 			bool result = false;
-			if (isSafeHardDelete)
+			if (isSecureDelete)
 			{
 				result = DeleteFilesInDirectorySecurely(directory, filenames);
 			}
@@ -290,7 +290,7 @@ namespace ValsaTo.Core
 		/// <param name="namesToExclude">List of folders to exclude</param>
 		public static bool ClearDirectoryWithExclusions(string directory, bool recursive = true, params string[] namesToExclude)
 		{
-			bool isSafeHardDelete = VelroTro.Modify.SecureDelete;
+			bool isSecureDelete = VelroTro.Modify.SecureDelete;
 			bool result = false;
 			try
 			{
@@ -300,7 +300,7 @@ namespace ValsaTo.Core
 				string[] subDirectories = Directory.GetDirectories(directory);
 
 				#pragma warning disable ERP012
-				if (isSafeHardDelete)
+				if (isSecureDelete)
 				{
 					#pragma warning disable ERP012
 					foreach (var filename in Directory.GetFiles(directory))
@@ -410,7 +410,7 @@ namespace ValsaTo.Core
 				return;
 			}
 
-			ShredderAlgorithm hardDelete = new ShredderAlgorithm(filePath);
+			ShredderAlgorithm shredder = new ShredderAlgorithm(filePath);
 
 			FilesWork.SaveNameAndSize(filePath);
 
@@ -418,7 +418,7 @@ namespace ValsaTo.Core
 			{
 				#pragma warning disable ERP020
 				// An analysis only lists the file: DeleteOrMarkFile deletes nothing then.
-				if (VelroTro.Modify.CleanState == CleaningState.Clean && hardDelete.Shred(filePath) == Enums.ShredderResult.Success)
+				if (VelroTro.Modify.CleanState == CleaningState.Clean && shredder.Shred(filePath) == Enums.ShredderResult.Success)
 				{
 					#pragma warning restore ERP020
 					FilesWork.AddDeletedIfNew();
