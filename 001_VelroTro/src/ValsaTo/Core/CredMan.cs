@@ -110,7 +110,7 @@ namespace ValsaTo.Core {
       public IntPtr UserName;
 
       internal static NativeCredential GetNativeCredential(Credential cred) {
-        var ncred = new NativeCredential {
+        return new NativeCredential {
           AttributeCount = 0,
           Attributes = IntPtr.Zero,
           Comment = IntPtr.Zero,
@@ -122,8 +122,6 @@ namespace ValsaTo.Core {
           CredentialBlob = Marshal.StringToCoTaskMemUni(cred.CredentialBlob),
           UserName = Marshal.StringToCoTaskMemUni(System.Environment.UserName)
         };
-
-        return ncred;
       }
     }
 
@@ -144,7 +142,7 @@ namespace ValsaTo.Core {
       public string UserName;
 
       internal static Credential GetCredential(NativeCredential cred) {
-        var credential = new Credential {
+        return new Credential {
           CredentialBlobSize = cred.CredentialBlobSize,
           CredentialBlob = (cred.CredentialBlob != IntPtr.Zero) ? Marshal.PtrToStringUni(cred.CredentialBlob, (int)cred.CredentialBlobSize / 2) : null,
           UserName = (cred.UserName != IntPtr.Zero) ? Marshal.PtrToStringUni(cred.UserName) : null,
@@ -154,8 +152,6 @@ namespace ValsaTo.Core {
           Flags = cred.Flags,
           Persist = (CRED_PERSIST)cred.Persist,
         };
-
-        return credential;
       }
     }
 
