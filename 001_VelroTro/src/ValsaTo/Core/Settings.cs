@@ -129,7 +129,7 @@ namespace ValsaTo.Core
             xdoc.Save(SettingsPath);
         }
 
-        public static void SaveSettings(Control ct, IList nodes)
+        public static void SaveSettings(Control control, IList nodes)
         {
             try
             {
@@ -141,7 +141,7 @@ namespace ValsaTo.Core
                 textWriter.WriteStartElement("ValsaTo");
                 textWriter.WriteStartElement("r", "ToClean", "urn:ToRecord");
 
-                SaveElements(ct, textWriter);
+                SaveElements(control, textWriter);
                 SaveTreeView(nodes, textWriter);
 
                 // WriteEndDocument closes every element still open.
@@ -257,14 +257,14 @@ namespace ValsaTo.Core
             }
         }
 
-        private static void SaveElements(Control ct, XmlTextWriter textWriter)
+        private static void SaveElements(Control control, XmlTextWriter textWriter)
         {
             try
             {
                 // Walks the controls recursively, saving the checked state of checkboxes and radio
                 // buttons, combo box selections, and picker dates. Group boxes are walked through
                 // their Panel.
-                foreach (Control ctrlItem in ct.Controls)
+                foreach (Control ctrlItem in control.Controls)
                 {
                     if (ExceptControlNames.Contains(ctrlItem.Name))
                         continue;
