@@ -43,8 +43,8 @@ namespace ValsaTo.Core
             // The name is lower-cased here because IsProcessExist lower-cases every running
             // process name and then compares exactly.
             processName = processName.ToLower();
-            var a = new ApplicationToClean(processName, application, clearFinishMessage, node, checkBoxesAdditional);
-            _applicationsToClean.Add(a);
+            var applicationToClean = new ApplicationToClean(processName, application, clearFinishMessage, node, checkBoxesAdditional);
+            _applicationsToClean.Add(applicationToClean);
         }
 
         private void timer_Elapsed(object sender, ElapsedEventArgs e)
@@ -127,11 +127,10 @@ namespace ValsaTo.Core
             {
                 get
                 {
-                    TreeNode[] checkBoxesAdditional = _nodeBoxesAdditional;
                     var userWantsToCleanIt = false;
-                    foreach (TreeNode c in checkBoxesAdditional)
+                    foreach (TreeNode node in _nodeBoxesAdditional)
                     {
-                        if (c.Checked)
+                        if (node.Checked)
                             userWantsToCleanIt = true;
                     }
                     if (_nodeBoxUserWantsToCleanIt.Checked)
