@@ -1,4 +1,3 @@
-global using CleanState = ValsaTo.Core.CleaningState;
 global using RegistryBackup = ValsaTo.Core.RegistryBackup;
 
 namespace ValsaTo.Core
@@ -10,8 +9,7 @@ namespace ValsaTo.Core
     public enum CleaningState
     {
         Clean,
-        Analyze,
-        realClean = Clean
+        Analyze
     }
     
     public enum CleaningTools

@@ -272,9 +272,9 @@ namespace ValsaTo.Core
         {
             try
             {
-                // In any mode other than realClean nothing is written, but the change is still
+                // In any mode other than Clean nothing is written, but the change is still
                 // recorded and True is returned, so a preview reports what a real clean would do.
-                if (Modify.CleanState == CleanState.realClean)
+                if (Modify.CleanState == CleaningState.Clean)
                 {
                     // A key the process is not permitted to change locally goes through the
                     // elevated ValsaToCom helper instead. The helper is also the retry path
@@ -337,7 +337,7 @@ namespace ValsaTo.Core
                 }
                 // A preview records only values that really exist, so the report lists what a real
                 // run would remove.
-                if (Modify.CleanState != CleanState.realClean)
+                if (Modify.CleanState != CleaningState.Clean)
                 {
                     using (var subkeyOpened = baseRegistryKey.OpenSubKey(subKeyPath))
                     {
@@ -406,7 +406,7 @@ namespace ValsaTo.Core
                     return RegistryResult.False;
                 }
                 // Unlike DeleteValue, a preview run records nothing here and returns False.
-                if (Modify.CleanState == CleanState.realClean)
+                if (Modify.CleanState == CleaningState.Clean)
                 {
                     if (!IsNeedAdminRights(baseRegistryKey))
                     {
@@ -465,7 +465,7 @@ namespace ValsaTo.Core
                 {
                     if (openSubKey != null)
                     {
-                        if (Modify.CleanState == CleanState.realClean)
+                        if (Modify.CleanState == CleaningState.Clean)
                         {
                             if (!IsNeedAdminRights(baseRegistryKey))
                             {
@@ -548,7 +548,7 @@ namespace ValsaTo.Core
                                     {
                                         continue;
                                     }
-                                    if (Modify.CleanState == CleanState.realClean)
+                                    if (Modify.CleanState == CleaningState.Clean)
                                     {
                                         DeleteRegistry.DeleteValue(subKeyTree, vName, keySource);
                                     }
@@ -573,7 +573,7 @@ namespace ValsaTo.Core
                             {
                                 continue;
                             }
-                            if (Modify.CleanState == CleanState.realClean)
+                            if (Modify.CleanState == CleaningState.Clean)
                             {
                                 var value = subKeyTree.GetValue(vName);
                                 if (value != null)
@@ -667,7 +667,7 @@ namespace ValsaTo.Core
                         // already end with a backslash. Example: "Software\App\" plus "Cache"
                         // gives "Software\App\Cache".
                         SubKeyPath = path + subName;
-                        if (Modify.CleanState == CleanState.realClean)
+                        if (Modify.CleanState == CleaningState.Clean)
                         {
                             DeleteSubKeyTree();
                         }
