@@ -331,7 +331,7 @@ namespace ValsaTo.Core
             {
                 // Anything the user has excluded is skipped before any access is attempted, and
                 // the skip is reported as False.
-                if (Stats.RegistryWork.IsUserChoiseContainsThis(baseRegistryKey, subKeyPath, keyName))
+                if (Stats.RegistryWork.IsUserChoiceContainsThis(baseRegistryKey, subKeyPath, keyName))
                 {
                     return RegistryResult.False;
                 }
@@ -401,7 +401,7 @@ namespace ValsaTo.Core
         {
             try
             {
-                if (Stats.RegistryWork.IsUserChoiseContainsThis(baseRegistryKey, subKeyPath, keyName))
+                if (Stats.RegistryWork.IsUserChoiceContainsThis(baseRegistryKey, subKeyPath, keyName))
                 {
                     return RegistryResult.False;
                 }
@@ -454,7 +454,7 @@ namespace ValsaTo.Core
         {
             try
             {
-                if (Stats.RegistryWork.IsUserChoiseContainsThis(baseRegistryKey, subKeyPath, ""))
+                if (Stats.RegistryWork.IsUserChoiceContainsThis(baseRegistryKey, subKeyPath, ""))
                 {
                     return RegistryResult.False;
                 }
@@ -543,7 +543,7 @@ namespace ValsaTo.Core
                                 var subValuesNames = subKeyTree.GetValueNames();
                                 foreach (var vName in subValuesNames)
                                 {
-                                    if (Stats.RegistryWork.IsUserChoiseContainsThis(BaseRegistryKey, SubKeyPath, vName) ||
+                                    if (Stats.RegistryWork.IsUserChoiceContainsThis(BaseRegistryKey, SubKeyPath, vName) ||
                                         vName == "")
                                     {
                                         continue;
@@ -568,7 +568,7 @@ namespace ValsaTo.Core
                         var subValuesNames = subKeyTree.GetValueNames();
                         foreach (var vName in subValuesNames)
                         {
-                            if (Stats.RegistryWork.IsUserChoiseContainsThis(BaseRegistryKey, SubKeyPath, vName) ||
+                            if (Stats.RegistryWork.IsUserChoiceContainsThis(BaseRegistryKey, SubKeyPath, vName) ||
                                 vName == "")
                             {
                                 continue;
@@ -659,7 +659,7 @@ namespace ValsaTo.Core
                     var path = SubKeyPath;
                     foreach (var subName in subNames)
                     {
-                        if (namesDontDelete.Contains(subName) || Stats.RegistryWork.IsUserChoiseContainsThis(BaseRegistryKey, path, subName))
+                        if (namesDontDelete.Contains(subName) || Stats.RegistryWork.IsUserChoiceContainsThis(BaseRegistryKey, path, subName))
                         {
                             continue;
                         }

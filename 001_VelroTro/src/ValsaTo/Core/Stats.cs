@@ -230,7 +230,7 @@ namespace ValsaTo.Core
                 }
             }
 
-            public static bool IsUserChoiseContainsThis(Microsoft.Win32.RegistryKey baseRegistryKey, string subKeyPath, string keyName = "")
+            public static bool IsUserChoiceContainsThis(Microsoft.Win32.RegistryKey baseRegistryKey, string subKeyPath, string keyName = "")
             {
                 // RegistryKey has no == overload, so base keys match only when they are the same
                 // instance, such as the static Registry.CurrentUser.
@@ -238,7 +238,7 @@ namespace ValsaTo.Core
             }
 
             /// <summary>
-            /// Duplicate check uses the same comparison as IsUserChoiseContainsThis.
+            /// Duplicate check uses the same comparison as IsUserChoiceContainsThis.
             /// </summary>
             public static void AddDeletedIfNew(Microsoft.Win32.RegistryKey baseRegistryKey, string subKeyPath, string keyName = "")
             {
