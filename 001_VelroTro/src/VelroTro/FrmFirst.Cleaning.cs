@@ -745,8 +745,8 @@ namespace VelroTro
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            const int WmQueryendsession = 17;
-            if (m.Msg == WmQueryendsession)
+            const int WmQueryEndSession = 17;
+            if (m.Msg == WmQueryEndSession)
             {
                 _systemShutdown = true;
             }

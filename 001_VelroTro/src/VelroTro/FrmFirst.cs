@@ -270,7 +270,7 @@ namespace VelroTro
                     // a Tag with an alarm node gets the warning.
                     if (_alarmNodes.Any(n => null != n.Tag && nodeTag == (string) n.Tag))
                     {
-                        TreenodeCheckedChanged(e, text);
+                        TreeNodeCheckedChanged(e, text);
 
                     }
                     else if (_alarmNodesPassword.Any(n => null != n.Tag && nodeTag == (string) n.Tag))
@@ -284,7 +284,7 @@ namespace VelroTro
                                 // only this child shows the prompt.
                                 if (_countNodes == _countUncheckNodes)
                                 {
-                                    TreenodeCheckedChanged(e, text);
+                                    TreeNodeCheckedChanged(e, text);
                                     if (_countUncheckNodes > 0)
                                         _countUncheckNodes--;
 
@@ -309,7 +309,7 @@ namespace VelroTro
                             }
                             else
                             {
-                                TreenodeCheckedChanged(e, text);
+                                TreeNodeCheckedChanged(e, text);
                             }
                         }
 
@@ -353,7 +353,7 @@ namespace VelroTro
         /// _alarmPasswordResult keep their current values. "No" cancels the check and is remembered
         /// for the rest of a password batch.
         /// </summary>
-        private void TreenodeCheckedChanged(TreeViewCancelEventArgs e, string text)
+        private void TreeNodeCheckedChanged(TreeViewCancelEventArgs e, string text)
         {
             if (!DoNotAlert && !e.Node.Checked)
             {

@@ -349,11 +349,11 @@ namespace ValsaTo.Core
             fs2.Close();
         }
 
-        public static void SetListViewChecks(ListView lv, bool ischecked)
+        public static void SetListViewChecks(ListView lv, bool isChecked)
         {
             foreach (ListViewItem lvi in lv.Items)
             {
-                lvi.Checked = ischecked;
+                lvi.Checked = isChecked;
             } // for each lvi
         }
     }
