@@ -7,13 +7,11 @@ using ValsaTo.Core;
 namespace BrowsersExtensions
 {
     /// <summary>
-    /// The browser an analysis is run for; None is the default. The second names are the same
-    /// values under the names the report views use.
+    /// The browser an analysis is run for; None is the default.
     /// </summary>
     public enum BrowserType
     {
-        None, All, IE, Firefox, Chrome, Opera, Safari, MsEdge, Brave,
-        AllBrowsers = All, Ie = IE, InternetExplorer = IE, GoogleChrome = Chrome, MSEdge = MsEdge
+        None, All, IE, Firefox, Chrome, Opera, Safari, MsEdge, Brave
     }
 
     /// <summary>

@@ -412,7 +412,7 @@ namespace ValsaTo.Core.Forms.UserControls
       ViewState = DifferentViewState.Processing;
 
       // Analysis covers all browsers; the per-browser handlers below pass a single BrowserType.
-      _formMain.Analyze(CleaningTools.Browsers, BrowserType.AllBrowsers);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.All);
     }
 
     private void btnCleanSafari_Click(object sender, EventArgs e)
@@ -426,7 +426,7 @@ namespace ValsaTo.Core.Forms.UserControls
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analyze(CleaningTools.Browsers, BrowserType.MSEdge);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.MsEdge);
     }
 
     private void btnCleanOpera_Click(object sender, EventArgs e)
@@ -440,7 +440,7 @@ namespace ValsaTo.Core.Forms.UserControls
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analyze(CleaningTools.Browsers, BrowserType.GoogleChrome);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.Chrome);
     }
 
     private void btnCleanBrave_Click(object sender, EventArgs e)
@@ -461,7 +461,7 @@ namespace ValsaTo.Core.Forms.UserControls
     {
       ViewState = DifferentViewState.Processing;
 
-      _formMain.Analyze(CleaningTools.Browsers, BrowserType.InternetExplorer);
+      _formMain.Analyze(CleaningTools.Browsers, BrowserType.IE);
     }
 
     public void HideAnalyzeButtons()

@@ -376,7 +376,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 return;
             }
 
-            _formMain.Analyze(CleaningTools.RegistryCleaner, BrowsersExtensions.BrowserType.Ie);
+            _formMain.Analyze(CleaningTools.RegistryCleaner, BrowsersExtensions.BrowserType.IE);
         }
 
         private void dgvRegistryCleaner_Scroll(object sender, ScrollEventArgs e)
