@@ -552,7 +552,7 @@ namespace VelroTro
 
         /// <summary>
         /// One-shot completion handler for the startup scan or clean. Only the first current
-        /// problem is shown, and nothing is shown when it is None.
+        /// problem is shown, and nothing is shown when it is NoProblems.
         /// </summary>
         private void ShowProblemsCount(object obj, RunWorkerCompletedEventArgs args)
         {
@@ -560,7 +560,7 @@ namespace VelroTro
             // throws.
             bgWorker.RunWorkerCompleted -= ShowProblemsCount;
             var problem = ProblemsMessagingRepository.Default.GetCurrentProblems().FirstOrDefault();
-            if (problem != TrayMessageTypeEnum.None)
+            if (problem != TrayMessageTypeEnum.NoProblems)
             {
                 TrayMessageManager.ShowMessage(new TrayMessage(problem, ""));
             }
