@@ -468,7 +468,7 @@ namespace VelroTro
 
         #endregion
 
-        #region Analyzing Missing Drivers
+        #region Registry Cleaner Panel
         /// <summary>
         /// All tool buttons are unchecked first so exactly one stays selected. The registry report
         /// is then brought in front of the other views sharing the content panel.
