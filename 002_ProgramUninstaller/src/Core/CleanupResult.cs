@@ -10,9 +10,9 @@ namespace ProgramUninstaller.Core
     {
         public CleanupResult()
         {
-            RegistryResult = new Dictionary<string, CleanupObject>();
+            Results = new Dictionary<string, CleanupObject>();
         }
-        public Dictionary<string, CleanupObject> RegistryResult { get; set; }
+        public Dictionary<string, CleanupObject> Results { get; set; }
 
         public enum CleanupObjectType
         {
@@ -40,9 +40,9 @@ namespace ProgramUninstaller.Core
         /// </summary>
         public void Combine(CleanupResult anotherCleanupResult)
         {
-            foreach (var result in anotherCleanupResult.RegistryResult.Where(result => !RegistryResult.ContainsKey(result.Key)))
+            foreach (var result in anotherCleanupResult.Results.Where(result => !Results.ContainsKey(result.Key)))
             {
-                RegistryResult.Add(result.Key, result.Value);
+                Results.Add(result.Key, result.Value);
             }
         }
     }
