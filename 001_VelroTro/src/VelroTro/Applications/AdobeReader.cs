@@ -32,27 +32,27 @@ namespace VelroTro.Applications
 
                     // Keys are opened read-only here, only to list names; deletion goes through
                     // regUtils.
-                    Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.CurrentUser;
-                    Microsoft.Win32.RegistryKey sk0 = rk.OpenSubKey(sApplicationKey);
+                    Microsoft.Win32.RegistryKey currentUser = Microsoft.Win32.Registry.CurrentUser;
+                    Microsoft.Win32.RegistryKey key = currentUser.OpenSubKey(sApplicationKey);
 
-                    if (sk0 != null)
+                    if (key != null)
                     {
-                        string[] sVersionNumbers = sk0.GetSubKeyNames();
+                        string[] sVersionNumbers = key.GetSubKeyNames();
 
                         // Each subkey of the application key is treated as a version; versions
                         // without a cRecentFiles key are skipped.
                         foreach (string sVersionNumber in sVersionNumbers)
                         {
-                            // This reassigns sk0, so after the first pass it no longer refers to
+                            // This reassigns key, so after the first pass it no longer refers to
                             // the application key.
-                            sk0 = rk.OpenSubKey(sApplicationKey + "\\" + sVersionNumber + @"\AVGeneral\cRecentFiles");
+                            key = currentUser.OpenSubKey(sApplicationKey + "\\" + sVersionNumber + @"\AVGeneral\cRecentFiles");
 
-                            if (sk0 == null)
+                            if (key == null)
                             {
                                 continue;
                             }
 
-                            string[] sRecentFilesNumbers = sk0.GetSubKeyNames();
+                            string[] sRecentFilesNumbers = key.GetSubKeyNames();
 
                             foreach (string sRecentFilesNumber in sRecentFilesNumbers)
                             {

@@ -203,19 +203,19 @@ namespace VelroTro.Applications
       modifyRegistry.BaseRegistryKey = Registry.CurrentUser;
       RegistryKey currentUser = Registry.CurrentUser;
       // Null when that Office version has left no key for this path.
-      RegistryKey rk = currentUser.OpenSubKey(basePath);
+      RegistryKey key = currentUser.OpenSubKey(basePath);
       try
       {
-        if (rk != null)
+        if (key != null)
         {
-          // The array of child names is taken once, so reassigning rk inside the loop does not
+          // The array of child names is taken once, so reassigning key inside the loop does not
           // change which children are visited. The key it held before (the base key on the first
           // pass) is closed first.
-          foreach (string childName in rk.GetSubKeyNames())
+          foreach (string childName in key.GetSubKeyNames())
           {
-            rk.Close();
-            rk = currentUser.OpenSubKey(basePath + "\\" + childName);
-            foreach (string grandchildName in rk.GetSubKeyNames())
+            key.Close();
+            key = currentUser.OpenSubKey(basePath + "\\" + childName);
+            foreach (string grandchildName in key.GetSubKeyNames())
             {
               if (grandchildName.Contains("MRU"))
               {
@@ -234,7 +234,7 @@ namespace VelroTro.Applications
       }
       finally
       {
-        rk?.Close();
+        key?.Close();
       }
     }
   }
