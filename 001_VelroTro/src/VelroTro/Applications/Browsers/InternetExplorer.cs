@@ -341,8 +341,8 @@ namespace VelroTro.Applications.Browsers
         {
             // TEMP may be unset. In that case the null path simply fails the Directory.Exists
             // check.
-            string Temp = System.Environment.GetEnvironmentVariable("TEMP");
-            DeleteDatFiles(Temp
+            string tempFolder = System.Environment.GetEnvironmentVariable("TEMP");
+            DeleteDatFiles(tempFolder
             , Helper.LocalAppData + @"\Microsoft\Windows\Temporary Internet Files"
             , Helper.AppData + @"\Microsoft\Windows\Cookies\"
             , Helper.LocalAppData + @"\Microsoft\Windows\History\"
@@ -607,18 +607,18 @@ namespace VelroTro.Applications.Browsers
                 {
                     // If the expiry conversion fails, this falls back to the current time rather
                     // than throwing.
-                    DateTime RetVal;
+                    DateTime expires;
                     try
                     {
-                        RetVal = Win32api.FileTimeToDateTime(ftExpires);
-                        RetVal = RetVal.ToLocalTime();
+                        expires = Win32api.FileTimeToDateTime(ftExpires);
+                        expires = expires.ToLocalTime();
 
                     }
                     catch (Exception)
                     {
-                        RetVal = DateTime.Now;
+                        expires = DateTime.Now;
                     }
-                    return RetVal;
+                    return expires;
                 }
             }
         }
@@ -698,17 +698,17 @@ namespace VelroTro.Applications.Browsers
             /// <returns>STATURL structure that contains the information about the URL.</returns>
             public STATURL QueryUrl(string pocsUrl, STATURL_QUERYFLAGS dwFlags)
             {
-                STATURL RetVal = new STATURL();
+                STATURL statUrl = new STATURL();
                 try
                 {
                     // A URL with no history entry surfaces as FileNotFoundException, and the empty
                     // STATURL is returned in that case.
-                    urlHistoryStg.QueryUrl(pocsUrl, dwFlags, ref RetVal);
-                    return RetVal;
+                    urlHistoryStg.QueryUrl(pocsUrl, dwFlags, ref statUrl);
+                    return statUrl;
                 }
                 catch (FileNotFoundException)
                 {
-                    return RetVal;
+                    return statUrl;
                 }
             }
 
@@ -799,9 +799,9 @@ namespace VelroTro.Applications.Browsers
                 /// <returns>A IEnumSTATURL object that is a copy of the current state of the enumeration.</returns>
                 public STATURLEnumerator Clone()
                 {
-                    IEnumSTATURL retVal;
-                    enumerator.Clone(out retVal);
-                    return new STATURLEnumerator(retVal);
+                    IEnumSTATURL clone;
+                    enumerator.Clone(out clone);
+                    return new STATURLEnumerator(clone);
                 }
 
                 /// <summary>
@@ -849,12 +849,12 @@ namespace VelroTro.Applications.Browsers
         {
             int IComparer.Compare(object a, object b)
             {
-                STATURL c = (STATURL)a;
-                STATURL d = (STATURL)b;
+                STATURL statUrlA = (STATURL)a;
+                STATURL statUrlB = (STATURL)b;
 
                 // CompareFileTime returns -1, 0 or 1, which gives an ascending order by last
                 // visit.
-                return CompareFileTime(ref c.ftLastVisited, ref d.ftLastVisited);
+                return CompareFileTime(ref statUrlA.ftLastVisited, ref statUrlB.ftLastVisited);
             }
 
             public static IComparer SortFileTimeAscending()
