@@ -36,13 +36,13 @@ namespace ValsaTo.Core.Applications.Browsers
             var dirs = Enumerable.Repeat(new DirectoryInfo(acFolder), 1).Concat(new DirectoryInfo(acFolder).EnumerateDirectories("#!*")).ToArray();
             // Appends each candidate's own MicrosoftEdge subfolder, so the set holds both base and
             // per-process locations.
-            dirs = dirs.Concat(dirs.SelectMany(s => s.EnumerateDirectories(ProcessName))).ToArray();
+            dirs = dirs.Concat(dirs.SelectMany(dir => dir.EnumerateDirectories(ProcessName))).ToArray();
             // Appends every folder under a User subfolder of any candidate so far; each pass
             // builds on the previous array, so the order of these steps matters.
-            dirs = dirs.Concat(dirs.SelectMany(s => s.EnumerateDirectories("User").SelectMany(s1 => s1.EnumerateDirectories("*")))).ToArray();
+            dirs = dirs.Concat(dirs.SelectMany(dir => dir.EnumerateDirectories("User").SelectMany(userDir => userDir.EnumerateDirectories("*")))).ToArray();
             // Only folders that actually exist are returned, so callers never pass a missing path
             // to ClearDirectory.
-            return dirs.Select(s => Path.Combine(s.FullName, folderPattern)).Where(Directory.Exists).ToArray();
+            return dirs.Select(dir => Path.Combine(dir.FullName, folderPattern)).Where(Directory.Exists).ToArray();
         }
 
         private static IEnumerable<string> GetTempFolders()
@@ -169,7 +169,7 @@ namespace ValsaTo.Core.Applications.Browsers
 
             // Returns the first listed folder that exists under basePath, or null when none does.
             return _edgeWindowsAppFolders
-                .Select(combineFolder => Path.Combine(basePath, combineFolder))
+                .Select(appFolder => Path.Combine(basePath, appFolder))
                 .FirstOrDefault(Directory.Exists);
         }
 
