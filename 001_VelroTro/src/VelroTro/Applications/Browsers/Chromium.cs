@@ -89,9 +89,9 @@ namespace VelroTro.Applications.Browsers
         /// Runs only when at least one node is checked. A running browser is either closed with the
         /// user's consent or the whole application is skipped.
         /// </summary>
-        public void Clean(TreeNode[] Nodes, bool cache = true, bool cookies = true, bool databases = true, bool formInfo = true, bool history = true, bool passwords = true, bool sessions = true)
+        public void Clean(TreeNode[] nodes, bool cache = true, bool cookies = true, bool databases = true, bool formInfo = true, bool history = true, bool passwords = true, bool sessions = true)
         {
-            if (Nodes == null || !Nodes.Any(n => n.Checked)) return;
+            if (nodes == null || !nodes.Any(n => n.Checked)) return;
 
             if (Cancel()) return;
 
