@@ -275,8 +275,8 @@ namespace ValsaTo.Core
         /// view. Only URLs new to the file are appended to the view.
         /// </summary>
         public static void StoreListViewToMyURLList(
-            ListView ListViewSource,
-            ListView ListViewMyURL,
+            ListView listViewSource,
+            ListView listViewMyUrl,
             int column
             )
         {
@@ -310,7 +310,7 @@ namespace ValsaTo.Core
             } // if file exists 
 
             // process each finding
-            foreach (ListViewItem lvi in ListViewSource.Items)
+            foreach (ListViewItem lvi in listViewSource.Items)
             {
                 if (lvi.Checked)
                 {
@@ -321,11 +321,11 @@ namespace ValsaTo.Core
                         urls.Add(url);
                         // The first column shows a 1-based sequence number taken from the current
                         // item count.
-                        int number = ListViewMyURL.Items.Count + 1;
+                        int number = listViewMyUrl.Items.Count + 1;
                         var item = new ListViewItem(number.ToString(), 0);
                         item.Checked = false;
                         item.SubItems.Add(url);
-                        ListViewMyURL.Items.Add(item);
+                        listViewMyUrl.Items.Add(item);
                     }
                 } // if item is checked
             } // for each lvi
