@@ -484,8 +484,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbNotepadPlusPlus") && !bgWorker.CancellationPending)
       {
-        var app = new NotepadPlusPlus();
-        app.Clean();
+        var notepadPlusPlus = new NotepadPlusPlus();
+        notepadPlusPlus.Clean();
       }
 
       if (this.IsChecked("chbFoxitReader") && !bgWorker.CancellationPending)
@@ -502,8 +502,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbGoogleEarth") && !bgWorker.CancellationPending)
       {
-        var google = new GoogleEarth();
-        google.Clean();
+        var googleEarth = new GoogleEarth();
+        googleEarth.Clean();
       }
 
       if (this.IsChecked("chbSunJava") && !bgWorker.CancellationPending)
@@ -528,8 +528,8 @@ namespace VelroTro
       // component is then cleaned only if its own child node is checked.
       if (this._nodes.ContainsKey("chbMSOffice") && !bgWorker.CancellationPending)
       {
-        var microsoft = new MicrosoftOffice();
-        microsoft.Clean(this.IsChecked("chbODocumentImaging"), this.IsChecked("chbOAccess"), this.IsChecked("chbOExcel"),
+        var office = new MicrosoftOffice();
+        office.Clean(this.IsChecked("chbODocumentImaging"), this.IsChecked("chbOAccess"), this.IsChecked("chbOExcel"),
                                this.IsChecked("chbOPowerPoint"), this.IsChecked("chbOWord"), this.IsChecked("chbOPublisher"),
                                this.IsChecked("chbOFrontPage"), this.IsChecked("chbOOutlook"), this.IsChecked("chbOPictureManager"),
                                this.IsChecked("chbOOnenote"), this.IsChecked("chbOInfoPath"), this.IsChecked("chbOProject"),
@@ -538,20 +538,20 @@ namespace VelroTro
 
       if (this.IsChecked("chbYahooToolbar") && !bgWorker.CancellationPending)
       {
-        var yahoo = new YahooToolbar();
-        yahoo.Clean();
+        var yahooToolbar = new YahooToolbar();
+        yahooToolbar.Clean();
       }
 
       if (this.IsChecked("chbGoogleSearch") && !bgWorker.CancellationPending)
       {
-        var google = new GoogleToolbar();
-        google.Clean();
+        var googleToolbar = new GoogleToolbar();
+        googleToolbar.Clean();
       }
 
       if (this.IsChecked("chbGoogleDesktop") && !bgWorker.CancellationPending)
       {
-        var google = new GoogleDesktop();
-        google.Clean();
+        var googleDesktop = new GoogleDesktop();
+        googleDesktop.Clean();
       }
 
       if (this.IsChecked("chbMPClassic") && !bgWorker.CancellationPending)
@@ -562,8 +562,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbWindowsMediaPlayer") && !bgWorker.CancellationPending)
       {
-        var windows = new WindowsMediaPlayer();
-        windows.Clean();
+        var mediaPlayer = new WindowsMediaPlayer();
+        mediaPlayer.Clean();
       }
 
       if (this.IsChecked("chbWinamp") && !bgWorker.CancellationPending)
@@ -586,14 +586,14 @@ namespace VelroTro
 
       if (this.IsChecked("chbFlashPlayer") && !bgWorker.CancellationPending)
       {
-        var flash = new FlashPlayer();
-        flash.Clean();
+        var flashPlayer = new FlashPlayer();
+        flashPlayer.Clean();
       }
 
       if (this.IsChecked("chbMicrosoftSilverlight") && !bgWorker.CancellationPending)
       {
-        var microsoft = new MicrosoftSilverlight();
-        microsoft.Clean();
+        var silverlight = new MicrosoftSilverlight();
+        silverlight.Clean();
       }
 
       if (this.IsChecked("chbDivXPlayer") && !bgWorker.CancellationPending)
@@ -734,20 +734,20 @@ namespace VelroTro
 
       if (this.IsChecked("chbWindowsLive") && !bgWorker.CancellationPending)
       {
-        var windows = new WindowsLive();
-        windows.Clean();
+        var windowsLive = new WindowsLive();
+        windowsLive.Clean();
       }
 
       if (this.IsChecked("chbWindowsDefender") && !bgWorker.CancellationPending)
       {
-        var windows = new WindowsDefender();
-        windows.Clean();
+        var windowsDefender = new WindowsDefender();
+        windowsDefender.Clean();
       }
 
       if (this.IsChecked("chbYahooMessenger") && !bgWorker.CancellationPending)
       {
-        var yahoo = new YahooMessenger();
-        yahoo.Clean();
+        var yahooMessenger = new YahooMessenger();
+        yahooMessenger.Clean();
       }
 
       if (this.IsChecked("chbMIRC") && !bgWorker.CancellationPending)
@@ -770,8 +770,8 @@ namespace VelroTro
 
       if (this.IsChecked("chbFlashGet") && !bgWorker.CancellationPending)
       {
-        var flash = new FlashGet();
-        flash.Clean();
+        var flashGet = new FlashGet();
+        flashGet.Clean();
       }
 
       if (this.IsChecked("chbFreshDownload") && !bgWorker.CancellationPending)
