@@ -430,10 +430,10 @@ namespace VelroTro
     {
       // The real-time cleaner starts only if at least one child node is checked. If the node is
       // absent, or no child is checked, it is stopped.
-      TreeNode rtc = this.GetNode("chkRTMCleaner");
-      if (rtc != null)
+      TreeNode rtcNode = this.GetNode("chkRTMCleaner");
+      if (rtcNode != null)
       {
-        if (rtc.Nodes.Cast<TreeNode>().Any(n => n.Checked))
+        if (rtcNode.Nodes.Cast<TreeNode>().Any(n => n.Checked))
         {
           _rtc.Start();
           return;
@@ -446,18 +446,18 @@ namespace VelroTro
     private void RTMChangeState(bool enable)
     {
       // Unlike LoadRTCCheck, this uses the node without a null check, so the node has to exist.
-      TreeNode rtc = this.GetNode("chkRTMCleaner");
+      TreeNode rtcNode = this.GetNode("chkRTMCleaner");
 
       if (enable)
       {
         // The check state is set before starting or stopping, so the tree matches the cleaner's
         // state.
-        rtc.Checked = true;
+        rtcNode.Checked = true;
         _rtc.Start();
       }
       else
       {
-        rtc.Checked = false;
+        rtcNode.Checked = false;
         _rtc.Stop();
       }
     }
