@@ -395,15 +395,15 @@ namespace VelroTro
             return toolTip;
         }
 
-        private InstalledApplication TryFindApplicationInInstalled(InstalledApplication[] installedApplications, string currentSoftware)
+        private InstalledApplication TryFindApplicationInInstalled(InstalledApplication[] installedApplications, string applicationName)
         {
             // Matches in three ways, ignoring case: equal names, the installed name containing the
             // sought one, or the sought one containing the installed name. The first match in list
             // order wins, so a short installed name such as "Office" will match any sought name
             // that contains it. A null DisplayName in the list throws here.
-            return installedApplications.FirstOrDefault(s => s.DisplayName.Equals(currentSoftware, StringComparison.InvariantCultureIgnoreCase) ||
-                s.DisplayName.ToLower().Contains(currentSoftware.ToLower()) ||
-                currentSoftware.ToLower().Contains(s.DisplayName.ToLower()));
+            return installedApplications.FirstOrDefault(installed => installed.DisplayName.Equals(applicationName, StringComparison.InvariantCultureIgnoreCase) ||
+                installed.DisplayName.ToLower().Contains(applicationName.ToLower()) ||
+                applicationName.ToLower().Contains(installed.DisplayName.ToLower()));
         }
 
         #region Методы
