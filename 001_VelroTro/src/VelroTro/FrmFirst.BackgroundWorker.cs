@@ -43,10 +43,9 @@ namespace VelroTro
 
 			public void SetTaskText(string text)
 			{
-				Action set = () => _progressBar.Text = text;
 				// Posts to the thread that called StartTask, since the bar may not be touched from
 				// the worker thread.
-				_asyncOperation.Post(p => set(), null);
+				_asyncOperation.Post(p => _progressBar.Text = text, null);
 			}
 
 			public void StartTask(Action doAnalyse)
