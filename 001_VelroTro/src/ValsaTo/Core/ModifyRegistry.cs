@@ -133,18 +133,18 @@ namespace ValsaTo.Core
             // null and is skipped below.
             RegistryKey[] registryKeys = { Registry.LocalMachine.OpenSubKey(subkey), Registry.LocalMachine.OpenSubKey(wowSubkey), Registry.CurrentUser.OpenSubKey(subkey) };
 
-            foreach (RegistryKey rk in registryKeys)
+            foreach (RegistryKey uninstallKey in registryKeys)
             {
-                if (rk != null)
+                if (uninstallKey != null)
                 {
-                    foreach (string skName in rk.GetSubKeyNames())
+                    foreach (string applicationKeyName in uninstallKey.GetSubKeyNames())
                     {
-                        using (RegistryKey sk = rk.OpenSubKey(skName))
+                        using (RegistryKey applicationKey = uninstallKey.OpenSubKey(applicationKeyName))
                         {
-                            if (sk != null)
+                            if (applicationKey != null)
                             {
-                                var displayName = sk.GetValue("DisplayName");
-                                var displayVersion = sk.GetValue("DisplayVersion");
+                                var displayName = applicationKey.GetValue("DisplayName");
+                                var displayVersion = applicationKey.GetValue("DisplayVersion");
 
                                 // Subkeys without a DisplayName, such as updates and components,
                                 // are left out. The same program can still appear more than once
@@ -160,7 +160,7 @@ namespace ValsaTo.Core
                             }
                         }
                     }
-                    rk.Close();
+                    uninstallKey.Close();
                 }
             }
 
@@ -205,20 +205,20 @@ namespace ValsaTo.Core
             // empty string. When the subkey exists but the value does not, the cast of null yields
             // null.
             var value = string.Empty;
-            RegistryKey rk = BaseRegistryKey.OpenSubKey(SubKeyPath);
-            if (rk != null)
+            RegistryKey subkeyOpened = BaseRegistryKey.OpenSubKey(SubKeyPath);
+            if (subkeyOpened != null)
             {
                 try
                 {
                     // The value name is upper-cased before lookup. Windows registry value names
                     // are not case-sensitive, so this still finds values stored in mixed case.
-                    value = (string)rk.GetValue(keyName.ToUpper());
+                    value = (string)subkeyOpened.GetValue(keyName.ToUpper());
                 }
                 catch (Exception ex)
                 {
                     Helper.Log.Error(this, ex);
                 }
-                rk.Close();
+                subkeyOpened.Close();
             }
             return value;
         }
@@ -540,19 +540,19 @@ namespace ValsaTo.Core
                         {
                             if (subKeyTree != null)
                             {
-                                var subValuesNames = subKeyTree.GetValueNames();
-                                foreach (var vName in subValuesNames)
+                                var valueNames = subKeyTree.GetValueNames();
+                                foreach (var valueName in valueNames)
                                 {
-                                    if (Stats.RegistryWork.IsUserChoiceContainsThis(BaseRegistryKey, SubKeyPath, vName) ||
-                                        vName == "")
+                                    if (Stats.RegistryWork.IsUserChoiceContainsThis(BaseRegistryKey, SubKeyPath, valueName) ||
+                                        valueName == "")
                                     {
                                         continue;
                                     }
                                     if (Modify.CleanState == CleaningState.Clean)
                                     {
-                                        DeleteRegistry.DeleteValue(subKeyTree, vName, keySource);
+                                        DeleteRegistry.DeleteValue(subKeyTree, valueName, keySource);
                                     }
-                                    Stats.RegistryWork.AddDeletedIfNew(BaseRegistryKey, SubKeyPath, vName);
+                                    Stats.RegistryWork.AddDeletedIfNew(BaseRegistryKey, SubKeyPath, valueName);
                                 }
                             }
                         }
@@ -565,23 +565,23 @@ namespace ValsaTo.Core
                 {
                     if (subKeyTree != null)
                     {
-                        var subValuesNames = subKeyTree.GetValueNames();
-                        foreach (var vName in subValuesNames)
+                        var valueNames = subKeyTree.GetValueNames();
+                        foreach (var valueName in valueNames)
                         {
-                            if (Stats.RegistryWork.IsUserChoiceContainsThis(BaseRegistryKey, SubKeyPath, vName) ||
-                                vName == "")
+                            if (Stats.RegistryWork.IsUserChoiceContainsThis(BaseRegistryKey, SubKeyPath, valueName) ||
+                                valueName == "")
                             {
                                 continue;
                             }
                             if (Modify.CleanState == CleaningState.Clean)
                             {
-                                var value = subKeyTree.GetValue(vName);
+                                var value = subKeyTree.GetValue(valueName);
                                 if (value != null)
                                 {
-                                    DeleteRegistry.DeleteValue(BaseRegistryKey.Name, SubKeyPath, vName, value.ToString(), isWow, keySource);
+                                    DeleteRegistry.DeleteValue(BaseRegistryKey.Name, SubKeyPath, valueName, value.ToString(), isWow, keySource);
                                 }
                             }
-                            Stats.RegistryWork.AddDeletedIfNew(BaseRegistryKey, SubKeyPath, vName);
+                            Stats.RegistryWork.AddDeletedIfNew(BaseRegistryKey, SubKeyPath, valueName);
                         }
                     }
                 }
