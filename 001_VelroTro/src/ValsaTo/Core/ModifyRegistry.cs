@@ -61,9 +61,9 @@ namespace ValsaTo.Core
             return input;
         }
 
-        public static string GetAppPath(string AppExe)
+        public static string GetAppPath(string appExe)
         {
-            string keyName = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\" + AppExe;
+            string keyName = @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\" + appExe;
             object result = null;
             // The machine-wide App Paths entry is tried first, and the per-user entry is used only
             // when HKLM gives no default value.
@@ -98,9 +98,9 @@ namespace ValsaTo.Core
             return null;
         }
 
-        public static string GetAppVersion(string AppExe)
+        public static string GetAppVersion(string appExe)
         {
-            string path = GetAppPath(AppExe);
+            string path = GetAppPath(appExe);
             string result = null;
             // When there is no App Paths entry, or the file it names no longer exists, the result
             // is null rather than an empty string.
@@ -115,9 +115,9 @@ namespace ValsaTo.Core
             return result;
         }
 
-        public static bool IsAppInstalled(string AppExe)
+        public static bool IsAppInstalled(string appExe)
         {
-            var fileName = GetAppPath(AppExe);
+            var fileName = GetAppPath(appExe);
             // A registered path counts only when the file is still on disk, so a stale App Paths
             // entry reads as not installed.
             return fileName != null && (File.Exists(fileName));
