@@ -20,7 +20,7 @@ namespace ValsaTo.Core.RegistryBackup
         /// regedit.exe under the Windows folder runs the import; both import paths use this same
         /// path.
         /// </summary>
-        private readonly string _registryPath = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\regedit.exe";
+        private readonly string _regeditPath = Environment.GetFolderPath(Environment.SpecialFolder.Windows) + "\\regedit.exe";
 
         private readonly string _id;
         private readonly DateTime _date;
@@ -135,11 +135,11 @@ namespace ValsaTo.Core.RegistryBackup
                             // one with spaces stays one argument.
                             if (ValsaToCom.IsNeedAdminRights())
                             {
-                                ValsaToCom.Instance.ExecuteProgram(_registryPath, " -s \"" + file.FullName + "\"");
+                                ValsaToCom.Instance.ExecuteProgram(_regeditPath, " -s \"" + file.FullName + "\"");
                             }
                             else
                             {
-                                Process process = Process.Start(_registryPath, "/s \"" + file.FullName + "\"");
+                                Process process = Process.Start(_regeditPath, "/s \"" + file.FullName + "\"");
                                 if (process != null)
                                 {
                                     // Blocks until regedit exits, so the caller sees the registry
@@ -149,7 +149,7 @@ namespace ValsaTo.Core.RegistryBackup
                                 else
                                 {
                                     throw new Exception("Regedit process not start. Using registry path: " +
-                                                        _registryPath);
+                                                        _regeditPath);
                                 }
                             }
                             return true;
