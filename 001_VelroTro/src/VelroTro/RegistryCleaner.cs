@@ -2370,7 +2370,7 @@ namespace VelroTro
                     const string clsidPrefix = @"CLSID\";
                     const string softwareClassesClsidPath = @"SOFTWARE\Classes\CLSID";
 
-                    var regExtApplication = Registry.CurrentUser.OpenSubKey(FileExts);
+                    var regFileExts = Registry.CurrentUser.OpenSubKey(FileExts);
 
                     var subkeyNamesLocalMachineApps = GetArraySubkeysFromRegistry(Registry.LocalMachine, @"SOFTWARE\Classes\Applications\");
                     var appPaths = GetArraySubkeysFromRegistry(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\");
@@ -2436,16 +2436,16 @@ namespace VelroTro
 
                         #region Checks
 
-                        if (regExtApplication != null)
+                        if (regFileExts != null)
                         {
-                            var subkeyNames = regExtApplication.GetSubKeyNames();
+                            var subkeyNames = regFileExts.GetSubKeyNames();
                             foreach (var subkey in subkeyNames)
                             {
-                                var subkeyKey = regExtApplication.OpenSubKey(subkey);
+                                var subkeyKey = regFileExts.OpenSubKey(subkey);
                                 if (IsRegistryKeyEmpty(subkeyKey))
                                 {
                                     var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.UnusedFileExtensions);
-                                    registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, UnusedFileExtensionEmptySubkey, regExtApplication.Name + @"\" + subkey, true);
+                                    registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, UnusedFileExtensionEmptySubkey, regFileExts.Name + @"\" + subkey, true);
                                     registryItems.Add(registryItem);
                                 }
 
@@ -2461,13 +2461,13 @@ namespace VelroTro
                                             if (1 == subkeyKey.GetValueNames().Length && subkeyKey.GetSubKeyNames().Length == 0)
                                             {
                                                 var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.UnusedFileExtensions);
-                                                registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, UnusedFileExtensionEmptySubkey, regExtApplication.Name + @"\" + subkey, true);
+                                                registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, UnusedFileExtensionEmptySubkey, regFileExts.Name + @"\" + subkey, true);
                                                 registryItems.Add(registryItem);
                                             }
                                             else
                                             {
                                                 var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
-                                                registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey, Application, UnusedFileExtensionInvalidFileExtension, applicationStr, regExtApplication.Name + @"\" + subkey + @"\Application");
+                                                registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey, Application, UnusedFileExtensionInvalidFileExtension, applicationStr, regFileExts.Name + @"\" + subkey + @"\Application");
                                                 registryItems.Add(registryItem);
                                             }
                                         }
@@ -2477,9 +2477,9 @@ namespace VelroTro
                                 #region Extensions
                                 else
                                 {
-                                    var openWithList = regExtApplication.OpenSubKey(subkey + @"\OpenWithList");
-                                    var openWithProgids = regExtApplication.OpenSubKey(subkey + @"\OpenWithProgids");
-                                    var userChoice = regExtApplication.OpenSubKey(subkey + @"\UserChoice");
+                                    var openWithList = regFileExts.OpenSubKey(subkey + @"\OpenWithList");
+                                    var openWithProgids = regFileExts.OpenSubKey(subkey + @"\OpenWithProgids");
+                                    var userChoice = regFileExts.OpenSubKey(subkey + @"\UserChoice");
                                     
                                     bool emptyOpenWithListKey = openWithList == null || openWithList.GetValueNames().Length == 0;
                                     bool willBeEmptyOpenWithList = WillListBeEmpty(openWithList, allApps, true);
@@ -2508,14 +2508,14 @@ namespace VelroTro
                                         } 
 
                                         var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.UnusedFileExtensions);
-                                        registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, message, regExtApplication.Name + @"\" + subkey, true);
+                                        registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, message, regFileExts.Name + @"\" + subkey, true);
                                         registryItems.Add(registryItem);
                                     }
                                     else
                                     {
-                                        ListCheck(openWithList, allApps, subkey, regExtApplication, registryItems, @"\OpenWithList\", true, willBeEmptyOpenWithList);
-                                        UserChoiceCheck(userChoice, unitedAllUnusedFileExtensionsArray, subkey, regExtApplication, registryItems, willBeEmptyUserChoice);
-                                        ListCheck(openWithProgids, softwareClassSubkeys, subkey, regExtApplication, registryItems, @"\OpenWithProgids\", false, willBeEmptyOpenWithProgids);
+                                        ListCheck(openWithList, allApps, subkey, regFileExts, registryItems, @"\OpenWithList\", true, willBeEmptyOpenWithList);
+                                        UserChoiceCheck(userChoice, unitedAllUnusedFileExtensionsArray, subkey, regFileExts, registryItems, willBeEmptyUserChoice);
+                                        ListCheck(openWithProgids, softwareClassSubkeys, subkey, regFileExts, registryItems, @"\OpenWithProgids\", false, willBeEmptyOpenWithProgids);
                                     }
                                 }
                                 #endregion
