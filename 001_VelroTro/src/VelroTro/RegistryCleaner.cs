@@ -2709,7 +2709,7 @@ namespace VelroTro
                     }
 
                     var valueNames = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
-                    bool state = false;
+                    bool isAnyAdded = false;
                     if (useValue)
                     {
                         foreach (var valueName in valueNames)
@@ -2720,10 +2720,10 @@ namespace VelroTro
                                 var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
                                 registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, valueName, UnusedFileExtensionInvalidFileExtension, subkeyValue, subkeyFileExts.Name + @"\" + subkey + lastExt + valueName);
                                 registryItems.Add(registryItem);
-                                state = true;
+                                isAnyAdded = true;
                             }
                         }
-                        return state;
+                        return isAnyAdded;
                     }
 
                     foreach (var valueName in valueNames)
@@ -2733,10 +2733,10 @@ namespace VelroTro
                             var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
                             registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, valueName, UnusedFileExtensionInvalidFileExtension, valueName, subkeyFileExts.Name + @"\" + subkey + lastExt + valueName);
                             registryItems.Add(registryItem);
-                            state = true;
+                            isAnyAdded = true;
                         }
                     }
-                    return state;
+                    return isAnyAdded;
                 }
                 return false;
             }
