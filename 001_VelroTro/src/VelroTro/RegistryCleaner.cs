@@ -842,7 +842,7 @@ namespace VelroTro
                 private void SetInvalidOrEmptyErrors(string name)
                 {
                     var shellSubkey = name + @"\Shell";
-                    var curSubkey = name + @"\CLSID\";
+                    var clsidSubkey = name + @"\CLSID\";
                     using (var regFileClass = _registryRoot.OpenSubKey(name))
                     {
                         if (regFileClass != null)
@@ -855,7 +855,7 @@ namespace VelroTro
                                 {
                                     if (shell != null)
                                     {
-                                        if (shell.SubKeyCount == 0 && !ExistsRegistryKey(curSubkey) && ModifyRegistry.CanModify(shell))
+                                        if (shell.SubKeyCount == 0 && !ExistsRegistryKey(clsidSubkey) && ModifyRegistry.CanModify(shell))
                                         {
                                             AddError(_baseRegistryKey, name, regFileClass.Name, ErrorInvalidOrEmptyFileClass, regFileClass.Name, regFileClass.Name, false);
                                         }
