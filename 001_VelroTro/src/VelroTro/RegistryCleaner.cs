@@ -1104,9 +1104,9 @@ namespace VelroTro
                                             foreach (var shellKeyName in regApplicationsProgramShell.GetSubKeyNames())
                                             {
                                                 isShellNotEmpty = true;
-                                                using (var regApplicationsProgramShellCommand = regApplicationsProgramShell.OpenSubKey(shellKeyName))
+                                                using (var regApplicationsProgramShellSubkey = regApplicationsProgramShell.OpenSubKey(shellKeyName))
                                                 {
-                                                    if (regApplicationsProgramShellCommand != null)
+                                                    if (regApplicationsProgramShellSubkey != null)
                                                     {
                                                         var registryDefault =
                                                             new RegistryKeyDefault(
