@@ -1615,12 +1615,12 @@ namespace VelroTro
                 var regFirewallRules = regLocalMachine.OpenSubKey(subKeyPath);
                 if (regFirewallRules != null)
                 {
-                    var regValues = regFirewallRules.GetValueNames();
+                    var regValueNames = regFirewallRules.GetValueNames();
                     const string appPrefix = @"App=";
                     const string separator = @"|";
-                    for (int i = 0; i < regValues.Length; i++)
+                    for (int i = 0; i < regValueNames.Length; i++)
                     {
-                        var regFirewallValueKeyName = regValues[i];
+                        var regFirewallValueKeyName = regValueNames[i];
                         var regFirewallValueKeyValue = regFirewallRules.GetValue(regFirewallValueKeyName).ToString();
                         // Extracts the text after "App=" up to the next "|" or end of string; for
                         // "v2|App=C:\a.exe|Name=x" this gives "C:\a.exe".
