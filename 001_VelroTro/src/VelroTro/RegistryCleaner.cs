@@ -842,7 +842,7 @@ namespace VelroTro
                 private void SetInvalidOrEmptyErrors(string name)
                 {
                     var shellSubkey = name + @"\Shell";
-                    var curSubkey = name + @"\CLSID\";
+                    var clsidSubkey = name + @"\CLSID\";
                     using (var regFileClass = _registryRoot.OpenSubKey(name))
                     {
                         if (regFileClass != null)
@@ -855,7 +855,7 @@ namespace VelroTro
                                 {
                                     if (shell != null)
                                     {
-                                        if (shell.SubKeyCount == 0 && !ExistsRegistryKey(curSubkey) && ModifyRegistry.CanModify(shell))
+                                        if (shell.SubKeyCount == 0 && !ExistsRegistryKey(clsidSubkey) && ModifyRegistry.CanModify(shell))
                                         {
                                             AddError(_baseRegistryKey, name, regFileClass.Name, ErrorInvalidOrEmptyFileClass, regFileClass.Name, regFileClass.Name, false);
                                         }
@@ -1104,9 +1104,9 @@ namespace VelroTro
                                             foreach (var shellKeyName in regApplicationsProgramShell.GetSubKeyNames())
                                             {
                                                 isShellNotEmpty = true;
-                                                using (var regApplicationsProgramShellCommand = regApplicationsProgramShell.OpenSubKey(shellKeyName))
+                                                using (var regApplicationsProgramShellSubkey = regApplicationsProgramShell.OpenSubKey(shellKeyName))
                                                 {
-                                                    if (regApplicationsProgramShellCommand != null)
+                                                    if (regApplicationsProgramShellSubkey != null)
                                                     {
                                                         var registryDefault =
                                                             new RegistryKeyDefault(
@@ -1615,12 +1615,12 @@ namespace VelroTro
                 var regFirewallRules = regLocalMachine.OpenSubKey(subKeyPath);
                 if (regFirewallRules != null)
                 {
-                    var regValues = regFirewallRules.GetValueNames();
+                    var regValueNames = regFirewallRules.GetValueNames();
                     const string appPrefix = @"App=";
                     const string separator = @"|";
-                    for (int i = 0; i < regValues.Length; i++)
+                    for (int i = 0; i < regValueNames.Length; i++)
                     {
-                        var regFirewallValueKeyName = regValues[i];
+                        var regFirewallValueKeyName = regValueNames[i];
                         var regFirewallValueKeyValue = regFirewallRules.GetValue(regFirewallValueKeyName).ToString();
                         // Extracts the text after "App=" up to the next "|" or end of string; for
                         // "v2|App=C:\a.exe|Name=x" this gives "C:\a.exe".
@@ -2370,7 +2370,7 @@ namespace VelroTro
                     const string clsidPrefix = @"CLSID\";
                     const string softwareClassesClsidPath = @"SOFTWARE\Classes\CLSID";
 
-                    var regExtApplication = Registry.CurrentUser.OpenSubKey(FileExts);
+                    var regFileExts = Registry.CurrentUser.OpenSubKey(FileExts);
 
                     var subkeyNamesLocalMachineApps = GetArraySubkeysFromRegistry(Registry.LocalMachine, @"SOFTWARE\Classes\Applications\");
                     var appPaths = GetArraySubkeysFromRegistry(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\");
@@ -2436,16 +2436,16 @@ namespace VelroTro
 
                         #region Checks
 
-                        if (regExtApplication != null)
+                        if (regFileExts != null)
                         {
-                            var subkeyNames = regExtApplication.GetSubKeyNames();
+                            var subkeyNames = regFileExts.GetSubKeyNames();
                             foreach (var subkey in subkeyNames)
                             {
-                                var subkeyKey = regExtApplication.OpenSubKey(subkey);
+                                var subkeyKey = regFileExts.OpenSubKey(subkey);
                                 if (IsRegistryKeyEmpty(subkeyKey))
                                 {
                                     var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.UnusedFileExtensions);
-                                    registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, UnusedFileExtensionEmptySubkey, regExtApplication.Name + @"\" + subkey, true);
+                                    registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, UnusedFileExtensionEmptySubkey, regFileExts.Name + @"\" + subkey, true);
                                     registryItems.Add(registryItem);
                                 }
 
@@ -2461,13 +2461,13 @@ namespace VelroTro
                                             if (1 == subkeyKey.GetValueNames().Length && subkeyKey.GetSubKeyNames().Length == 0)
                                             {
                                                 var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.UnusedFileExtensions);
-                                                registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, UnusedFileExtensionEmptySubkey, regExtApplication.Name + @"\" + subkey, true);
+                                                registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, UnusedFileExtensionEmptySubkey, regFileExts.Name + @"\" + subkey, true);
                                                 registryItems.Add(registryItem);
                                             }
                                             else
                                             {
                                                 var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
-                                                registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey, Application, UnusedFileExtensionInvalidFileExtension, applicationStr, regExtApplication.Name + @"\" + subkey + @"\Application");
+                                                registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey, Application, UnusedFileExtensionInvalidFileExtension, applicationStr, regFileExts.Name + @"\" + subkey + @"\Application");
                                                 registryItems.Add(registryItem);
                                             }
                                         }
@@ -2477,9 +2477,9 @@ namespace VelroTro
                                 #region Extensions
                                 else
                                 {
-                                    var openWithList = regExtApplication.OpenSubKey(subkey + @"\OpenWithList");
-                                    var openWithProgids = regExtApplication.OpenSubKey(subkey + @"\OpenWithProgids");
-                                    var userChoice = regExtApplication.OpenSubKey(subkey + @"\UserChoice");
+                                    var openWithList = regFileExts.OpenSubKey(subkey + @"\OpenWithList");
+                                    var openWithProgids = regFileExts.OpenSubKey(subkey + @"\OpenWithProgids");
+                                    var userChoice = regFileExts.OpenSubKey(subkey + @"\UserChoice");
                                     
                                     bool emptyOpenWithListKey = openWithList == null || openWithList.GetValueNames().Length == 0;
                                     bool willBeEmptyOpenWithList = WillListBeEmpty(openWithList, allApps, true);
@@ -2508,14 +2508,14 @@ namespace VelroTro
                                         } 
 
                                         var registryItem = new RegistryItem(Action.DeleteSubKeyTree, RegistryKeySource.UnusedFileExtensions);
-                                        registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, message, regExtApplication.Name + @"\" + subkey, true);
+                                        registryItem.SetParamsDeleteSubKeyTree(Registry.CurrentUser, FileExts + subkey, subkey, message, regFileExts.Name + @"\" + subkey, true);
                                         registryItems.Add(registryItem);
                                     }
                                     else
                                     {
-                                        ListCheck(openWithList, allApps, subkey, regExtApplication, registryItems, @"\OpenWithList\", true, willBeEmptyOpenWithList);
-                                        UserChoiceCheck(userChoice, unitedAllUnusedFileExtensionsArray, subkey, regExtApplication, registryItems, willBeEmptyUserChoice);
-                                        ListCheck(openWithProgids, softwareClassSubkeys, subkey, regExtApplication, registryItems, @"\OpenWithProgids\", false, willBeEmptyOpenWithProgids);
+                                        ListCheck(openWithList, allApps, subkey, regFileExts, registryItems, @"\OpenWithList\", true, willBeEmptyOpenWithList);
+                                        UserChoiceCheck(userChoice, unitedAllUnusedFileExtensionsArray, subkey, regFileExts, registryItems, willBeEmptyUserChoice);
+                                        ListCheck(openWithProgids, softwareClassSubkeys, subkey, regFileExts, registryItems, @"\OpenWithProgids\", false, willBeEmptyOpenWithProgids);
                                     }
                                 }
                                 #endregion
@@ -2709,7 +2709,7 @@ namespace VelroTro
                     }
 
                     var valueNames = subkeyExtList.GetValueNames().Where(n => n != @"MRUList").ToArray();
-                    bool state = false;
+                    bool isAnyAdded = false;
                     if (useValue)
                     {
                         foreach (var valueName in valueNames)
@@ -2720,10 +2720,10 @@ namespace VelroTro
                                 var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
                                 registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, valueName, UnusedFileExtensionInvalidFileExtension, subkeyValue, subkeyFileExts.Name + @"\" + subkey + lastExt + valueName);
                                 registryItems.Add(registryItem);
-                                state = true;
+                                isAnyAdded = true;
                             }
                         }
-                        return state;
+                        return isAnyAdded;
                     }
 
                     foreach (var valueName in valueNames)
@@ -2733,10 +2733,10 @@ namespace VelroTro
                             var registryItem = new RegistryItem(Action.DeleteValue, RegistryKeySource.UnusedFileExtensions);
                             registryItem.SetParamsDeleteKey(Registry.CurrentUser, FileExts + subkey + lastExt, valueName, UnusedFileExtensionInvalidFileExtension, valueName, subkeyFileExts.Name + @"\" + subkey + lastExt + valueName);
                             registryItems.Add(registryItem);
-                            state = true;
+                            isAnyAdded = true;
                         }
                     }
-                    return state;
+                    return isAnyAdded;
                 }
                 return false;
             }
