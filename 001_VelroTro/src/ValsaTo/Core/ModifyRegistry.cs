@@ -175,8 +175,7 @@ namespace ValsaTo.Core
         /// <returns></returns>
         public static bool CheckApplicationInSoftwareNode(string application)
         {
-            // The variable is named hkcu and holds HKEY_CURRENT_USER. The name test below is an
-            // exact, case-sensitive match against the subkey names.
+            // The name test below is an exact, case-sensitive match against the subkey names.
             var hkcu = Registry.CurrentUser;
             var software = hkcu.OpenSubKey(@"SOFTWARE\");
             return software != null && software.GetSubKeyNames().Contains(application);
