@@ -480,15 +480,15 @@ namespace ValsaTo.Core.Forms.UserControls
         /// </summary>
         private void GetInfos(CShItem csi)
         {
-            string SearchPath = csi.Path;
-            var findFileCookie = new ShellAPI.W32Find_Data(SearchPath);
+            string searchPath = csi.Path;
+            var findFileCookie = new ShellAPI.W32Find_Data(searchPath);
 
             ShellAPI.SafeFindHandle hFile = null;
 
-            hFile = ShellAPI.FindFirstFile(SearchPath + "\\*", findFileCookie);
+            hFile = ShellAPI.FindFirstFile(searchPath + "\\*", findFileCookie);
             if (hFile.IsInvalid)
             {
-                throw new ApplicationException("Invalid FindFileHandle returned for " + SearchPath);
+                throw new ApplicationException("Invalid FindFileHandle returned for " + searchPath);
             }
 
             bool keepFinding = true;
@@ -509,7 +509,7 @@ namespace ValsaTo.Core.Forms.UserControls
                     _itemInfo.Add(findFileCookie.Name, findFileCookie);
                 }
                 // Each entry gets a new buffer, because the stored one is kept in the dictionary.
-                findFileCookie = new ShellAPI.W32Find_Data(SearchPath);
+                findFileCookie = new ShellAPI.W32Find_Data(searchPath);
                 keepFinding = ShellAPI.FindNextFile(hFile, findFileCookie);
             }
 
