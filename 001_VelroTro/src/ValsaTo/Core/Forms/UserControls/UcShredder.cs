@@ -481,11 +481,11 @@ namespace ValsaTo.Core.Forms.UserControls
         private void GetInfos(CShItem csi)
         {
             string searchPath = csi.Path;
-            var findFileCookie = new ShellAPI.W32Find_Data(searchPath);
+            var findData = new ShellAPI.W32Find_Data(searchPath);
 
             ShellAPI.SafeFindHandle hFile = null;
 
-            hFile = ShellAPI.FindFirstFile(searchPath + "\\*", findFileCookie);
+            hFile = ShellAPI.FindFirstFile(searchPath + "\\*", findData);
             if (hFile.IsInvalid)
             {
                 throw new ApplicationException("Invalid FindFileHandle returned for " + searchPath);
@@ -494,23 +494,23 @@ namespace ValsaTo.Core.Forms.UserControls
             bool keepFinding = true;
             while (keepFinding)
             {
-                if ((findFileCookie.dwFileAttributes & (int)FileAttributes.Directory) != 0)
+                if ((findData.dwFileAttributes & (int)FileAttributes.Directory) != 0)
                 {
                     // Skips the "." and ".." entries, and any other folder name that starts with a
                     // dot.
-                    if (!(findFileCookie.cFileName.StartsWith(".")))
+                    if (!(findData.cFileName.StartsWith(".")))
                     {
                         //folders have directory attribute set
-                        _itemInfo.Add(findFileCookie.Name + "\\", findFileCookie);
+                        _itemInfo.Add(findData.Name + "\\", findData);
                     }
                 }
                 else
                 {
-                    _itemInfo.Add(findFileCookie.Name, findFileCookie);
+                    _itemInfo.Add(findData.Name, findData);
                 }
                 // Each entry gets a new buffer, because the stored one is kept in the dictionary.
-                findFileCookie = new ShellAPI.W32Find_Data(searchPath);
-                keepFinding = ShellAPI.FindNextFile(hFile, findFileCookie);
+                findData = new ShellAPI.W32Find_Data(searchPath);
+                keepFinding = ShellAPI.FindNextFile(hFile, findData);
             }
 
             hFile.Close();
