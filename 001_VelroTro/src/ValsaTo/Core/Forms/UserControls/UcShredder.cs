@@ -1068,7 +1068,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
                             _formMain.progressBarMain.Show();
 
-                            long fileSize = 0;
+                            long fullSize = 0;
                             int fileCount = 0;
 
                             ShredStarted();
@@ -1118,7 +1118,7 @@ namespace ValsaTo.Core.Forms.UserControls
                                 }
                                 if (isExists)
                                 {
-                                    fileSize += shredderItem.Size;
+                                    fullSize += shredderItem.Size;
 
                                     itemsToShred.Add(shredderItem);
                                 }
@@ -1145,7 +1145,6 @@ namespace ValsaTo.Core.Forms.UserControls
                                 btnShredNow.Text = Shredder.Cancel;
                             }
 
-                            long fullSize = fileSize;
                             ShredderMode shredderMode = _formMain.ucSettings.ShredderMode;
                             _formMain.progressBarMain.Maximum = ShredderAlgorithm.GetMaxProgressBar(shredderMode, fullSize, fileCount);
 
