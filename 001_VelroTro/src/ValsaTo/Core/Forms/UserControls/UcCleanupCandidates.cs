@@ -475,9 +475,9 @@ namespace ValsaTo.Core.Forms.UserControls
                 return false;
             }
 
-            var linkFileInfo = new FileInfo(linkTargetFile);
+            var linkTargetFileInfo = new FileInfo(linkTargetFile);
             // The target may lie in the folder itself or in any of its subfolders; case is ignored.
-            if ((linkFileInfo.DirectoryName + "\\").StartsWith(targetInstallationDirectory.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
+            if ((linkTargetFileInfo.DirectoryName + "\\").StartsWith(targetInstallationDirectory.TrimEnd('\\') + "\\", StringComparison.OrdinalIgnoreCase))
             {
                 return true;
             }
