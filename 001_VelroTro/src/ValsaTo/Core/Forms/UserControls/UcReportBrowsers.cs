@@ -226,10 +226,10 @@ namespace ValsaTo.Core.Forms.UserControls
           }
         }
 
-        int sum = filesMax + registryMax;
+        int registryEnd = filesMax + registryMax;
         var registryPaths = Stats.RegistryWork.Deleted;
 
-        for (int i = filesMax, j = 0; i < sum; i++, j++)
+        for (int i = filesMax, j = 0; i < registryEnd; i++, j++)
         {
           if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
           {
@@ -239,10 +239,10 @@ namespace ValsaTo.Core.Forms.UserControls
         
         int dbsMax = Stats.DatabaseWork.PathsForQueries.Count;
 
-        int sumAll = filesMax + registryMax + dbsMax;
+        int dbEnd = filesMax + registryMax + dbsMax;
         var dbs = Stats.DatabaseWork.PathsForQueries.ToArray();
 
-        for (int i = sum, j = 0; i < sumAll; i++, j++)
+        for (int i = registryEnd, j = 0; i < dbEnd; i++, j++)
         {
           if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
           {
@@ -252,11 +252,11 @@ namespace ValsaTo.Core.Forms.UserControls
           
         int worksMax = Stats.CustomWork.Works.Count;
 
-        int sumAllForWorks = filesMax + registryMax + dbsMax + worksMax;
+        int customEnd = filesMax + registryMax + dbsMax + worksMax;
 
         var works = Stats.CustomWork.Works.ToArray();
 
-        for (int i = sumAll, j = 0; i < sumAllForWorks; i++, j++) 
+        for (int i = dbEnd, j = 0; i < customEnd; i++, j++) 
         {
           if (chlbReport.GetItemCheckState(i) == CheckState.Unchecked)
           {
