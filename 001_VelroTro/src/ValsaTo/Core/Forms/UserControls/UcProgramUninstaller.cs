@@ -343,13 +343,13 @@ namespace ValsaTo.Core.Forms.UserControls
                         }
                     });
         
-            var ucList = new UcCleanupCandidates(programObjects);
+            var cleanupCandidates = new UcCleanupCandidates(programObjects);
             
             // нужно обновить грид с программами после удаления папок и файлов
-            ucList.NeedRefresh += (o, args) => this.Initialize(true);
+            cleanupCandidates.NeedRefresh += (o, args) => this.Initialize(true);
 
             // нужно перепроверить лист программ устанновленных (после удаления из них некоторых)
-            ucList.NeedShowMainForm += (o, args) => this.Initialize();
+            cleanupCandidates.NeedShowMainForm += (o, args) => this.Initialize();
 
             this.pnlManualCleanup.Visible = true;
             // Any earlier cleanup control is removed and disposed first, so only the control for
@@ -357,8 +357,8 @@ namespace ValsaTo.Core.Forms.UserControls
             var earlier = this.pnlManualCleanup.Controls.Cast<Control>().ToList();
             this.pnlManualCleanup.Controls.Clear();
             earlier.ForEach(x => x.Dispose());
-            this.pnlManualCleanup.Controls.Add(ucList);
-            ucList.Show();
+            this.pnlManualCleanup.Controls.Add(cleanupCandidates);
+            cleanupCandidates.Show();
 
             // The two panels fill the same area. Exactly one of them is shown at a time.
             this.pnlUninstall.Visible = false;
@@ -597,11 +597,11 @@ namespace ValsaTo.Core.Forms.UserControls
             if (picture == null)
                 return;
 
-            var resourceFilePrefix = picture.Name;
+            var pictureName = picture.Name;
 
             // The pictures are matched by control name. A picture with any other name keeps its
             // current image on hover and on leave.
-            switch (resourceFilePrefix)
+            switch (pictureName)
             {
                 case "btnRefresh":
                     {
