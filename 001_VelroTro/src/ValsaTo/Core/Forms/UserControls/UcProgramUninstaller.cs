@@ -176,11 +176,11 @@ namespace ValsaTo.Core.Forms.UserControls
                                         this.UpdateLoadingProgress);
 
                                     // The list is handed back through Result, so the grid is only
-                                    // touched in bg_RunWorkerCompleted, on the UI thread.
+                                    // touched in currentWorker_RunWorkerCompleted, on the UI thread.
                                     args.Result = result;
                                 };
 
-                            this.currentWorker.RunWorkerCompleted += this.bg_RunWorkerCompleted;
+                            this.currentWorker.RunWorkerCompleted += this.currentWorker_RunWorkerCompleted;
                             this.currentWorker.RunWorkerAsync();
                         }));
         }
@@ -222,7 +222,7 @@ namespace ValsaTo.Core.Forms.UserControls
         }
 
         /// <summary>
-        /// Handles the RunWorkerCompleted event of the bg control.
+        /// Handles the RunWorkerCompleted event of the currentWorker control.
         /// </summary>
         /// <param name="sender">
         /// The source of the event.
@@ -230,7 +230,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <param name="e">
         /// The e.
         /// </param>
-        private void bg_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        private void currentWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // A list that failed to build is logged and nothing is bound: the bar is hidden, the
             // grid is shown with what it held, and the next Initialize loads again, since
