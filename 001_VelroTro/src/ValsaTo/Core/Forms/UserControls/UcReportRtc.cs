@@ -28,8 +28,7 @@ namespace ValsaTo.Core.Forms.UserControls
 					FileName = @"report.txt"
 				};
 
-				DialogResult dialogResult = saveFileDialog.ShowDialog();
-				if (dialogResult == DialogResult.OK)
+				if (saveFileDialog.ShowDialog() == DialogResult.OK)
 					File.WriteAllText(saveFileDialog.FileName, rtbReport.Text);
 			}
 			catch (Exception ex)
