@@ -213,7 +213,7 @@ namespace ProgramUninstaller
             return path.Substring(0, path.IndexOf(".exe", StringComparison.Ordinal) + ".exe".Length);
         }
 
-        private static void GetProgramDirectoriesFromRegistry(InstalledProgram program, RegistryHive registryHive, string subKey, List<string> list,
+        private static void GetProgramDirectoriesFromRegistry(InstalledProgram program, RegistryHive registryHive, string subKey, List<string> directories,
             Dictionary<string, CleanupObject> registryKeyToClean, bool doRecursive = false)
         {
             // Opens the view opposite to the process: the 32-bit view from a 64-bit process, and
@@ -243,7 +243,7 @@ namespace ProgramUninstaller
                 {
                     // The nested call has doRecursive false, so the descent stops after one extra
                     // level.
-                    GetProgramDirectoriesFromRegistry(program, registryHive, subKey + "\\" + keyName, list, registryKeyToClean);
+                    GetProgramDirectoriesFromRegistry(program, registryHive, subKey + "\\" + keyName, directories, registryKeyToClean);
                 }
             }
 
@@ -258,7 +258,7 @@ namespace ProgramUninstaller
             GetAllPathCandidatesRecursively(softwareKeyNames, hiveKey, programsNode, filePaths, registryKeyToClean);
 
             var dirs = GetDirectoriesByPaths(filePaths);
-            dirs.ForEach(x => list.Add(x.ToString()));
+            dirs.ForEach(x => directories.Add(x.ToString()));
         }
 
         /// <summary>
