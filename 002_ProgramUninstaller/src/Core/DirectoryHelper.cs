@@ -55,10 +55,10 @@ namespace ProgramUninstaller.Core
         public static List<CleanupObject> DeleteDirectoryFileByFile(string path)
         {
             var results = new List<CleanupObject>();
-            foreach (var innerPath in new DirectoryInfo(path).GetDirectories())
+            foreach (var innerDirectory in new DirectoryInfo(path).GetDirectories())
             {
                 try {
-                    results.AddRange(DeleteDirectoryFileByFile(innerPath.FullName));
+                    results.AddRange(DeleteDirectoryFileByFile(innerDirectory.FullName));
                 }
                 catch
                 {
