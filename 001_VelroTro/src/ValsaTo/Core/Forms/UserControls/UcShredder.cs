@@ -1277,7 +1277,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
                 // The remaining items are added with names only, so the whole folder is listed at
                 // once.
-                var rmngList = new List<ListViewItem>(itemList.Count - nReqd);
+                var remainingList = new List<ListViewItem>(itemList.Count - nReqd);
 
                 if (itemList.Count > nReqd)
                 {
@@ -1285,16 +1285,16 @@ namespace ValsaTo.Core.Forms.UserControls
                     {
                         var lvi = MakeLvItem((CShItem)itemList[i]);
                         RefreshLvi(lvi, true);
-                        rmngList.Add(lvi);
+                        remainingList.Add(lvi);
                     }
-                    lvFiles.Items.AddRange(rmngList.ToArray());
+                    lvFiles.Items.AddRange(remainingList.ToArray());
                 }
 
                 lvFiles.EndUpdate();
 
                 if (itemList.Count > 32)
                 {
-                    LoadLvFiles(rmngList);
+                    LoadLvFiles(remainingList);
                 }
 
             }
