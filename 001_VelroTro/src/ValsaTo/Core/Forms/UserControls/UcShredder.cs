@@ -161,7 +161,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <summary>
         /// Counts the list items that have been filled in by the background loader.
         /// </summary>
-        private int _inBkground;
+        private int _filledInBackground;
         /// <summary>
         /// Grid row index that the next successful shred removes. Rows of failed items are stepped
         /// over, so they stay in the grid.
@@ -438,7 +438,7 @@ namespace ValsaTo.Core.Forms.UserControls
             foreach (ListViewItem lvi in (List<ListViewItem>)(e.UserState))
             {
                 SetLvi(lvi);
-                _inBkground += 1;
+                _filledInBackground += 1;
             }
         }
 
@@ -451,7 +451,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 foreach (ListViewItem lvi in (List<ListViewItem>)e.Result)
                 {
                     SetLvi(lvi);
-                    _inBkground += 1;
+                    _filledInBackground += 1;
                 }
             }
             _lvFilesLoaded.Set();
@@ -578,7 +578,7 @@ namespace ValsaTo.Core.Forms.UserControls
             _lvFilesLoaded.Reset();
             LvFilesLoader.WorkerReportsProgress = true;
             LvFilesLoader.WorkerSupportsCancellation = true;
-            _inBkground = 0;
+            _filledInBackground = 0;
             LvFilesLoader.RunWorkerAsync(listToDo);
         }
 
