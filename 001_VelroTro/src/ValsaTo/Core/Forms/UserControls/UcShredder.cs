@@ -161,7 +161,7 @@ namespace ValsaTo.Core.Forms.UserControls
         /// <summary>
         /// Counts the list items that have been filled in by the background loader.
         /// </summary>
-        private int _inBkground;
+        private int _filledInBackground;
         /// <summary>
         /// Grid row index that the next successful shred removes. Rows of failed items are stepped
         /// over, so they stay in the grid.
@@ -438,7 +438,7 @@ namespace ValsaTo.Core.Forms.UserControls
             foreach (ListViewItem lvi in (List<ListViewItem>)(e.UserState))
             {
                 SetLvi(lvi);
-                _inBkground += 1;
+                _filledInBackground += 1;
             }
         }
 
@@ -451,7 +451,7 @@ namespace ValsaTo.Core.Forms.UserControls
                 foreach (ListViewItem lvi in (List<ListViewItem>)e.Result)
                 {
                     SetLvi(lvi);
-                    _inBkground += 1;
+                    _filledInBackground += 1;
                 }
             }
             _lvFilesLoaded.Set();
@@ -480,37 +480,37 @@ namespace ValsaTo.Core.Forms.UserControls
         /// </summary>
         private void GetInfos(CShItem csi)
         {
-            string SearchPath = csi.Path;
-            var findFileCookie = new ShellAPI.W32Find_Data(SearchPath);
+            string searchPath = csi.Path;
+            var findData = new ShellAPI.W32Find_Data(searchPath);
 
             ShellAPI.SafeFindHandle hFile = null;
 
-            hFile = ShellAPI.FindFirstFile(SearchPath + "\\*", findFileCookie);
+            hFile = ShellAPI.FindFirstFile(searchPath + "\\*", findData);
             if (hFile.IsInvalid)
             {
-                throw new ApplicationException("Invalid FindFileHandle returned for " + SearchPath);
+                throw new ApplicationException("Invalid FindFileHandle returned for " + searchPath);
             }
 
             bool keepFinding = true;
             while (keepFinding)
             {
-                if ((findFileCookie.dwFileAttributes & (int)FileAttributes.Directory) != 0)
+                if ((findData.dwFileAttributes & (int)FileAttributes.Directory) != 0)
                 {
                     // Skips the "." and ".." entries, and any other folder name that starts with a
                     // dot.
-                    if (!(findFileCookie.cFileName.StartsWith(".")))
+                    if (!(findData.cFileName.StartsWith(".")))
                     {
                         //folders have directory attribute set
-                        _itemInfo.Add(findFileCookie.Name + "\\", findFileCookie);
+                        _itemInfo.Add(findData.Name + "\\", findData);
                     }
                 }
                 else
                 {
-                    _itemInfo.Add(findFileCookie.Name, findFileCookie);
+                    _itemInfo.Add(findData.Name, findData);
                 }
                 // Each entry gets a new buffer, because the stored one is kept in the dictionary.
-                findFileCookie = new ShellAPI.W32Find_Data(SearchPath);
-                keepFinding = ShellAPI.FindNextFile(hFile, findFileCookie);
+                findData = new ShellAPI.W32Find_Data(searchPath);
+                keepFinding = ShellAPI.FindNextFile(hFile, findData);
             }
 
             hFile.Close();
@@ -578,7 +578,7 @@ namespace ValsaTo.Core.Forms.UserControls
             _lvFilesLoaded.Reset();
             LvFilesLoader.WorkerReportsProgress = true;
             LvFilesLoader.WorkerSupportsCancellation = true;
-            _inBkground = 0;
+            _filledInBackground = 0;
             LvFilesLoader.RunWorkerAsync(listToDo);
         }
 
@@ -1068,7 +1068,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
                             _formMain.progressBarMain.Show();
 
-                            long fileSize = 0;
+                            long fullSize = 0;
                             int fileCount = 0;
 
                             ShredStarted();
@@ -1118,7 +1118,7 @@ namespace ValsaTo.Core.Forms.UserControls
                                 }
                                 if (isExists)
                                 {
-                                    fileSize += shredderItem.Size;
+                                    fullSize += shredderItem.Size;
 
                                     itemsToShred.Add(shredderItem);
                                 }
@@ -1145,7 +1145,6 @@ namespace ValsaTo.Core.Forms.UserControls
                                 btnShredNow.Text = Shredder.Cancel;
                             }
 
-                            long fullSize = fileSize;
                             ShredderMode shredderMode = _formMain.ucSettings.ShredderMode;
                             _formMain.progressBarMain.Maximum = ShredderAlgorithm.GetMaxProgressBar(shredderMode, fullSize, fileCount);
 
@@ -1278,7 +1277,7 @@ namespace ValsaTo.Core.Forms.UserControls
 
                 // The remaining items are added with names only, so the whole folder is listed at
                 // once.
-                var rmngList = new List<ListViewItem>(itemList.Count - nReqd);
+                var remainingList = new List<ListViewItem>(itemList.Count - nReqd);
 
                 if (itemList.Count > nReqd)
                 {
@@ -1286,16 +1285,16 @@ namespace ValsaTo.Core.Forms.UserControls
                     {
                         var lvi = MakeLvItem((CShItem)itemList[i]);
                         RefreshLvi(lvi, true);
-                        rmngList.Add(lvi);
+                        remainingList.Add(lvi);
                     }
-                    lvFiles.Items.AddRange(rmngList.ToArray());
+                    lvFiles.Items.AddRange(remainingList.ToArray());
                 }
 
                 lvFiles.EndUpdate();
 
                 if (itemList.Count > 32)
                 {
-                    LoadLvFiles(rmngList);
+                    LoadLvFiles(remainingList);
                 }
 
             }
